@@ -1,0 +1,58 @@
+using UnityEngine;
+
+/// <summary>
+/// Pulses the scale between MinScale and MaxScale.
+/// </summary>
+public class AutoBalloonScale : MonoBehaviour
+{
+    public Vector3 MaxScale;
+    public Vector3 MinScale;
+    private float MaxScaleLength;
+    private float MinScaleLength;
+    public float smoothTime = 0.2f;
+
+    public float accuracy = 0.001f;
+    public bool auto = true;
+
+    private bool isExpend = true;
+
+    Vector3 velocity = Vector3.zero;
+
+    private Transform trans;
+
+    void Start () 
+    {
+        trans=transform;
+        // Squared lengths avoid a square root. Note that accuracy is therefore in squared units:
+        // (1,1,1) gives 3.
+        MaxScaleLength=Vector3.SqrMagnitude(MaxScale);
+        MinScaleLength = Vector3.SqrMagnitude(MinScale);
+	}
+
+    void FixedUpdate()
+    {
+        if (auto)
+        {
+            if (isExpend) //膨胀过程
+            {
+                trans.localScale = Vector3.SmoothDamp(trans.localScale, MaxScale, ref velocity, smoothTime);
+
+                // SmoothDamp only approaches the target, so a tolerance is needed to flip
+                // direction.
+                if (Vector3.SqrMagnitude(trans.localScale) - MaxScaleLength>=-accuracy)
+                {
+                    isExpend = false;
+                }
+            }
+            else
+            {
+                trans.localScale = Vector3.SmoothDamp(trans.localScale, MinScale, ref velocity, smoothTime);
+
+                if (Vector3.SqrMagnitude(trans.localScale) - MinScaleLength <= accuracy)
+                {
+                    isExpend = true;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using MobileEngine.Patterns;
+
+public class ExitDlg : BasePopupUI
+{
+    public override void Show()
+    {
+        base.Show();
+    }
+
+    public void OnClick()
+    {
+        // Button name comes from the last UICamera hit, not from UIEventTrigger.
+        string cName = UICamera.lastHit.transform.name;
+        switch (cName)
+        {
+            case "Yes":
+                Hide();
+                AudioPlayer.instance.playSound(2);
+                Facade.Instance.SendNotification(31);
+
+                // Quit is held back 0.3 s so the sound and notification 31 can run first.
+                GameTimer.Start(0.3f, 1, null, () =>
+                {
+                    UnityEngine.Application.Quit();
+                }, true);
+                break;
+            case "No":
+                AudioPlayer.instance.playSound(0);
+                Hide();
+                break;
+        }
+    }
+}
