@@ -2,6 +2,7 @@
 /// 游戏场景的主要类
 /// </summary>
 using LitJsonX;
+using MobileEngine.Patterns;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -1011,7 +1012,7 @@ public class Game : MonoBehaviour
 				rainbowItems.Clear();
 				Destroy(rainbowScene.gameObject);
 			}
-			PlayerCar.instance.flashCar();
+			PlayerCar.instance.flashCar(0);
             Go.to(gameMask, 0.5f, new GoTweenConfig().floatProp("alpha", 0.1f)).setOnCompleteHandler((d) =>
             {
                 gameMask.gameObject.SetActive(false);

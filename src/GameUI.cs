@@ -9,6 +9,10 @@ public class GameUI : MonoBehaviour {
 	public List<int> rainLetters = new List<int>();
 
 	public static GameUI instance = null;
+	/// <summary>
+	/// The offset that stored gold and the salted price tables carry (LocalDB.SALT).
+	/// </summary>
+	public const int goldNumOffsets = LocalDB.SALT;
 
 	private const float START_ANGLE_Z = 340.0f;
 	private readonly Vector3 startPos = Vector3.zero;
@@ -464,7 +468,7 @@ public class GameUI : MonoBehaviour {
 					if (LocalDB.magnetCount > 0) {
 						LocalDB.updateMagnet(-1);
 						magnetNum.text = LocalDB.magnetCount.ToString();
-						PlayerCar.instance.useMagnet();
+						PlayerCar.instance.useMagnet(true);
 					}
 					else {
 						PropBuyDlg.curPropId = Global.PropId.Magnet;
@@ -484,7 +488,7 @@ public class GameUI : MonoBehaviour {
 					if (LocalDB.shieldCount > 0) {
 						LocalDB.updateShield(-1);
 						shieldNum.text = LocalDB.shieldCount.ToString();
-						PlayerCar.instance.useShield();
+						PlayerCar.instance.useShield(true);
 					}
 					else {
 						PropBuyDlg.curPropId = Global.PropId.Shield;
@@ -1411,13 +1415,13 @@ public class GameUI : MonoBehaviour {
 		switch (type) {
 		case 1:
 			PlayerCar.instance.changeBig();
-			PlayerCar.instance.useShield();
+			PlayerCar.instance.useShield(true);
 			break;
 		case 2:
 			PlayerCar.instance.changeSmall();
 			break;
 		case 5:
-			PlayerCar.instance.useMagnet();
+			PlayerCar.instance.useMagnet(true);
 			break;
 		case 3:
 			// missileState is cleared first so that a missile fires even while one is active.
@@ -1425,7 +1429,7 @@ public class GameUI : MonoBehaviour {
 			PlayerCar.instance.useMissile();
 			break;
 		case 4:
-			PlayerCar.instance.useShield();
+			PlayerCar.instance.useShield(true);
 			break;
 		case 0:
 			PlayerCar.instance.changeSnowBall();
@@ -1491,7 +1495,7 @@ public class GameUI : MonoBehaviour {
 			case 4:
 				LocalDB.updateMissile(30);
 				LocalDB.updateGold(40000);
-				LocalDB.updateCarUnlocked(5);
+				LocalDB.updateCarUnlocked(5, true);
 				Facade.Instance.SendNotification(1);
 				break;
 		case 11:

@@ -202,7 +202,7 @@ public sealed class Global
     /// Index i is the gold reward for one of three outcomes, with larger indexes paying more.
     /// </summary>
     public static int[]  LEVEL_SUCCESS_GOLD = new int[]{100, 200, 500};
-    public const int     SLOT_BOX_PRICE = -446432;         //开箱子的价格
+    public const int     BOX_OPEN_PRICE = -446432;         //开箱子的价格
     public const int     REVIVE_PRICE = -446232;           //复活价格
     public const int     FREE_LOTTERY_STAR = 8;            //拿8个星星换一次免费抽奖
     #endregion

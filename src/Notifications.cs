@@ -46,4 +46,29 @@ public sealed class Notifications
 	public const int SHOW_ABOUT_DLG = 43;
 	public const int PAY_SUCCESS = 44;
 	public const int PAY_FAILED = 45;
+
+	// The game screen's names for the codes above.
+	public const int GOTO_MAIN_MENU = SHOW_MAIN;
+	public const int GOTO_START_ACTION = SHOW_SELECT_LEVEL;
+	public const int GAME_START = ENTER_GAME;
+	public const int GAME_PAUSE = SHOW_PAUSE_DLG;
+	public const int GAME_COMPLETED = SHOW_COMPLETE_DLG;
+	public const int GAME_FAILED = SHOW_FAILED;
+	public const int GOTO_HELP = SHOW_HELP;
+	public const int GOLD_NOT_ENOUGH = SHOW_GOLD_NO_ENOUGH;
+	public const int GAME_REBORN = SHOW_REVIVE;
+	public const int BUY_VIP = SHOW_VIP_DLG;
+	public const int BUY_ITEM = SHOW_BUY_PROP_DLG;
+	public const int UPDATE_ITEM_NUM = UPDATE_NUMS;
+	public const int SHOW_GIFT = SHOW_GIFT_BAG_DLG;
+
+	// Accepted by the game screen but sent by nothing.
+	public const int GAME_OVER = 46;
+	public const int GAME_ROBOT_ED = 47;
+	public const int APPLE_CHANGE = 48;
+	public const int USER_ADD_ROTATE = 49;
+	public const int ADD_USER_DEAD = 50;
+	public const int ADD_USER_ONWAY = 51;
+	public const int GO_RESTART = 52;
+	public const int GO_NEXTLEVEL = 53;
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using MobileEngine.Interfaces;
 using MobileEngine.Patterns;
-using MobileEngine.Util;
 
 public class PlayerCar : MonoBehaviour
 {
@@ -2334,7 +2333,7 @@ public class PlayerCar : MonoBehaviour
 			meetBossPos.y = 5;
 		}
 		boss = bossItem;
-		boss.reset();
+		boss.reset(false);
 		speedEffect.gameObject.SetActive(false);
 		
 		speedEf.gameObject.SetActive(false);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using MobileEngine;
 using MobileEngine.Interfaces;
+using MobileEngine.Patterns;
 
 public class SelectCar : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MobileEngine.Utility;
 using MobileEngine.Patterns;
 using MobileEngine.Interfaces;
 

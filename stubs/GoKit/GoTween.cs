@@ -1,5 +1,5 @@
 // Stand-in for GoKit's AbstractGoTween and GoTween: only the members this game calls, written from its callers.
-// A tween starts (captures start values) on its first step, reaches the exact end value on its last step, and
+// A tween starts (captures start values) on its first step after Go.to, reaches the exact end value on its last step, and
 // only then calls its completion handler.
 using System;
 using UnityEngine;
@@ -54,7 +54,7 @@ public class GoTween : AbstractGoTween
 			started = true;
 			foreach (GoTweenProperty p in config.properties) p.Prepare(target);
 		}
-		else elapsed += dt;
+		elapsed += dt;
 		if (elapsed < duration)
 		{
 			float t = GoEase.Apply(config.easeType, elapsed / duration);

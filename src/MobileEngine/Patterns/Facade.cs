@@ -106,6 +106,37 @@ namespace MobileEngine.Patterns
 			}
 		}
 
+		/// <summary>
+		/// Starts a purchase on the phone side, with the billing code of that id. It ends through
+		/// FacadeListener's events, which MainMenu turns into PAY_SUCCESS and PAY_FAILED.
+		/// </summary>
+		public void DoBilling(int billingId)
+		{
+			PhoneSdk.pay(billingId, Global.billingIds[billingId]);
+		}
+
+		public void ShowInterstitial(AD_POS pos)
+		{
+			PhoneSdk.showInterstitial(pos.ToString());
+		}
+
+		/// <summary>
+		/// 更多游戏
+		/// </summary>
+		public void ShowMoreGame(bool show)
+		{
+			if (show)
+				UnityEngine.Application.OpenURL(Global.moreUrl);
+		}
+
+		/// <summary>
+		/// 退出游戏
+		/// </summary>
+		public void OnQuit()
+		{
+			UnityEngine.Application.Quit();
+		}
+
 		private class Note : INotification
 		{
 			public Note(int name, object body, string type)
