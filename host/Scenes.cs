@@ -12,6 +12,10 @@ public static partial class Scenes
 	public static void register()
 	{
 		scene("MainMenuUI", mainMenu);
+		scene("SelectCarUI", selectCar);
+		scene("SelectLevelUI", selectLevel);
+		scene("Game", game);
+		scene("Shop", shop);
 	}
 
 	static void scene(string name, Action build)
