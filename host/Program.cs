@@ -114,12 +114,12 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The first active object whose path ends with the given one; when only the parent part is
-	/// there, the last part is made under it, as a blank scene does.
+	/// The last made active object whose path ends with the given one (the one drawn on top); when
+	/// only the parent part is there, the last part is made under it, as a blank scene does.
 	/// </summary>
 	public static GameObject find(string tail)
 	{
-		GameObject found = Player.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && ("/" + path(g.transform)).EndsWith("/" + tail));
+		GameObject found = Player.SceneObjects().LastOrDefault(g => g.activeInHierarchy && ("/" + path(g.transform)).EndsWith("/" + tail));
 		if (found != null)
 			return found;
 		int cut = tail.LastIndexOf('/');

@@ -16,12 +16,15 @@ public static class Play
 	/// </summary>
 	public static void start(string scene)
 	{
+		// The old scene saves as it is torn down, so it goes before the new file is named.
+		Player.Reset();
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid() + ".prefs");
 		restart(scene);
 	}
 
 	/// <summary>
-	/// The app closed and opened again: the scene torn down, preferences and LocalDB read anew.
+	/// The app closed and opened again: the scene torn down, preferences and LocalDB read anew;
+	/// with no scene, only the saved progress is read.
 	/// </summary>
 	public static void restart(string scene)
 	{
@@ -36,6 +39,8 @@ public static class Play
 		Facade.Instance.Init();
 		typeof(LocalDB).GetField("_hasInit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		LocalDB.Init();
+		if (scene == null)
+			return;
 		Player.LoadScene(scene);
 		Player.Frame();
 	}
