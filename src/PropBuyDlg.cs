@@ -166,9 +166,9 @@ public class PropBuyDlg : BasePopupUI {
 	{
 		switch (curPropId) {
 		case Global.PropId.Magnet :
-			// The price is checked and deducted with the same offset. If gold is short, nothing
-			// changes and only the not-enough message is sent.
-			if (LocalDB.gold >= Global.MAGNET_PRICE [idx] - -446732) {
+			// Gold and price both carry the offset, so they compare as stored. If gold is short,
+			// nothing changes and only the not-enough message is sent.
+			if (LocalDB.gold >= Global.MAGNET_PRICE [idx]) {
 				LocalDB.updateGold (-(Global.MAGNET_PRICE [idx] - -446732));
 				LocalDB.updateMagnet (Global.MAGNET_COUNT [idx] - -446732);
 				// Sent after both gold and stock change, so listeners redraw with final numbers.
@@ -179,7 +179,7 @@ public class PropBuyDlg : BasePopupUI {
 			}
 			break;
 		case Global.PropId.Shield :
-			if (LocalDB.gold >= Global.SHIELD_PRICE [idx] - -446732) {
+			if (LocalDB.gold >= Global.SHIELD_PRICE [idx]) {
 				LocalDB.updateGold (-(Global.SHIELD_PRICE [idx] - -446732));
 				LocalDB.updateShield (Global.SHIELD_COUNT [idx] - -446732);
 				Facade.Instance.SendNotification (Notifications.UPDATE_NUMS);
@@ -189,7 +189,7 @@ public class PropBuyDlg : BasePopupUI {
 			}
 			break;
 		case Global.PropId.Missile :
-			if (LocalDB.gold >= Global.MISSILE_PRICE [idx] - -446732) {
+			if (LocalDB.gold >= Global.MISSILE_PRICE [idx]) {
 				LocalDB.updateGold(-(Global.MISSILE_PRICE[idx] - -446732));
 				LocalDB.updateMissile (Global.MISSILE_COUNT [idx] - -446732);
 				Facade.Instance.SendNotification (Notifications.UPDATE_NUMS);
