@@ -82,6 +82,10 @@ public static class Program
 				Player.Frame();
 				break;
 			case "load":
+				// A fresh start in that scene, as the editor's play button gives: nothing of the
+				// old scene stays registered.
+				Player.Reset();
+				MobileEngine.Patterns.Facade.Instance.Init();
 				Player.LoadScene(words[1]);
 				Player.Frame();
 				break;
