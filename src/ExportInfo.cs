@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
+using System.Reflection;
 using LitJsonX;
 
 /// <summary>
@@ -131,8 +132,32 @@ public class ExportInfo : MonoBehaviour {
 
         // The array is serialized by LitJson with public fields as keys, so renaming fields
         // changes the file format.
+        JsonMapper.RegisterExporter<BaseInfo>(writeInfo);
+        JsonMapper.RegisterExporter<OrnamentInfo>(writeInfo);
+        JsonMapper.RegisterExporter<ItemInfo>(writeInfo);
         writeFile(JsonMapper.ToJson(infoArr));
 
+    }
+
+    // LitJson writes a whole float without a decimal point, which Game's (double) reads refuse, so
+    // the floats are written as doubles ("x":13.0).
+    private static void writeInfo(BaseInfo info, JsonWriter writer)
+    {
+        writer.WriteObjectStart();
+        foreach (FieldInfo field in info.GetType().GetFields())
+        {
+            writer.WritePropertyName(field.Name);
+            object value = field.GetValue(info);
+            if (value is float)
+            {
+                writer.Write((double)(float)value);
+            }
+            else
+            {
+                JsonMapper.ToJson(value, writer);
+            }
+        }
+        writer.WriteObjectEnd();
     }
 
     //写出Json 到本地
@@ -155,6 +180,7 @@ public class ExportInfo : MonoBehaviour {
                 break;
         }
         // CreateText overwrites any existing file.
+        Directory.CreateDirectory(Path.GetDirectoryName(fileName));
         sw = File.CreateText(fileName);
         sw.WriteLine(content);
         sw.Close();
