@@ -91,7 +91,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The prize wheel with its result panels RewardX1..RewardX17, each row showing one of the ten
-	/// prize icons; dlgs are the dialogs that open over it.
+	/// prize icons, closed until a spin ends; dlgs are the dialogs that open over it.
 	/// </summary>
 	static void lottery(Transform popup, params Transform[] dlgs)
 	{
@@ -104,6 +104,7 @@ public static partial class Scenes
 			Transform panel = dlg.Find("RewardX" + n);
 			foreach (Transform reward in row(panel, "Reward", 0, n - 1))
 				row(reward, "Icon_", 0, 9);
+			panel.gameObject.SetActive(false);
 			panels.Add(panel);
 		}
 		lottery.rewards = panels.ToArray();

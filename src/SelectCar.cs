@@ -391,8 +391,9 @@ public class SelectCar : MonoBehaviour {
 
 	private void updateCarIdx(int idx, bool showDownAnim) {
 		// Car switches are ignored until the previous drop animation's 1.5 second timer has fired,
-		// so rapid Left/Right taps cannot stack animations.
-		if(!downComplete) {
+		// so rapid Left/Right taps cannot stack animations; a redraw of the car after a purchase
+		// still goes through.
+		if(!downComplete && showDownAnim) {
 			return;
 		}
 		if(!LocalDB.soundOff) {
