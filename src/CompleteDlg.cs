@@ -143,7 +143,7 @@ public class CompleteDlg : BasePopupUI
             }
         }
 
-        int gold = GameUI.coinCount;
+        int gold = GameUI.coinCount - GameUI.goldNumOffsets;
         // Stars add a bonus to the coins picked up: 1 adds 100, 2 add 200, 3 add 500, 0 adds
         // nothing.
         switch (starCount)

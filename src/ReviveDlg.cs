@@ -52,7 +52,7 @@ public class ReviveDlg : BasePopupUI {
 			}
 			// The plain revive costs 500 gold. The dialog is hidden before revive so its Hide does
 			// not run after the game restarts.
-			if (LocalDB.gold >= 500)
+			if (LocalDB.gold >= (GameUI.goldNumOffsets + 500))
 			{
 				Hide();
 				LocalDB.updateGold (-500);
