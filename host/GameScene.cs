@@ -25,6 +25,7 @@ public static partial class Scenes
 		ui.gumPrefab = Resources.Load<Transform>("UI/Gum");
 		hud.Find("Percent/Shade/Line/End").localPosition = new Vector3(0, -200, 0);
 		row(hud.Find("RandTool"), "Tool", 0, 5);
-		popups("PauseDlg", "CompleteDlg", "FailedDlg", "Loading", "ReviveDlg", "EndLoading", "PropBuy", "GoldNotEnough", "Help", "GiftBag");
+		Transform popup = popups("PauseDlg", "CompleteDlg", "FailedDlg", "Loading", "ReviveDlg", "EndLoading", "PropBuy", "GoldNotEnough", "Help", "GiftBag");
+		popup.Find("Loading").gameObject.SetActive(false);
 	}
 }

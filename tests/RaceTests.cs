@@ -1,4 +1,5 @@
 using System;
+using MobileEngine.Patterns;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,18 @@ public class RaceTests
 	{
 		Play.wait(4.4f);
 		Assert.True(PlayerCar.isReady);
+	}
+
+	/// <summary>
+	/// Level 0_0: its two help pages closed, then the countdown.
+	/// </summary>
+	static void closeHelp()
+	{
+		Play.wait(0.6f);
+		Play.click("Help/Close");
+		Play.wait(0.3f);
+		Play.click("Help/Close");
+		Play.wait(4f);
 	}
 
 	static bool popup(string name)
@@ -117,5 +130,238 @@ public class RaceTests
 		Play.wait(1.5f);
 		Assert.False(box.gameObject.activeSelf);
 		Assert.Equal(3, GameUI.life);
+	}
+
+	// 32
+	[Fact]
+	public void PropButtonsSpendOneAndWithNoneLeftOpenPropBuy()
+	{
+		race("0_1");
+		countdown();
+		Play.click("GameUI/Magnet");
+		Play.click("GameUI/Shield");
+		Play.click("GameUI/Missile");
+		Assert.True(PlayerCar.magnetState && PlayerCar.shieldState && PlayerCar.missileState);
+		Assert.Equal("0", Play.label("Magnet/Num"));
+		Assert.Equal("0", Play.label("Shield/Num"));
+		Assert.Equal("0", Play.label("Missile/Num"));
+		Assert.Equal(0, PlayerPrefs.GetInt("magnet_", 1));
+		Play.wait(0.6f);
+		Play.click("GameUI/Missile");
+		Assert.True(popup("PropBuy"));
+		Assert.Equal(Global.PropId.Missile, PropBuyDlg.curPropId);
+	}
+
+	// 33
+	[Fact]
+	public void SugarFillsTheRingGoalAndCoinsAreCounted()
+	{
+		race("0_0");
+		closeHelp();
+		driveTo(200);
+		Assert.Equal("10/10", Play.label("Condition_2/Text"));
+		Assert.Equal(3, GameUI.coinCount - LocalDB.SALT);
+	}
+
+	[Fact]
+	public void FourLettersStartTheRainbowStageWhichReturnsAfterItsTimeThenASpeedPad()
+	{
+		race("0_1");
+		countdown();
+		driveTo(125);
+		Assert.True(PlayerCar.rainbowState);
+		Assert.True(car.position.y > 900);
+		Assert.True(Play.shown("Rainbow(Clone)/Items/Coin"));
+		Play.wait(10.5f);
+		Assert.False(PlayerCar.rainbowState);
+		Assert.True(car.position.y < 10);
+		driveTo(210);
+		Assert.True(PlayerCar.moveSpeed > PlayerCar.initMaxSpeed);
+	}
+
+	[Fact]
+	public void ASwitchOpensItsGateAndGumCoversTheScreen()
+	{
+		race("0_2");
+		Item gate = Game.instance.items.Find(i => i.name == "Gate");
+		countdown();
+		driveTo(90);
+		Assert.Contains(1, Game.instance.switchItemsId);
+		Play.wait(0.1f);
+		Assert.True(gate.defAnim.isPlaying);
+		driveTo(225);
+		Assert.True(Play.shown("GameUI/Gum(Clone)"));
+	}
+
+	[Fact]
+	public void ARandomToolAppliesOneToolAndTheSnowmanTurnsTheCarIntoASnowball()
+	{
+		race("0_3");
+		countdown();
+		driveTo(85);
+		Assert.True(Play.shown("GameUI/RandTool"));
+		driveTo(205);
+		Play.wait(0.4f);
+		Assert.True(PlayerCar.snowBallState);
+		Assert.Equal("Car", PlayerCar.instance.trans.name);
+		Assert.NotSame(PlayerCar.instance.transform, car);
+		Play.wait(3.5f);
+		Assert.False(PlayerCar.snowBallState);
+	}
+
+	[Fact]
+	public void HazardsCostLivesAndTheLifeIconsFollow()
+	{
+		race("0_4");
+		countdown();
+		driveTo(155);
+		Assert.Equal(2, GameUI.life);
+		Assert.Equal("2/3", Play.label("Condition_3/Text"));
+		Play.wait(0.5f);
+		Assert.False(Play.find("lifeAll").transform.Find("Life_3").gameObject.activeSelf);
+		Assert.True(Play.shown("lifeAll/Life_2"));
+	}
+
+	[Fact]
+	public void AShieldTakesOneHitThenBreaks()
+	{
+		race("0_4");
+		countdown();
+		driveTo(130);
+		Play.click("GameUI/Shield");
+		driveTo(155);
+		Assert.Equal(3, GameUI.life);
+		Assert.False(PlayerCar.shieldState);
+	}
+
+	// 35
+	[Fact]
+	public void AtTheEndCompleteDlgPaysTheCoinsAndStarBonusSavesStarsAndOpensTheNextLevel()
+	{
+		race("0_0", () => LocalDB.updateGold(1000));
+		closeHelp();
+		driveTo(350);
+		Assert.True(PlayerCar.showComplete);
+		Play.wait(1f);
+		Assert.True(popup("CompleteDlg"));
+		Assert.Equal("503", Play.label("Reward/Text"));
+		Assert.Equal(1503, LocalDB.gold - LocalDB.SALT);
+		Assert.Equal(3, LocalDB.levelStars[0, 0]);
+		Assert.Equal(1, LocalDB.maxSubLevel);
+		Play.wait(1.5f);
+		Assert.True(Play.shown("Star3/Star"));
+		Play.click("CompleteDlg/RestartButton");
+		Play.wait(1f);
+		Assert.Equal("Game", Application.loadedLevelName);
+		Assert.Equal(0, SelectLevel.curSubLevel);
+		Assert.False(PlayerCar.showComplete);
+		Play.wait(0.6f);
+		Assert.True(popup("Help"));
+	}
+
+	// Rules of the finish
+
+	static CompleteDlg complete
+	{
+		get { return Play.find("Anchor/Popup").transform.Find("CompleteDlg").GetComponent<CompleteDlg>(); }
+	}
+
+	/// <summary>
+	/// The reward CompleteDlg pays for no coins and the given goals: the star bonus tells the stars.
+	/// </summary>
+	static string reward(int[] ids, int[] nums, int life, int rings, int letters)
+	{
+		complete.Hide();
+		SelectLevel.taskIds = ids;
+		SelectLevel.taskNums = nums;
+		GameUI.life = life;
+		GameUI.ringCount = rings;
+		GameUI.instance.rainLetters.Clear();
+		for (int i = 0; i < letters; i++)
+			GameUI.instance.rainLetters.Add(i);
+		Facade.Instance.SendNotification(6);
+		return Play.label("Reward/Text");
+	}
+
+	[Fact]
+	public void StarsCountOneForEachGoalMetAndEachStarCountAddsItsBonus()
+	{
+		race("0_1");
+		countdown();
+		Assert.Equal("500", reward(new[] { 5, 4, 3 }, new[] { -1, 10, 3 }, 3, 10, 0));
+		Assert.Equal("200", reward(new[] { 5, 4, 3 }, new[] { -1, 10, 3 }, 3, 9, 0));
+		Assert.Equal("100", reward(new[] { 5, 4, 3 }, new[] { -1, 10, 3 }, 2, 9, 0));
+		Assert.Equal("0", reward(new[] { 7, 4, 3 }, new[] { -1, 10, 3 }, 2, 9, 3));
+		Assert.Equal("500", reward(new[] { 7, 0, 6 }, new[] { -1, -1, 1 }, 0, 0, 4));
+		Assert.Equal("200", reward(new[] { 1, 2, 3 }, new[] { -1, -1, 1 }, 0, 0, 0));
+	}
+
+	[Fact]
+	public void CoinSkillsRaiseTheRewardRoundedUp()
+	{
+		race("0_1");
+		countdown();
+		GameUI.coinCount = LocalDB.SALT + 45;
+		PlayerCar.firstSkillId = 6;
+		Assert.Equal("600", reward(new[] { 5, 4, 3 }, new[] { -1, 10, 3 }, 3, 10, 0));
+		PlayerCar.firstSkillId = 7;
+		Assert.Equal("654", reward(new[] { 5, 4, 3 }, new[] { -1, 10, 3 }, 3, 10, 0));
+	}
+
+	[Fact]
+	public void FinishingStepsToTheNextLevelAcrossAScenesEndAndUnlocksWeaponZeroAfter0_3()
+	{
+		race("0_3", () => LocalDB.updateMaxSubLevel(3));
+		countdown();
+		reward(new[] { 5, 4, 3 }, new[] { -1, 10, 3 }, 3, 10, 0);
+		Assert.Equal(4, LocalDB.maxSubLevel);
+		Assert.True(LocalDB.weaponUnlocked[0]);
+		Assert.Equal(0, LocalDB.curWeaponIdx);
+		SelectLevel.curSubLevel = 9;
+		LocalDB.updateMaxSubLevel(9);
+		reward(new[] { 5, 4, 3 }, new[] { -1, 10, 3 }, 3, 10, 0);
+		Assert.Equal(1, LocalDB.maxBigLevel);
+		Assert.Equal(0, LocalDB.maxSubLevel);
+		Assert.Equal(1, LocalDB.countDownSceneId);
+		complete.Hide();
+		Play.click("GameUI/pause");
+		Play.click("PauseDlg/Back");
+		Play.wait(1f);
+		Assert.Equal("SelectLevelUI", Application.loadedLevelName);
+	}
+
+	// 34
+	[Fact]
+	public void PauseFreezesTheRaceAndItsButtonsWork()
+	{
+		race("0_1");
+		countdown();
+		Play.click("GameUI/pause");
+		Assert.True(popup("PauseDlg"));
+		float z = car.position.z;
+		Play.wait(0.5f);
+		Assert.Equal(z, car.position.z);
+		Play.click("PauseDlg/GravityBtn");
+		Assert.True(LocalDB.useGravitySensor);
+		Assert.False(Play.find("GameUI").transform.Find("RightBtn").gameObject.activeSelf);
+		Play.click("PauseDlg/TouchBtn");
+		Assert.True(Play.shown("GameUI/RightBtn"));
+		Play.click("PauseDlg/MusicBtn");
+		Assert.True(LocalDB.musicOff);
+		Assert.False(AudioPlayer.instance.transform.Find("Music/GameMusic").GetComponent<AudioSource>().isPlaying);
+		Play.click("PauseDlg/SoundBtn");
+		Assert.True(LocalDB.soundOff);
+		Play.click("PauseDlg/Resume");
+		Assert.False(popup("PauseDlg"));
+		PlayerPrefs.Reload();
+		Assert.Equal(1, PlayerPrefs.GetInt("musicOff_", 0));
+		Play.wait(0.5f);
+		Assert.True(car.position.z > z);
+		Play.click("GameUI/pause");
+		Play.click("PauseDlg/Restart");
+		Play.wait(1f);
+		Assert.Equal("Game", Application.loadedLevelName);
+		Assert.Equal(0, car.position.z);
+		Assert.Equal(1, SelectLevel.curSubLevel);
 	}
 }
