@@ -55,7 +55,7 @@ public class RaceTests
 
 	static void driveTo(float z)
 	{
-		for (int i = 0; i < 600 && car.position.z < z; i++)
+		for (int i = 0; i < 600 && car.position.z < z && !PlayerCar.dying; i++)
 			Play.wait(0.05f);
 	}
 
@@ -242,8 +242,10 @@ public class RaceTests
 		closeHelp();
 		driveTo(350);
 		Assert.True(PlayerCar.showComplete);
-		Play.wait(1f);
+		for (int i = 0; i < 100 && !popup("CompleteDlg"); i++)
+			Play.wait(0.02f);
 		Assert.True(popup("CompleteDlg"));
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(0, car.eulerAngles.y)) > 150);
 		Assert.Equal("503", Play.label("Reward/Text"));
 		Assert.Equal(1503, LocalDB.gold - LocalDB.SALT);
 		Assert.Equal(3, LocalDB.levelStars[0, 0]);
@@ -363,5 +365,132 @@ public class RaceTests
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal(0, car.position.z);
 		Assert.Equal(1, SelectLevel.curSubLevel);
+	}
+
+	// 36
+
+	/// <summary>
+	/// A run on 0_4 ended by a fall below the track, until the revive offer.
+	/// </summary>
+	static void fall(Action setup = null)
+	{
+		race("0_4", setup);
+		countdown();
+		car.position = new Vector3(0, -30, car.position.z);
+		Play.wait(0.1f);
+		Assert.True(PlayerCar.dying);
+		Assert.Equal(0, GameUI.life);
+		Play.wait(1.6f);
+	}
+
+	[Fact]
+	public void AtNoLivesTheCarBreaksApartAndTheUnpaidSuperReviveOpensReviveDlg()
+	{
+		race("0_4");
+		countdown();
+		Vector3 shell = Play.find("Car/Body/Shell").transform.localPosition;
+		driveTo(400);
+		Assert.Equal(0, GameUI.life);
+		Assert.True(PlayerCar.dying);
+		float camZ = Game.mainCamTrans.position.z;
+		Play.wait(0.5f);
+		Assert.NotEqual(shell, Play.find("Car/Body/Shell").transform.localPosition);
+		Assert.True(Game.mainCamTrans.position.z > camZ);
+		Play.wait(1.2f);
+		Assert.True(popup("ReviveDlg"));
+	}
+
+	[Fact]
+	public void NormalReviveCosts500GoldAndGivesOneLifeWithTheRaceGoingOnBlinking()
+	{
+		fall(() => LocalDB.updateGold(1000));
+		Play.click("ReviveDlg/Normal");
+		Assert.False(popup("ReviveDlg"));
+		Assert.Equal(500, LocalDB.gold - LocalDB.SALT);
+		Play.wait(2.5f);
+		Assert.Equal(1, GameUI.life);
+		Assert.True(PlayerCar.flashState && PlayerCar.isReady && !PlayerCar.dying);
+		float z = car.position.z;
+		Play.wait(0.5f);
+		Assert.True(car.position.z > z);
+	}
+
+	[Fact]
+	public void WithoutGoldNormalOffersGoldAndCloseLeadsToFailedDlg()
+	{
+		fall();
+		Play.click("ReviveDlg/Normal");
+		Assert.True(popup("GoldNotEnough"));
+		Play.click("GoldNotEnough/Back");
+		Play.click("ReviveDlg/BuyProp");
+		Assert.True(popup("ReviveDlg"));
+		Play.click("ReviveDlg/Close");
+		Assert.True(popup("FailedDlg"));
+		Play.click("FailedDlg/RestartButton");
+		Play.wait(1f);
+		Assert.Equal("Game", Application.loadedLevelName);
+		Assert.Equal(4, SelectLevel.curSubLevel);
+		Assert.Equal(3, GameUI.life);
+	}
+
+	[Fact]
+	public void FailedDlgCloseOffersTheGiftBagOrGoesToLevelSelect()
+	{
+		fall();
+		Play.click("ReviveDlg/Close");
+		bool gift = false, levels = false;
+		for (int i = 0; i < 20 && !(gift && levels); i++)
+		{
+			Facade.Instance.SendNotification(9);
+			Play.click("FailedDlg/Close");
+			if (popup("GiftBag"))
+			{
+				gift = true;
+				Assert.Equal(4, GiftBagDlg.curGiftId);
+				Play.find("Anchor/Popup").transform.Find("GiftBag").GetComponent<GiftBagDlg>().Hide();
+			}
+			else
+				levels = popup("Loading");
+		}
+		Assert.True(gift && levels);
+		Play.wait(1f);
+		Assert.Equal("SelectLevelUI", Application.loadedLevelName);
+	}
+
+	// 37
+	[Fact]
+	public void PaidSuperReviveGivesLivesUpToTheCarsAndAShieldAndUnpaidOpensReviveAgain()
+	{
+		fall();
+		Play.click("ReviveDlg/Super");
+		Assert.True(popup("ReviveDlg"));
+		PhoneSdk.payForTest(true);
+		Play.click("ReviveDlg/Super");
+		Assert.False(popup("ReviveDlg"));
+		Play.wait(2.5f);
+		Assert.Equal(3, GameUI.life);
+		Assert.True(PlayerCar.shieldState && PlayerCar.isReady);
+	}
+
+	[Fact]
+	public void PaidPurchasesInTheRaceGrantTheirGoods()
+	{
+		fall();
+		PhoneSdk.payForTest(true);
+		Play.click("ReviveDlg/Normal");
+		Play.click("GoldNotEnough/Button");
+		Assert.Equal(30000, LocalDB.gold - LocalDB.SALT);
+		Play.click("ReviveDlg/BuyProp");
+		Assert.Equal(21, LocalDB.missileCount);
+		Assert.Equal(21, LocalDB.magnetCount);
+		Assert.Equal(50000, LocalDB.gold - LocalDB.SALT);
+		Play.click("ReviveDlg/Normal");
+		Play.wait(2.5f);
+		Assert.Equal(1, GameUI.life);
+		Facade.Instance.DoBilling(4);
+		Assert.True(LocalDB.carUnlocked[5]);
+		Assert.Equal(51, LocalDB.missileCount);
+		Play.wait(1f);
+		Assert.Equal("SelectLevelUI", Application.loadedLevelName);
 	}
 }
