@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using MobileEngine.Patterns;
 using UnityEngine;
 
 /// <summary>
@@ -82,6 +83,8 @@ public static class Program
 				Player.Frame();
 				break;
 			case "load":
+				// A fresh player: the mediators of the scene left behind are gone.
+				Facade.Instance.Init();
 				Player.LoadScene(words[1]);
 				Player.Frame();
 				break;
@@ -136,6 +139,9 @@ public static class Program
 			UILabel label = g.GetComponents<UILabel>().FirstOrDefault();
 			if (label != null && !string.IsNullOrEmpty(label.text))
 				Console.WriteLine("  " + path(g.transform) + " = " + label.text);
+			AnimNum num = g.GetComponents<AnimNum>().FirstOrDefault();
+			if (num != null)
+				Console.WriteLine("  " + path(g.transform) + " = " + num.curNum());
 			if (g.GetComponents<BasePopupUI>().Length > 0)
 				Console.WriteLine("  popup open: " + path(g.transform));
 		}

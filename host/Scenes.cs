@@ -73,9 +73,33 @@ public static partial class Scenes
 	{
 		audio(typeof(Global.MainMenuSound), typeof(Global.MainMenuMusic));
 		new GameObject("MainMenu").AddComponent<MainMenu>();
-		Transform popup = popups("Loading", "EndLoading", "Setting", "Everyday", "VIP", "GoldNotEnough", "Lottery", "About");
+		Transform popup = popups("Loading", "EndLoading", "Setting", "Everyday", "VIP", "GoldNotEnough", "Lottery", "About", "ExitDlg");
 		everyday(popup.Find("Everyday"));
 		lottery(popup, popup.Find("VIP"), popup.Find("GoldNotEnough"));
+		popup.Find("ExitDlg").gameObject.AddComponent<ExitDlg>().gameObject.SetActive(false);
+		menuRun();
+	}
+
+	/// <summary>
+	/// The menu backdrop, a root of its own outside the popup panel: three road pieces, the car and
+	/// the boss with their wheels and the boss's turn clips, and the points the bombs drop on.
+	/// </summary>
+	static void menuRun()
+	{
+		MenuRun run = new GameObject("MenuRun").AddComponent<MenuRun>();
+		Transform t = run.transform;
+		run.scenes = row(t.Find("Road"), "Piece", 0, 2);
+		for (int i = 0; i < run.scenes.Length; i++)
+			run.scenes[i].localPosition = new Vector3(0, 0, i * 60);
+		run.carWheels = row(t.Find("Car"), "Wheel", 1, 4);
+		run.bossWheels = row(t.Find("Boss"), "Wheel", 1, 4);
+		Animation body = t.Find("Boss/Body").gameObject.AddComponent<Animation>();
+		body.AddClip(new AnimationClip(), "TurnForward");
+		body.AddClip(new AnimationClip(), "TurnAttack");
+		run.bombPoints = row(t.Find("BombPoints"), "Point", 0, 2);
+		for (int i = 0; i < run.bombPoints.Length; i++)
+			run.bombPoints[i].localPosition = new Vector3((i - 1) * 10, 0, -10);
+		run.bombPrefab = Resources.Load<Transform>(Global.TOMATO_EFFECT);
 	}
 
 	/// <summary>

@@ -98,9 +98,9 @@ public class MagnetNoEnough : BasePopupUI {
 		// instead.
 		Hide();
 
-		if (LocalDB.gold >= Global.MAGNET_PRICE[id] - GameUI.goldNumOffsets) {
+		if (LocalDB.gold >= Global.MAGNET_PRICE[id]) {
 			LocalDB.updateGold(-(Global.MAGNET_PRICE[id] - GameUI.goldNumOffsets));
-			LocalDB.updateMagnet(Global.MAGNET_COUNT[id]);
+			LocalDB.updateMagnet(Global.MAGNET_COUNT[id] - GameUI.goldNumOffsets);
 			
 			// A magnet is used at once only if the car can take it; one is subtracted from the
 			// bought count.

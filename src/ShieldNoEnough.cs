@@ -117,7 +117,7 @@ public class ShieldNoEnough : BasePopupUI
 		{
 			LocalDB.updateGold(-(Global.SHIELD_PRICE[id] - -446732));
 			
-			LocalDB.updateShield(Global.SHIELD_COUNT[id]);
+			LocalDB.updateShield(Global.SHIELD_COUNT[id] - -446732);
 			
 			// One of the bought shields is used at once, but only if the car can take it right
 			// now.

@@ -189,7 +189,7 @@ public class Shop : MonoBehaviour {
 		carLifeTitleObj = t.gameObject;
 
 		totalGold = trans.Find("TotalGold").Find("GoldNum").GetComponent<AnimNum>();
-		totalGold.setNum(LocalDB.gold);
+		totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 
 		trans.Find("WeaponMoneyBuy").gameObject.SetActive(false);
 		weaponGoldBuy = trans.Find("WeaponGoldBuy").gameObject;
@@ -364,15 +364,15 @@ public class Shop : MonoBehaviour {
 			break;
 		case "CarGoldBuy":
 			AudioPlayer.instance.playSound(SoundType.BtnNet);
-			totalGold.setNum(LocalDB.gold);
-			// Gold is compared against the shown price, meaning the table value with the offset
-			// applied, and exactly that amount is deducted.
-			if (LocalDB.gold >= Global.CAR_GOLD_PRICE[curCarIdx] - GOLD_OFFSET) {
+			totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
+			// Stored gold and the table price both carry the offset, so they are compared as they
+			// are; the shown price, the table value with the offset taken off, is deducted.
+			if (LocalDB.gold >= Global.CAR_GOLD_PRICE[curCarIdx]) {
 				LocalDB.updateGold(-(Global.CAR_GOLD_PRICE[curCarIdx] - GOLD_OFFSET));
 				LocalDB.updateCarUnlocked(curCarIdx, true);
 				LocalDB.updateCurCar(curCarIdx);
 				updateCarIdx(curCarIdx, false, false);
-				totalGold.setNum(LocalDB.gold);
+				totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 			} else {
 				// When paymentBuying is false, nothing is shown. The car index is only kept in the
 				// static buyCarIdx for other code to read.
@@ -397,10 +397,10 @@ public class Shop : MonoBehaviour {
 			break;
 		case "WeaponGoldBuy":
 			AudioPlayer.instance.playSound(SoundType.BtnNet);
-			totalGold.setNum(LocalDB.gold);
-			if (LocalDB.gold >= Global.WEAPON_GOLD_PRICE[curWeaponIdx] - GOLD_OFFSET) {
+			totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
+			if (LocalDB.gold >= Global.WEAPON_GOLD_PRICE[curWeaponIdx]) {
 				LocalDB.updateGold(-(Global.WEAPON_GOLD_PRICE[curWeaponIdx] - GOLD_OFFSET));
-				totalGold.setNum(LocalDB.gold);
+				totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 				LocalDB.updateWeaponUnlocked(curWeaponIdx, true);
 				LocalDB.updateCurWeapon(curWeaponIdx);
 				updateWeaponIdx(curWeaponIdx, false, false);
@@ -422,12 +422,12 @@ public class Shop : MonoBehaviour {
 			int initWeaponLevel = LocalDB.weaponLevel[curWeaponIdx];
 			if (initWeaponLevel < 5) {
 				int price = 0;
-				totalGold.setNum(LocalDB.gold);
-				if (LocalDB.gold >= price) {
+				totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
+				if (LocalDB.gold - GOLD_OFFSET >= price) {
 					LocalDB.updateGold(-price);
 					LocalDB.updateWeaponLevel(curWeaponIdx, initWeaponLevel + 1);
 					updateWeaponIdx(curWeaponIdx, false, false);
-					totalGold.setNum(LocalDB.gold);
+					totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 				} else {
 					((IMessage)Facade.Instance).SendNotification(Notification.OpenNoGold);
 				}
@@ -441,10 +441,10 @@ public class Shop : MonoBehaviour {
 			break;
 		case "MagnetBuy":
 			AudioPlayer.instance.playSound(SoundType.BtnNet);
-			totalGold.setNum(LocalDB.gold);
-			if (LocalDB.gold >= Global.MAGNET_PRICE[0] - GOLD_OFFSET) {
+			totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
+			if (LocalDB.gold >= Global.MAGNET_PRICE[0]) {
 				LocalDB.updateGold(-(Global.MAGNET_PRICE[0] - GOLD_OFFSET));
-				totalGold.setNum(LocalDB.gold);
+				totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 				LocalDB.updateMagnet(1);
 				updatePropNums();
 			} else {
@@ -453,10 +453,10 @@ public class Shop : MonoBehaviour {
 			break;
 		case "ShieldBuy":
 			AudioPlayer.instance.playSound(SoundType.BtnNet);
-			totalGold.setNum(LocalDB.gold);
-			if (LocalDB.gold >= Global.SHIELD_PRICE[0] - GOLD_OFFSET) {
+			totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
+			if (LocalDB.gold >= Global.SHIELD_PRICE[0]) {
 				LocalDB.updateGold(-(Global.SHIELD_PRICE[0] - GOLD_OFFSET));
-				totalGold.setNum(LocalDB.gold);
+				totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 				LocalDB.updateShield(1);
 				updatePropNums();
 			} else {
@@ -465,11 +465,11 @@ public class Shop : MonoBehaviour {
 			break;
 		case "BoxBuy":
 			AudioPlayer.instance.playSound(SoundType.BtnNet);
-			totalGold.setNum(LocalDB.gold);
-			if (LocalDB.gold >= Global.BOX_OPEN_PRICE - GOLD_OFFSET) {
+			totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
+			if (LocalDB.gold >= Global.BOX_OPEN_PRICE) {
 				((IMessage)Facade.Instance).SendNotification(Notification.OpenSlot);
 				LocalDB.updateGold(-(Global.BOX_OPEN_PRICE - GOLD_OFFSET));
-				totalGold.setNum(LocalDB.gold);
+				totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 			} else {
 				((IMessage)Facade.Instance).SendNotification(Notification.OpenNoGold);
 			}
@@ -930,7 +930,7 @@ public class Shop : MonoBehaviour {
 	public void updatePropNums () {
 		// Does nothing unless the prop tab is showing.
 		if (_curTab == PROP_TAB) {
-			totalGold.setNum(LocalDB.gold);
+			totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 			magnetProp.Find("BagNum").GetComponent<UILabel>().text = LocalDB.magnetCount.ToString();
 			shieldProp.Find("BagNum").GetComponent<UILabel>().text = LocalDB.shieldCount.ToString();
 		}

@@ -1,0 +1,170 @@
+using System.Linq;
+using MobileEngine.Patterns;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+	static int num(string tail)
+	{
+		return Play.find(tail).GetComponent<AnimNum>().curNum();
+	}
+
+	static void key(string name)
+	{
+		Program.run(new[] { "key", name });
+	}
+
+	static void call(string tail, string method)
+	{
+		Program.run(new[] { "call", tail, method });
+	}
+
+	[Fact]
+	public void ShopSellsForGoldSelectsUpgradesShowsTheBankAndGoesBack()
+	{
+		Play.start("Shop");
+		Play.wait(1f);
+		Play.click("Shop/PropBtn");
+		Play.click("Shop/PropContent/Magnet/MagnetBuy");
+		Assert.True(Play.shown("Anchor/Popup/GoldNoEnough"));
+		Assert.Equal("1", Play.label("Magnet/BagNum"));
+		Play.click("GoldNoEnough/Back");
+
+		LocalDB.updateGold(44000);
+		Play.click("Magnet/MagnetBuy");
+		Assert.Equal("2", Play.label("Magnet/BagNum"));
+		Assert.Equal(43700, num("TotalGold/GoldNum"));
+		Play.click("Shop/CarBtn");
+		Play.wait(1f);
+		Play.click("CarWeaponCommon/RightSign");
+		Assert.Equal(3000, num("CarGoldBuy/GoldNum"));
+		Play.click("Shop/CarGoldBuy");
+		Assert.True(LocalDB.carUnlocked[1]);
+		Assert.Equal(1, LocalDB.curCarIdx);
+		Play.wait(1f);
+		Play.click("CarWeaponCommon/LeftSign");
+		Play.click("Shop/CarSelect");
+		Assert.Equal(0, LocalDB.curCarIdx);
+
+		Play.click("Shop/WeaponBtn");
+		Play.wait(1f);
+		Play.click("CarWeaponCommon/RightSign");
+		Play.click("Shop/WeaponGoldBuy");
+		Play.click("WeaponUpgrade/UpgradeBtn");
+		Assert.Equal(1, LocalDB.curWeaponIdx);
+		Assert.Equal(1, LocalDB.weaponLevel[1]);
+		Assert.Equal(700, num("TotalGold/GoldNum"));
+		Play.click("Shop/BankBtn");
+		Assert.Equal(37500, num("BankContent/Item2/GoldNum"));
+
+		Play.click("Shop/Back");
+		Play.wait(0.6f);
+		Assert.Equal("MainMenuUI", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ShopReturnsToTheSceneItWasOpenedFrom()
+	{
+		Play.start("MainMenuUI");
+		Facade.Instance.SendNotification(Notifications.SHOW_SHOP);
+		Play.wait(0.6f);
+		Assert.Equal("Shop", Application.loadedLevelName);
+		Play.wait(0.5f);
+		key("Escape");
+		Play.wait(0.6f);
+		Assert.Equal("MainMenuUI", Application.loadedLevelName);
+
+		Global.shopFromScene = "SelectLevelUI";
+		Play.restart("Shop");
+		Play.wait(0.5f);
+		key("Escape");
+		Play.wait(0.6f);
+		Assert.Equal("SelectLevelUI", Application.loadedLevelName);
+		Global.shopFromScene = Global.MAIN_MENU_SCENE;
+	}
+
+	[Fact]
+	public void SlotSpinsOnceAndPaysOneReward()
+	{
+		Play.start("Shop");
+		LocalDB.updateGold(300);
+		Play.wait(1f);
+		Play.click("Shop/PropBtn");
+		Play.click("SlotBox/BoxBuy");
+		Assert.True(Play.shown("Anchor/Popup/SlotDlg"));
+		Assert.Equal(0, num("TotalGold/GoldNum"));
+		int magnet = LocalDB.magnetCount, shield = LocalDB.shieldCount, gold = LocalDB.gold;
+		Play.wait(0.6f);
+		Play.click("SlotDlg/StartGo");
+		Play.wait(1f);
+		Play.click("SlotDlg/StartGo");
+		Play.wait(12f);
+		Assert.False(Play.shown("Anchor/Popup/SlotDlg"));
+		string paid = (LocalDB.magnetCount - magnet) + " " + (LocalDB.shieldCount - shield) + " " + (LocalDB.gold - gold);
+		Assert.Contains(paid, new[] { "2 0 0", "1 0 0", "0 2 0", "0 1 0", "0 0 5000", "0 0 1000", "0 0 500", "0 0 100" });
+		Assert.Equal(LocalDB.gold - LocalDB.SALT, num("TotalGold/GoldNum"));
+		Assert.Equal(LocalDB.magnetCount.ToString(), Play.label("Magnet/BagNum"));
+		Assert.DoesNotContain(Player.SceneObjects(), g => g.name.StartsWith("Item") && g.name.EndsWith("(Clone)"));
+	}
+
+	static GameObject[] bombs()
+	{
+		return Player.SceneObjects().Where(g => g.name.StartsWith("TomatoBomb")).ToArray();
+	}
+
+	[Fact]
+	public void MenuBackdropScrollsWandersAndDropsBombsBehindTheMenu()
+	{
+		Play.start("MainMenuUI");
+		Transform run = Play.find("MenuRun").transform;
+		Vector3 road = run.Find("Road").localPosition, car = run.Find("Car").localPosition, boss = run.Find("Boss").localPosition;
+		Play.wait(1f);
+		Play.click("MainMenu/About");
+		Assert.True(Play.shown("Anchor/Popup/About"));
+		Assert.NotEqual(road, run.Find("Road").localPosition);
+		Assert.NotEqual(car, run.Find("Car").localPosition);
+		Assert.NotEqual(boss, run.Find("Boss").localPosition);
+		Assert.Empty(bombs());
+		Play.wait(1.2f);
+		GameObject bomb = Assert.Single(bombs());
+		Assert.StartsWith("Point", bomb.transform.parent.name);
+		Play.wait(2f);
+		Assert.True(bomb == null);
+		Assert.Single(bombs());
+	}
+
+	[Fact]
+	public void ExitDlgNoClosesAndYesQuitsAfterAMoment()
+	{
+		Play.start("MainMenuUI");
+		call("Anchor/Popup/ExitDlg", "Show");
+		Assert.True(Play.shown("Anchor/Popup/ExitDlg"));
+		Play.click("ExitDlg/No");
+		Assert.False(Play.shown("Anchor/Popup/ExitDlg"));
+		call("Anchor/Popup/ExitDlg", "Show");
+		Play.click("ExitDlg/Yes");
+		Play.wait(0.2f);
+		Assert.False(Player.QuitRequested);
+		Play.wait(0.2f);
+		Assert.True(Player.QuitRequested);
+	}
+
+	[Fact]
+	public void ShopGiftDialogAndGiftBoxOpenAndClose()
+	{
+		Play.start("Shop");
+		Play.wait(0.5f);
+		call("Anchor/Popup/GiftDlg", "Show");
+		Play.click("GiftDlg/Buy");
+		Assert.True(Play.shown("Anchor/Popup/GiftDlg"));
+		Play.click("GiftDlg/Cancel");
+		Assert.False(Play.shown("Anchor/Popup/GiftDlg"));
+		call("Shop/GiftBox", "show");
+		Play.click("GiftBox/Box");
+		Play.wait(0.3f);
+		Assert.Equal(Vector3.one, Play.find("Shop/GiftBox").transform.localScale);
+		call("Shop/GiftBox", "hide");
+		Assert.False(Play.shown("Shop/GiftBox"));
+	}
+}
