@@ -26,5 +26,6 @@ public static partial class Scenes
 		hud.Find("Percent/Shade/Line/End").localPosition = new Vector3(0, -200, 0);
 		row(hud.Find("RandTool"), "Tool", 0, 5);
 		popups("PauseDlg", "CompleteDlg", "FailedDlg", "Loading", "ReviveDlg", "EndLoading", "PropBuy", "GoldNotEnough", "Help", "GiftBag");
+		raceDialogs();
 	}
 }

@@ -76,7 +76,7 @@ public static partial class Scenes
 		Transform popup = popups("Loading", "EndLoading", "Setting", "Everyday", "VIP", "GoldNotEnough", "Lottery", "About", "ExitDlg");
 		everyday(popup.Find("Everyday"));
 		lottery(popup, popup.Find("VIP"), popup.Find("GoldNotEnough"));
-		popup.Find("ExitDlg").gameObject.AddComponent<ExitDlg>().gameObject.SetActive(false);
+		popup.Find("ExitDlg").gameObject.AddComponent<ExitDlg>().Hide();
 		menuRun();
 	}
 

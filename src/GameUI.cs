@@ -309,6 +309,7 @@ public class GameUI : MonoBehaviour {
 		Transform tempTrans = trans.Find("Magnet");
 		magnetNum = tempTrans.Find("Num").GetComponent<UILabel>();
 		magnetTimeBar = tempTrans.Find("BG1").GetComponent<UISprite>();
+		magnetBg = tempTrans.Find("BG").GetComponent<UISprite>();
 		tempTrans = trans.Find("Shield");
 		shieldNum = tempTrans.Find("Num").GetComponent<UILabel>();
 		shieldTimeBar = tempTrans.Find("BG1").GetComponent<UISprite>();

@@ -167,4 +167,88 @@ public class ShopTests
 		call("Shop/GiftBox", "hide");
 		Assert.False(Play.shown("Shop/GiftBox"));
 	}
+
+	/// <summary>
+	/// Level 0_1, which has no help pages, with 10000 gold, past its countdown.
+	/// </summary>
+	static void race()
+	{
+		typeof(SelectLevel).Assembly.GetType("LevelItem").GetField("clickedItemName").SetValue(null, "0_1");
+		SelectLevel.taskIds = new[] { 5, 4, 3 };
+		SelectLevel.taskNums = new[] { -1, 10, 3 };
+		Play.start("Game");
+		LocalDB.updateGold(10000);
+		Play.wait(4.4f);
+		Assert.True(PlayerCar.isReady);
+	}
+
+	[Fact]
+	public void MagnetAndShieldOffersSellPacksUseOneAndResume()
+	{
+		race();
+		call("Anchor/Popup/MagnetNoEnough", "Show");
+		Assert.True(PlayerCar.paused);
+		Assert.Equal(1500, num("MagnetNoEnough/Buy2/GoldNum2"));
+		Play.click("MagnetNoEnough/Buy2");
+		Assert.Equal(8500, LocalDB.gold - LocalDB.SALT);
+		Assert.Equal(5, LocalDB.magnetCount);
+		Assert.Equal("X5", Play.label("GameUI/Magnet/Num"));
+		Assert.True(PlayerCar.magnetState);
+		Assert.False(PlayerCar.paused);
+
+		call("Anchor/Popup/ShieldNoEnough", "Show");
+		Play.click("ShieldNoEnough/Buy1");
+		Assert.Equal(7700, LocalDB.gold - LocalDB.SALT);
+		Assert.Equal(1, LocalDB.shieldCount);
+		Assert.True(PlayerCar.shieldState);
+		call("Anchor/Popup/ShieldNoEnough", "Show");
+		Play.click("ShieldNoEnough/Close");
+		Assert.False(Play.shown("Anchor/Popup/ShieldNoEnough"));
+		Assert.False(PlayerCar.paused);
+
+		LocalDB.updateGold(-7700);
+		call("Anchor/Popup/MagnetNoEnough", "Show");
+		Play.click("MagnetNoEnough/Buy3");
+		Assert.Equal(5, LocalDB.magnetCount);
+		Assert.True(Play.shown("Anchor/Popup/GoldNotEnough"));
+	}
+
+	[Fact]
+	public void ReviewLeadsToTheCompleteDialogAndHelpPagesTurnAndClose()
+	{
+		race();
+		call("Anchor/Popup/ReviewDlg", "Show");
+		Assert.StartsWith("THX", Play.label("ReviewDlg/Tips"));
+		Play.click("ReviewDlg/Yes");
+		Assert.False(Play.shown("Anchor/Popup/ReviewDlg"));
+		Assert.True(Play.shown("Anchor/Popup/CompleteDlg"));
+
+		race();
+		call("Anchor/Popup/AllHelp", "Show");
+		Assert.True(PlayerCar.paused);
+		Assert.Equal("1/16", Play.label("AllHelp/Page"));
+		Play.wait(0.6f);
+		Play.click("AllHelp/Right");
+		Assert.Equal("2/16", Play.label("AllHelp/Page"));
+		Play.click("AllHelp/Close");
+		Assert.False(Play.shown("Anchor/Popup/AllHelp"));
+		Assert.False(PlayerCar.paused);
+		call("Anchor/Popup/AllHelp", "Show");
+		Play.wait(0.6f);
+		key("Escape");
+		Assert.False(Play.shown("Anchor/Popup/AllHelp"));
+	}
+
+	[Fact]
+	public void HelpPagesWrapAtBothEnds()
+	{
+		race();
+		call("Anchor/Popup/AllHelp", "Show");
+		Play.click("AllHelp/Left");
+		Assert.Equal("16/16", Play.label("AllHelp/Page"));
+		Assert.Equal(Global.HELP_ICON_FRAME[15], Play.find("AllHelp/Icon").GetComponent<UISpriteAnimation>().currentFrame);
+		Play.click("AllHelp/Right");
+		Assert.Equal("1/16", Play.label("AllHelp/Page"));
+		Assert.Equal(0, Play.find("AllHelp/Detail").GetComponent<UISpriteAnimation>().currentFrame);
+	}
 }
