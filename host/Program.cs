@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using MobileEngine.Patterns;
 using UnityEngine;
 
 /// <summary>
@@ -83,8 +82,6 @@ public static class Program
 				Player.Frame();
 				break;
 			case "load":
-				// A fresh player: the mediators of the scene left behind are gone.
-				Facade.Instance.Init();
 				Player.LoadScene(words[1]);
 				Player.Frame();
 				break;
