@@ -38,6 +38,7 @@ public class ShopTests
 		Play.click("Shop/CarBtn");
 		Play.wait(1f);
 		Play.click("CarWeaponCommon/RightSign");
+		Assert.True(Play.find("CarContent/Car1").GetComponent<AutoRotate>().enabled);
 		Assert.Equal(3000, num("CarGoldBuy/GoldNum"));
 		Play.click("Shop/CarGoldBuy");
 		Assert.True(LocalDB.carUnlocked[1]);
