@@ -140,6 +140,9 @@ public static class Program
 			UILabel label = g.GetComponents<UILabel>().FirstOrDefault();
 			if (label != null && !string.IsNullOrEmpty(label.text))
 				Console.WriteLine("  " + path(g.transform) + " = " + label.text);
+			AnimNum num = g.GetComponents<AnimNum>().FirstOrDefault();
+			if (num != null)
+				Console.WriteLine("  " + path(g.transform) + " = " + num.curNum());
 			if (g.GetComponents<BasePopupUI>().Length > 0)
 				Console.WriteLine("  popup open: " + path(g.transform));
 		}
