@@ -80,11 +80,9 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The race's dialogs that no code opens, under its popup root, each with a backdrop sprite and
-	/// first hidden as the wiring that opens them would: the magnet and shield offers, whose
-	/// spinning models stand before a camera of their own, the review thanks and the help pages,
-	/// one for each of Global.HELP_ICON_FRAME. Nothing in the race hides the loading cover, so it
-	/// starts hidden.
+	/// The race's dialogs that no code opens, under its popup root, first hidden as the wiring that
+	/// opens them would: the magnet and shield offers, whose spinning models stand before a camera of
+	/// their own, the review thanks and the help pages, one for each of Global.HELP_ICON_FRAME.
 	/// </summary>
 	static void raceDialogs(Transform popup)
 	{
