@@ -17,22 +17,6 @@ public class MainMenuTests
 		Play.wait(2.2f);
 	}
 
-	static string output(Action act)
-	{
-		TextWriter old = Console.Out;
-		StringWriter text = new StringWriter();
-		Console.SetOut(text);
-		try
-		{
-			act();
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return text.ToString();
-	}
-
 	[Fact]
 	public void StartPlaysMusicAndOpensPlayAfterTwoSecondsWithTheDailyReward()
 	{
@@ -77,7 +61,7 @@ public class MainMenuTests
 	public void MoreGameOpensTheMoreGamesAddress()
 	{
 		startClaimed();
-		Assert.Contains("OpenURL: " + Global.moreUrl, output(() => Play.click("MainMenu/MoreGame")));
+		Assert.Contains("OpenURL: " + Global.moreUrl, Play.output(() => Play.click("MainMenu/MoreGame")));
 	}
 
 	[Fact]
@@ -205,7 +189,7 @@ public class MainMenuTests
 		Play.click("VIP/Close");
 		Assert.False(VIPDlg.isShow);
 		Play.click("Everyday/VIPButton");
-		Assert.Contains("PayFailed, 9", output(() => Play.click("VIP/Button")));
+		Assert.Contains("PayFailed, 9", Play.output(() => Play.click("VIP/Button")));
 		Assert.False(VIPDlg.isShow);
 		Assert.False(LocalDB.vipState);
 

@@ -65,6 +65,25 @@ public static class Play
 		return find(tail).GetComponent<UILabel>().text;
 	}
 
+	/// <summary>
+	/// What the game prints while act runs: log lines, sounds, ads, billing.
+	/// </summary>
+	public static string output(System.Action act)
+	{
+		System.IO.TextWriter old = System.Console.Out;
+		StringWriter text = new StringWriter();
+		System.Console.SetOut(text);
+		try
+		{
+			act();
+		}
+		finally
+		{
+			System.Console.SetOut(old);
+		}
+		return text.ToString();
+	}
+
 	public static bool shown(string tail)
 	{
 		return find(tail).activeInHierarchy;

@@ -14,22 +14,6 @@ using Xunit;
 /// </summary>
 public class ToolsTests
 {
-	static string log(Action run)
-	{
-		TextWriter was = Console.Out;
-		StringWriter text = new StringWriter();
-		Console.SetOut(text);
-		try
-		{
-			run();
-		}
-		finally
-		{
-			Console.SetOut(was);
-		}
-		return text.ToString();
-	}
-
 	static GameObject child(GameObject parent, string name, Vector3 position)
 	{
 		GameObject go = parent.transform.Find(name).gameObject;
@@ -108,11 +92,11 @@ public class ToolsTests
 		tools.transform.Find("Coin");
 		tools.transform.Find("Box/Coin");
 		tools.AddComponent<ObjCount>().objName = "Coin";
-		Assert.Contains("Coin.count: 2", log(Player.Frame));
+		Assert.Contains("Coin.count: 2", Play.output(Player.Frame));
 
 		Test test = tools.AddComponent<Test>();
 		test.enabled = true;
-		string text = log(Player.Frame);
+		string text = Play.output(Player.Frame);
 		Assert.Contains("TotalSeconds.TimeStamp: ", text);
 		Assert.Contains("Reverse: ", text);
 		Assert.False(test.enabled);
@@ -299,7 +283,7 @@ public class ToolsTests
 			foreach (string name in new[] { "Road2_1-3", "Bridge-1-2", "End" })
 				roads.transform.Find(name);
 			roads.AddComponent<ExportInfo>();
-			Assert.Contains("End, is not split", log(Player.Frame));
+			Assert.Contains("End, is not split", Play.output(Player.Frame));
 			List<JsonData> scene = JsonMapper.ToObject<List<JsonData>>(File.ReadAllText("Assets/Resources/Data/Scene/Scene0_1.txt"));
 			Assert.Equal(new[] { "Road2_1", "Bridge", "End" }, scene.Select(d => (string)d["name"]));
 		}
@@ -318,13 +302,13 @@ public class ToolsTests
 		UISprite sprite = ui.transform.Find("Icon").gameObject.AddComponent<UISprite>();
 		UpdateUISprite update = new GameObject("Tools").AddComponent<UpdateUISprite>();
 		update.depthAdd = 5;
-		Assert.Contains("Error: must assigned exist root", log(Player.Frame));
+		Assert.Contains("Error: must assigned exist root", Play.output(Player.Frame));
 		update.root = ui.transform;
 		update.enabled = true;
-		Assert.Contains("Error: must assigned UIAtlas first", log(Player.Frame));
+		Assert.Contains("Error: must assigned UIAtlas first", Play.output(Player.Frame));
 		update.atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
 		update.enabled = true;
-		Assert.Contains("Error: must assigned UIFont first", log(Player.Frame));
+		Assert.Contains("Error: must assigned UIFont first", Play.output(Player.Frame));
 		Assert.Null(sprite.atlas);
 		Assert.Equal(0, sprite.depth);
 	}
