@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Boss : MonoBehaviour
+public class Boss : BossItem
 {
 	#region The static variables for Animator's State
 
@@ -76,12 +76,20 @@ public class Boss : MonoBehaviour
 
 	/// <summary>
 	/// The hit is skipped while the car is already flashing, so one contact cannot cost life
-	/// repeatedly.
+	/// repeatedly. The car's bullets take blood; at zero the death check runs on the next step.
 	/// </summary>
 	void OnCollisionEnter (Collision info)
 	{
 		if (!PlayerCar.flashState && info.transform.name.Equals ("Car")) {
 			PlayerCar.instance.flashCar (lossLife);
+		} else if (info.transform.name.Equals ("Bullet") && blood > 0) {
+			blood -= Bullet.damage;
+			GameUI.instance.updateBossLifeBar (blood / initBlood);
+			if (blood <= 0) {
+				canAttack = false;
+				attackTime = attackInterval;
+				curAttackCount = totalAttackCount;
+			}
 		}
 	}
 
@@ -228,6 +236,9 @@ public class Boss : MonoBehaviour
 						dying = true;
 						dyingTime = 0;
 						playAnim (ANIM_STATE.die.ToString ());
+						BossItem.bossDie = true;
+						GameUI.instance.bossDie ();
+						LocalDB.updateKilledBoss (true);
 						if (bossType == BOSS_TYPE.BigMouth) {
 							AudioPlayer.instance.playSound (20);
 						} else {
@@ -302,15 +313,21 @@ public class Boss : MonoBehaviour
 		}
 	}
 
-	public void reset ()
+	public override void reset (bool revive)
 	{
 		trans = transform;
+		fireTipPos = ballPosTrans = trans.Find ("BallPos");
+		// A revive keeps the blood already taken.
+		if (!revive) {
+			initBlood = blood = new int[] {Global.BOSS_0_9_BLOOD, Global.BOSS_1_9_BLOOD, Global.BOSS_2_9_BLOOD, Global.BOSS_3_9_BLOOD} [SelectLevel.curBigLevel];
+		}
 		Item curBoss = trans.GetComponent<Item> ();
 		if (curBoss != null) {
 			curBoss.enabled = false;
 		}
-		// Must run before playAnim, which uses anim.
-		anim = trans.animation;
+		// Must run before playAnim, which uses anim. The clips sit on Body, whose BossNAnimEvent
+		// relays their events to this root.
+		anim = trans.Find ("Body").animation;
 		playAnim (ANIM_STATE.run.ToString ());
 
 		Vector3 pos = PlayerCar.instance.trans.position;

@@ -919,7 +919,7 @@ public class Game : MonoBehaviour
     /**Boss 被消灭*/
     public void bossDie()
     {
-       
+        Facade.Instance.SendNotification(6);
     }
 	/// <summary>
 	/// With normal false, a pooled item is handed out without being added to the active list, so

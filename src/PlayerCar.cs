@@ -2342,6 +2342,8 @@ public class PlayerCar : MonoBehaviour
 	
 	public void bossDie()
 	{
+		recycleBoss();
+		Game.instance.bossDie();
 	}
 	
 	
