@@ -229,8 +229,8 @@ public class Boss : BossItem
 			} else {
 				attackTime += Time.fixedDeltaTime;
 				if (attackTime > attackInterval) {
-					// The fight ends only after the full attack count and a final interval have
-					// passed.
+					// The fight ends after the full attack count and a final interval have passed,
+					// or on the step after the blood runs out.
 					if (curAttackCount >= totalAttackCount) {
 						anim.Stop ();
 						dying = true;
@@ -332,7 +332,8 @@ public class Boss : BossItem
 
 		Vector3 pos = PlayerCar.instance.trans.position;
 		pos.x = 0;
-		// Starts high above the road behind the car so FixedUpdate can drop it in.
+		// Starts high above the road normalDis behind the car (ahead when negative) so
+		// FixedUpdate can drop it in.
 		pos.y = 30;
 		pos.z -= normalDis;
 		trans.position = pos;

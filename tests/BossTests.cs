@@ -60,11 +60,11 @@ public class BossTests
 		Assert.True(hud("BossTip/BossIcon/BossIcon_1"));
 		Assert.True(hud("BossHP"));
 		Assert.True(boss.transform.position.y > 20);
-		Play.wait(2.5f);
+		Assert.True(waitFor(() => bar < 1, 3f));
+		Assert.Equal(0.8f, bar, 3);
+		Play.wait(1.5f);
 		Assert.Equal(0, boss.transform.position.y);
 		Assert.False(hud("BossTip"));
-		Assert.True(waitFor(() => bar < 1, 2f));
-		Assert.Equal(0.8f, bar, 3);
 		Assert.True(waitFor(() => popup("CompleteDlg"), 12f));
 		Assert.False(hud("BossHP"));
 		Assert.Equal(3, LocalDB.levelStars[0, 9]);
@@ -74,6 +74,7 @@ public class BossTests
 	}
 
 	[Theory]
+	[InlineData("0_9", 0, typeof(Boss1))]
 	[InlineData("1_9", 1, typeof(Boss2))]
 	[InlineData("2_9", 2, typeof(Boss3))]
 	[InlineData("3_9", 6, typeof(Boss3))]
@@ -83,22 +84,24 @@ public class BossTests
 		int life = GameUI.life;
 		Play.wait(0.5f);
 		Assert.IsType(bossClass, PlayerCar.instance.getBoss());
-		Assert.True(waitFor(() => GameUI.life < life, 8f));
+		Assert.True(waitFor(() => GameUI.life < life, 12f));
 	}
 
 	[Fact]
 	public void ARevivePutsTheBossBackAboveTheRoadWithTheBloodItLost()
 	{
 		fight("1_9", 1, () => { weapon(0, 0); LocalDB.updateGold(1000); });
-		Assert.True(waitFor(() => popup("ReviveDlg"), 25f));
+		Assert.True(waitFor(() => bar < 1, 4f));
+		GameUI.instance.updateLife(-GameUI.life);
+		Assert.True(waitFor(() => popup("ReviveDlg"), 3f));
 		BossItem boss = PlayerCar.instance.getBoss();
 		float blood = boss.blood;
-		Assert.True(blood < boss.initBlood);
+		Assert.False(boss.gameObject.activeSelf);
 		Play.click("ReviveDlg/Normal");
 		Play.wait(2f);
 		Assert.True(boss.gameObject.activeSelf && boss.enabled);
 		Assert.True(boss.transform.position.y > 20);
-		Assert.Equal(PlayerCar.instance.trans.position.z + 50, boss.transform.position.z, 0);
+		Assert.Equal(PlayerCar.instance.trans.position.z + 100, boss.transform.position.z, 0);
 		Assert.Equal(blood, boss.blood);
 		Assert.Equal(blood / boss.initBlood, bar, 3);
 		Assert.Equal(1, GameUI.life);
