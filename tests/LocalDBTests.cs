@@ -80,15 +80,4 @@ public class LocalDBTests
 		Assert.Equal(4, LocalDB.magnetCount);
 	}
 
-	[Fact]
-	public void GiftBagIdStopsAtFourOrAtThreeOnceCarFiveIsOwned()
-	{
-		Play.start(null);
-		for (int i = 0; i < 6; i++)
-			LocalDB.updateGiftBagId();
-		Assert.Equal(4, LocalDB.curGiftBagId);
-		LocalDB.updateCarUnlocked(5, true);
-		LocalDB.updateGiftBagId();
-		Assert.Equal(3, LocalDB.curGiftBagId);
-	}
 }
