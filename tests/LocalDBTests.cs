@@ -79,5 +79,4 @@ public class LocalDBTests
 		LocalDB.updateMagnet(1);
 		Assert.Equal(4, LocalDB.magnetCount);
 	}
-
 }
