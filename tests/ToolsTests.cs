@@ -42,15 +42,31 @@ public class ToolsTests
 		Assert.Equal(0, music.transform.Find("Slider").GetComponent<UISpriteAnimation>().currentFrame);
 	}
 
-	[Fact]
-	public void ExportInfoWritesALevelThatGameReadsBack()
+	/// <summary>
+	/// ExportInfo writes under the working folder, so its tests run in a scratch one.
+	/// </summary>
+	static void inScratchFolder(Action run)
 	{
-		Play.start("MainMenuUI");
 		string was = Directory.GetCurrentDirectory();
 		string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 		Directory.CreateDirectory(dir);
 		Directory.SetCurrentDirectory(dir);
 		try
+		{
+			run();
+		}
+		finally
+		{
+			Directory.SetCurrentDirectory(was);
+			Directory.Delete(dir, true);
+		}
+	}
+
+	[Fact]
+	public void ExportInfoWritesALevelThatGameReadsBack()
+	{
+		Play.start("MainMenuUI");
+		inScratchFolder(() =>
 		{
 			GameObject level = new GameObject("3_5");
 			GameObject roads = level.transform.Find("Roads").gameObject;
@@ -76,12 +92,7 @@ public class ToolsTests
 			Assert.Equal("Sugar", (string)prop["name"]);
 			Assert.Equal(2, (int)prop["id"]);
 			Assert.Equal(new[] { 150f, 0f, 1f, 50f, 0f, 0f, 0f, 1f, 1f, 1f }, new[] { "triDis", "x", "y", "z", "aX", "aY", "aZ", "sX", "sY", "sZ" }.Select(k => (float)(double)prop[k]));
-		}
-		finally
-		{
-			Directory.SetCurrentDirectory(was);
-			Directory.Delete(dir, true);
-		}
+		});
 	}
 
 	[Fact]
@@ -273,11 +284,7 @@ public class ToolsTests
 	public void ExportInfoKeepsTheNameBeforeTheFirstDash()
 	{
 		Play.start("MainMenuUI");
-		string was = Directory.GetCurrentDirectory();
-		string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-		Directory.CreateDirectory(dir);
-		Directory.SetCurrentDirectory(dir);
-		try
+		inScratchFolder(() =>
 		{
 			GameObject roads = new GameObject("0_1").transform.Find("Roads").gameObject;
 			foreach (string name in new[] { "Road2_1-3", "Bridge-1-2", "End" })
@@ -286,12 +293,7 @@ public class ToolsTests
 			Assert.Contains("End, is not split", Play.output(Player.Frame));
 			List<JsonData> scene = JsonMapper.ToObject<List<JsonData>>(File.ReadAllText("Assets/Resources/Data/Scene/Scene0_1.txt"));
 			Assert.Equal(new[] { "Road2_1", "Bridge", "End" }, scene.Select(d => (string)d["name"]));
-		}
-		finally
-		{
-			Directory.SetCurrentDirectory(was);
-			Directory.Delete(dir, true);
-		}
+		});
 	}
 
 	[Fact]
