@@ -28,6 +28,7 @@ public static partial class Scenes
 		Transform popup = popups("PauseDlg", "CompleteDlg", "FailedDlg", "Loading", "ReviveDlg", "EndLoading", "PropBuy", "GoldNotEnough", "Help", "GiftBag",
 			"MagnetNoEnough", "ShieldNoEnough", "ReviewDlg", "AllHelp");
 		popup.Find("Loading").gameObject.SetActive(false);
+		row(popup.Find("GiftBag/Gifts"), "GiftBag", 0, 4);
 		raceDialogs(popup);
 	}
 }

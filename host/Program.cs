@@ -31,8 +31,10 @@ public static class Program
 				Console.WriteLine("Error: " + e.Message);
 			}
 		}
-		// Closing the player destroys the scene, so OnDestroy handlers save as they do on a phone.
+		// Closing the player destroys the scene, so OnDestroy handlers save as they do on a phone,
+		// and writes the preferences out, as Unity does on quitting.
 		Player.Reset();
+		PlayerPrefs.Save();
 	}
 
 	public static void run(string[] words)

@@ -258,6 +258,7 @@ public class LoginRewardDlg : BasePopupUI {
                         default:
                             break;
                     }
+                    LocalDB.updateVipDay();
                 }
 
                 // The claim is marked and saved before the animation starts, so closing early

@@ -165,18 +165,26 @@ public class MainMenuTests
 	{
 		Play.start(null);
 		PlayerPrefs.SetInt("vipState_", 1);
-		PlayerPrefs.SetInt("vipDay_", 4);
+		PlayerPrefs.SetInt("vipDay_", 7);
 		LocalDB.save();
 		Play.restart("MainMenuUI");
 		Play.wait(2.2f);
 		Play.click("Everyday/Get");
-		Assert.Equal(LocalDB.SALT + 200, LocalDB.gold);
+		Assert.Equal(LocalDB.SALT + 1000, LocalDB.gold);
 		Assert.True(Play.shown("Everyday/Day_VIP/Getted"));
 		// A tap on the reward swaps to the VIP icon first, the next one closes.
 		Play.click("Everyday/Reward");
-		Assert.True(Play.shown("Everyday/Reward/VipIcon/Icon_4"));
+		Assert.True(Play.shown("Everyday/Reward/VipIcon/Icon_7"));
 		Play.click("Everyday/Reward");
 		Assert.False(Play.shown("Popup/Everyday"));
+
+		// The next day the VIP days are over.
+		PlayerPrefs.SetString("loginDate_", DateTime.Today.AddDays(-1).ToString());
+		LocalDB.save();
+		Play.restart("MainMenuUI");
+		Play.wait(2.2f);
+		Assert.False(LocalDB.vipState);
+		Assert.True(Play.shown("Everyday/VIPButton"));
 	}
 
 	[Fact]

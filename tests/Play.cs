@@ -34,6 +34,8 @@ public static class Play
 			registered = true;
 		}
 		Player.Reset();
+		// The draws each test expects: one known sequence.
+		Random.seed = 12345;
 		PlayerPrefs.Reload();
 		PhoneSdk.payForTest(false);
 		Facade.Instance.Init();

@@ -189,8 +189,25 @@ public class RaceTests
 		Assert.Contains(1, Game.instance.switchItemsId);
 		Play.wait(0.1f);
 		Assert.True(gate.defAnim.isPlaying);
+		steerRight(5.5f);
+		driveTo(170);
+		Assert.Equal(3, GameUI.life);
 		driveTo(225);
 		Assert.True(Play.shown("GameUI/Gum(Clone)"));
+		race("0_2");
+		countdown();
+		steerRight(5.5f);
+		driveTo(170);
+		Assert.Empty(Game.instance.switchItemsId);
+		Assert.Equal(2, GameUI.life);
+	}
+
+	static void steerRight(float x)
+	{
+		Program.run(new[] { "press", "RightBtn" });
+		for (int i = 0; i < 60 && car.position.x < x; i++)
+			Play.wait(0.05f);
+		Program.run(new[] { "release", "RightBtn" });
 	}
 
 	[Fact]
@@ -447,6 +464,8 @@ public class RaceTests
 			{
 				gift = true;
 				Assert.Equal(4, GiftBagDlg.curGiftId);
+				Assert.True(Play.shown("GiftBag/Gifts/GiftBag4"));
+				Assert.False(Play.shown("GiftBag/Gifts/GiftBag0"));
 				Play.find("Anchor/Popup").transform.Find("GiftBag").GetComponent<GiftBagDlg>().Hide();
 			}
 			else

@@ -62,6 +62,13 @@ public class ShopTests
 		Play.click("Shop/Back");
 		Play.wait(0.6f);
 		Assert.Equal("MainMenuUI", Application.loadedLevelName);
+
+		Play.start("MainMenuUI");
+		LocalDB.updateGold(3000);
+		System.Console.SetIn(new System.IO.StringReader("load Shop\nwait 1\nclick Shop/CarBtn\nwait 1\nclick CarWeaponCommon/RightSign\nclick Shop/CarGoldBuy"));
+		Program.Main();
+		Play.restart(null);
+		Assert.True(LocalDB.carUnlocked[1]);
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
-// Stand-in for the Unity 4 engine (UnityEngine): legacy Animation - named clips with a length and events, played against game time.
+// Stand-in for the Unity 4 engine (UnityEngine): legacy Animation - named clips with a length, events and simple
+// curves (a child's local position or rotation from one value to another), played against game time.
 using System;
 using System.Collections.Generic;
 
@@ -10,11 +11,23 @@ namespace UnityEngine
 		public string functionName;
 	}
 
+	// A child's (by path) local position, or local rotation in euler angles, from one value to another over the clip.
+	internal sealed class ClipCurve
+	{
+		public string path;
+		public bool rotation;
+		public Vector3 from;
+		public Vector3 to;
+	}
+
 	public sealed class AnimationClip : Object
 	{
 		public float length = 1f;
 		public bool loop;
+		// WrapMode.ClampForever: the clip holds its last frame and goes on playing.
+		internal bool clampForever;
 		internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+		internal readonly List<ClipCurve> curves = new List<ClipCurve>();
 
 		public AnimationClip() : this("")
 		{
@@ -185,7 +198,7 @@ namespace UnityEngine
 					if (now >= len)
 					{
 						s.time = len;
-						current = null;
+						current = s.clip.clampForever ? s : null;
 					}
 				}
 			}
@@ -210,6 +223,19 @@ namespace UnityEngine
 						s.time = 0f;
 						current = null;
 					}
+				}
+			}
+			foreach (ClipCurve c in s.clip.curves)
+			{
+				Transform t = transform.Find(c.path);
+				Vector3 v = Vector3.Lerp(c.from, c.to, s.normalizedTime);
+				if (c.rotation)
+				{
+					t.localEulerAngles = v;
+				}
+				else
+				{
+					t.localPosition = v;
 				}
 			}
 			foreach (string f in fire)

@@ -459,9 +459,10 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random(12345);
+		// Seeded differently each start, as in Unity; setting seed starts one known sequence.
+		static System.Random rng = new System.Random();
 
-		internal static void Reseed() { rng = new System.Random(12345); }
+		public static int seed { set { rng = new System.Random(value); } }
 
 		// Integer range: min inclusive, max exclusive (min when max <= min).
 		public static int Range(int min, int max)

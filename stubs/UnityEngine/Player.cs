@@ -145,7 +145,6 @@ namespace UnityEngine
 			Time.fixedDeltaTime = 0.02f;
 			Input.Clear();
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
-			Random.Reseed();
 		}
 	}
 
