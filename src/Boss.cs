@@ -75,12 +75,13 @@ public class Boss : BossItem
 	#region Event
 
 	/// <summary>
-	/// The hit is skipped while the car is already flashing, so one contact cannot cost life
-	/// repeatedly. The car's bullets take blood; at zero the death check runs on the next step.
+	/// The hit is skipped while the boss is dying or the car is already flashing, so one contact
+	/// cannot cost life repeatedly. The car's bullets take blood; at zero the death check runs on
+	/// the next step.
 	/// </summary>
 	void OnCollisionEnter (Collision info)
 	{
-		if (!PlayerCar.flashState && info.transform.name.Equals ("Car")) {
+		if (!dying && !PlayerCar.flashState && info.transform.name.Equals ("Car")) {
 			PlayerCar.instance.flashCar (lossLife);
 		} else if (info.transform.name.Equals ("Bullet") && blood > 0) {
 			blood -= Bullet.damage;
@@ -96,7 +97,7 @@ public class Boss : BossItem
 	#endregion
 
 	/// <summary>
-	/// Balls are updated before the dying check so thrown balls keep flying and get recycled during
+	/// Balls still in play are recycled when the death starts, so none is left on the road during
 	/// the death animation.
 	/// </summary>
 	void FixedUpdate ()
@@ -111,7 +112,7 @@ public class Boss : BossItem
 		if (curBall1 != null) {
 			// Hit is checked every step, but a ball is only recycled once it has stopped sliding
 			// sideways.
-			bool ball1Hit = curBall1.checkHit (Game.instance.camBg.position.z);
+			bool ball1Hit = curBall1.checkHit (camTrans.position.z);
 			if (ball1StayAtBoss) {
 				curBall1.transform.position = ballPosTrans.position;
 			} else {
@@ -126,14 +127,14 @@ public class Boss : BossItem
 					}
 				} else {
 					if (ball1Hit) {
-						Game.instance.recycleItem (curBall1);
+						Game.instance.recycleItem (curBall1, true);
 						curBall1 = null;
 						curBall1MovingX = false;
 					} else {
-						// A ball more than 10 units ahead of the camera has passed the player and
+						// A ball less than 10 units ahead of the camera has passed the player and
 						// is recycled.
-						if (curBall1.transform.position.z > camTrans.position.z + 10f) {
-							Game.instance.recycleItem (curBall1);
+						if (curBall1.transform.position.z < camTrans.position.z + 10f) {
+							Game.instance.recycleItem (curBall1, true);
 							curBall1 = null;
 							curBall1MovingX = false;
 						}
@@ -143,7 +144,7 @@ public class Boss : BossItem
 		}
 
 		if (curBall2 != null) {
-			bool ball2Hit = curBall2.checkHit (Game.instance.camBg.position.z);
+			bool ball2Hit = curBall2.checkHit (camTrans.position.z);
 			if (ball2StayAtBoss) {
 				curBall2.transform.position = ballPosTrans.position;
 			} else {
@@ -156,12 +157,12 @@ public class Boss : BossItem
 					}
 				} else {
 					if (ball2Hit) {
-						Game.instance.recycleItem (curBall2);
+						Game.instance.recycleItem (curBall2, true);
 						curBall2 = null;
 						curBall2MovingX = false;
 					} else {
-						if (curBall2.transform.position.z > camTrans.position.z + 10f) {
-							Game.instance.recycleItem (curBall2);
+						if (curBall2.transform.position.z < camTrans.position.z + 10f) {
+							Game.instance.recycleItem (curBall2, true);
 							curBall2 = null;
 							curBall2MovingX = false;
 						}
@@ -235,6 +236,7 @@ public class Boss : BossItem
 						anim.Stop ();
 						dying = true;
 						dyingTime = 0;
+						recycleAllBalls ();
 						playAnim (ANIM_STATE.die.ToString ());
 						BossItem.bossDie = true;
 						GameUI.instance.bossDie ();
@@ -434,13 +436,13 @@ public class Boss : BossItem
 			}
 
 			if (curBall1 != null) {// clear ball1 first
-				Game.instance.recycleItem (curBall1);
+				Game.instance.recycleItem (curBall1, true);
 				curBall1 = null;
 				curBall1MovingX = false;
 			}
 			
 			if (curBall2 != null) {// clear ball2 first
-				Game.instance.recycleItem (curBall2);
+				Game.instance.recycleItem (curBall2, true);
 				curBall2 = null;
 				curBall2MovingX = false;
 			}
@@ -562,10 +564,10 @@ public class Boss : BossItem
 	public void recycleAllBalls ()
 	{
 		if (curBall1 != null) {
-			Game.instance.recycleItem (curBall1);
+			Game.instance.recycleItem (curBall1, true);
 		}
 		if (curBall2 != null) {
-			Game.instance.recycleItem (curBall2);
+			Game.instance.recycleItem (curBall2, true);
 		}
 		curBall1MovingX = curBall2MovingX = false;
 		curBall1 = curBall2 = null;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -73,18 +74,31 @@ public class BossTests
 		Assert.True(LocalDB.isKilledBoss());
 	}
 
-	[Theory]
-	[InlineData("0_9", 0, typeof(Boss1))]
-	[InlineData("1_9", 1, typeof(Boss2))]
-	[InlineData("2_9", 2, typeof(Boss3))]
-	[InlineData("3_9", 6, typeof(Boss3))]
-	public void EachScenesBossAttacksOnItsOwnClipEventsAndCostsLives(string level, int bossTask, Type bossClass)
+	static int balls
 	{
-		fight(level, bossTask, () => { });
+		get { return Player.SceneObjects().Count(g => Global.BOSS_BULLET.Contains(g.name) && g.activeInHierarchy && g.transform.parent == null); }
+	}
+
+	// The weapons shoot 0_9's boss dead with a ball out and 1_9's mid-jump; 2_9's and 3_9's outlast
+	// them and die after their last attack, their balls long passed.
+	[Theory]
+	[InlineData("0_9", 0, typeof(Boss1), 2, 3)]
+	[InlineData("1_9", 1, typeof(Boss2), 1, 5)]
+	[InlineData("2_9", 2, typeof(Boss3), 2, 5)]
+	[InlineData("3_9", 6, typeof(Boss3), 2, 5)]
+	public void EachScenesBossAttacksOnItsOwnClipEventsAndCostsLivesUntilItDies(string level, int bossTask, Type bossClass, int gun, int gunLevel)
+	{
+		fight(level, bossTask, () => weapon(gun, gunLevel));
 		int life = GameUI.life;
 		Play.wait(0.5f);
 		Assert.IsType(bossClass, PlayerCar.instance.getBoss());
 		Assert.True(waitFor(() => GameUI.life < life, 12f));
+		Assert.True(waitFor(() => BossItem.bossDie, 20f));
+		life = GameUI.life;
+		Assert.Equal(0, balls);
+		Assert.True(waitFor(() => popup("CompleteDlg"), 6f));
+		Assert.Equal(life, GameUI.life);
+		Assert.Equal(0, balls);
 	}
 
 	[Fact]
