@@ -95,8 +95,9 @@ public class AudioPlayer : MonoBehaviour
         Transform selfTrans = this.transform;
         if (selfTrans.Find("Sound") != null)
         {
-            // Drops previously generated children so editor reloads don't stack duplicates.
-            Destroy(selfTrans.Find("Sound").gameObject);
+            // Drops previously generated children at once (edit mode refuses Destroy) so editor
+            // reloads don't stack duplicates.
+            DestroyImmediate(selfTrans.Find("Sound").gameObject);
         }
 
         Transform transRoot = new GameObject("Sound").transform;
@@ -132,7 +133,7 @@ public class AudioPlayer : MonoBehaviour
 
         if (selfTrans.Find("Music") != null)
         {
-            Destroy(selfTrans.Find("Music").gameObject);
+            DestroyImmediate(selfTrans.Find("Music").gameObject);
         }
         transRoot = new GameObject("Music").transform;
         transRoot.parent = selfTrans;

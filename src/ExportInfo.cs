@@ -29,7 +29,7 @@ public class ExportInfo : MonoBehaviour {
         Transform trans = this.transform;
         int count = trans.childCount;
         int index = 0;
-        // One entry per direct child, in hierarchy order.
+        // One entry per direct child, in hierarchy order (a PROP child without an Item has none).
         BaseInfo[] infoArr = new BaseInfo[count];
         Transform goTrans = null;
         BaseInfo info = null;
@@ -87,8 +87,9 @@ public class ExportInfo : MonoBehaviour {
                 {
                     Debug.LogError("error!!! \n" + str + ", is not split with '_' , will use " + str + " !!!");
                 }
-                // Only children with an Item component build a fresh ItemInfo.
+                // Only children with an Item component build an ItemInfo; any other child is left out.
                 item = goTrans.GetComponent<Item>();
+                info = null;
                 if (item != null)
                 {
                     vec2 = goTrans.eulerAngles;
@@ -135,7 +136,7 @@ public class ExportInfo : MonoBehaviour {
         JsonMapper.RegisterExporter<BaseInfo>(writeInfo);
         JsonMapper.RegisterExporter<OrnamentInfo>(writeInfo);
         JsonMapper.RegisterExporter<ItemInfo>(writeInfo);
-        writeFile(JsonMapper.ToJson(infoArr));
+        writeFile(JsonMapper.ToJson(Array.FindAll(infoArr, entry => entry != null)));
 
     }
 

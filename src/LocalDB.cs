@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Static store for saved progress. Each update method changes the in-memory field and writes the
@@ -216,8 +217,9 @@ public sealed class LocalDB
 		}
 		
 		System.DateTime today=DateTime.Today;
-		// The date string is written by updateLoginReward with DateTime.ToString() and read back
-		// with DateTime.Parse.
+		// The date string is written by updateLoginReward and read back here in the invariant
+		// culture, so a change of device language reads it the same. A date saved in another
+		// culture's form that can't be read is taken as long ago: the reward is due.
 		string lastLoginDate=PlayerPrefs.GetString(LOGIN_DATE,"firstLogin");
 		if(lastLoginDate.Equals("firstLogin"))
 		{
@@ -227,7 +229,8 @@ public sealed class LocalDB
 		else
 		{
 			hasLoginReward=false;
-			DateTime lastDate=DateTime.Parse(lastLoginDate);
+			DateTime lastDate;
+			DateTime.TryParse(lastLoginDate,CultureInfo.InvariantCulture,DateTimeStyles.None,out lastDate);
 			// A reward is due only when today is a later calendar day than the last claim. A clock
 			// set backwards gives no reward.
 			if((today.Year)>(lastDate.Year))
@@ -527,7 +530,7 @@ public sealed class LocalDB
 		{
 			loginDay+=1;
 			PlayerPrefs.SetInt(LOGIN_DAY,loginDay);
-			PlayerPrefs.SetString(LOGIN_DATE,DateTime.Today.ToString());
+			PlayerPrefs.SetString(LOGIN_DATE,DateTime.Today.ToString(CultureInfo.InvariantCulture));
 		}
 	}
 	

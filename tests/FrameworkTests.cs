@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using LitJsonX;
 using MobileEngine.Interfaces;
@@ -59,13 +60,19 @@ public class FrameworkTests
 	[Fact]
 	public void JsonMappersCamelCaseKeysAndDropHiddenOnes()
 	{
-		string json = "{\"user_name\":\"ann\",\"_id\":3,\"__hidden\":{\"deep\":[1,{\"x\":2}]},\"last_seen_at\":[1,2]}";
+		string json = "{\"user_name\":\"ann \\\"a\\\\b\\\"\\n\",\"_id\":3,\"__hidden\":{\"deep\":[1,{\"x\":2}]},\"last_seen_at\":[1,2],\"is_vip\":true,\"speed\":1.5}";
+		// Strings keep their escapes, and booleans and decimals stay JSON under a comma-decimal culture.
+		CultureInfo was = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		foreach (JsonData data in new[] { PyJsonMapper.ToObject<JsonData>(json), RJsonMapper.ToObject<JsonData>(json) })
 		{
-			Assert.Equal("ann", (string)data["userName"]);
+			Assert.Equal("ann \"a\\b\"\n", (string)data["userName"]);
 			Assert.Equal(3, (int)data["_id"]);
 			Assert.Equal(2, data["lastSeenAt"].Count);
-			Assert.Equal(3, data.Count);
+			Assert.True((bool)data["isVip"]);
+			Assert.Equal(1.5, (double)data["speed"]);
+			Assert.Equal(5, data.Count);
 		}
+		CultureInfo.CurrentCulture = was;
 	}
 }

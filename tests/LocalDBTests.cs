@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -56,8 +57,12 @@ public class LocalDBTests
 	{
 		Play.start(null);
 		Assert.True(LocalDB.hasLoginReward);
+		// Claimed under one device language and read back under another.
+		CultureInfo was = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		LocalDB.updateLoginReward(false);
 		LocalDB.save();
+		CultureInfo.CurrentCulture = was;
 		Play.restart(null);
 		Assert.False(LocalDB.hasLoginReward);
 		PlayerPrefs.SetString("loginDate_", DateTime.Today.AddDays(-1).ToString());

@@ -52,14 +52,14 @@ namespace LitJsonX
 							else     // 普通属性
 							{
 								// A leading underscore is kept, so "_id" stays "_id".
-								writer.AppendFormat("\"{0}\":", newWordMatch.Replace(reader.Value as string, (m) => m.Value.Substring(m.Length - 1).ToUpper()));
+								writer.AppendFormat("{0}:", toJson(newWordMatch.Replace(reader.Value as string, (m) => m.Value.Substring(m.Length - 1).ToUpper())));
 							}
 							break;
 						case JsonToken.String:
-							writer.AppendFormat("\"{0}\",", reader.Value);
+							writer.AppendFormat("{0},", toJson(reader.Value));
 							break;
 						default:
-							writer.AppendFormat("{0},", reader.Value == null ? "null" : reader.Value);
+							writer.AppendFormat("{0},", reader.Value == null ? "null" : toJson(reader.Value));
 							break;
 					}
 				}
@@ -92,6 +92,17 @@ namespace LitJsonX
 			// closing bracket or at the end, e.g. [1,2],} becomes [1,2]}.
 			var result = Regex.Replace(writer.ToString(), @",(?=[\]}]|\Z)", string.Empty);
 			return result;
+		}
+
+		/// <summary>
+		/// One name or value as JSON: strings escaped, booleans and numbers in JSON's own form.
+		/// </summary>
+		static string toJson(object value)
+		{
+			JsonWriter json = new JsonWriter();
+			json.Validate = false;
+			JsonMapper.ToJson(value, json);
+			return json.ToString();
 		}
 	}
 }
