@@ -129,6 +129,7 @@ public class Shop : MonoBehaviour {
 	private GameObject bubble2;
 	private GameObject bubble3;
 	private bool bubbleStopped;
+	private int bubbleRound;
 
 	private float moveInterval;
 
@@ -296,7 +297,7 @@ public class Shop : MonoBehaviour {
 		curTab = 1;
 	}
 
-	void FixedUpdate () {
+	void Update () {
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			if (BasePopupUI.HasUIShow() || SlotDlg.isShow) {
 				return;
@@ -306,7 +307,7 @@ public class Shop : MonoBehaviour {
 		} else {
 			// This timer gates carousel moves. It is reset to 0 by every
 			// updateCarIdx/updateWeaponIdx call, including non-tweened ones after a buy or select.
-			moveInterval += Time.fixedDeltaTime;
+			moveInterval += Time.deltaTime;
 		}
 	}
 
@@ -889,6 +890,8 @@ public class Shop : MonoBehaviour {
 				p = LocalDB.weaponLevel[idx];
 				if (p >= 5) {
 					upgradeBtn.SetActive(false);
+				} else {
+					upgradeBtn.SetActive(true);
 				}
 				for (p2 = upgradeIcon.Length - 1; p2 >= 0; p2--) {
 					if (p2 < p) {
@@ -938,8 +941,8 @@ public class Shop : MonoBehaviour {
 
 	/// <summary>
 	/// Hides all three bubbles, then shows them one by one through chained GameTimer callbacks,
-	/// waits, and starts over. Each step checks bubbleStopped again, so stopBubble(true) ends the
-	/// loop at its next step.
+	/// waits, and starts over. Each step checks bubbleStopped and its round again, so
+	/// stopBubble(true) or a newer start ends the loop at its next step.
 	/// </summary>
 	private void startBubble () {
 		bubble1.active = false;
@@ -948,23 +951,24 @@ public class Shop : MonoBehaviour {
 		if (bubbleStopped) {
 			return;
 		}
+		int round = ++bubbleRound;
 		GameTimer.Start(0.2F, 1, null, delegate {
-			if (bubbleStopped) {
+			if (bubbleStopped || round != bubbleRound) {
 				return;
 			}
 			bubble1.active = true;
 			GameTimer.Start(0.2F, 1, null, delegate {
-				if (bubbleStopped) {
+				if (bubbleStopped || round != bubbleRound) {
 					return;
 				}
 				bubble2.active = true;
 				GameTimer.Start(0.2F, 1, null, delegate {
-					if (bubbleStopped) {
+					if (bubbleStopped || round != bubbleRound) {
 						return;
 					}
 					bubble3.active = true;
 					GameTimer.Start(1F, 1, null, delegate {
-						if (bubbleStopped) {
+						if (bubbleStopped || round != bubbleRound) {
 							return;
 						}
 						startBubble();

@@ -438,13 +438,14 @@ public class SlotDlg : BasePopupUI {
         if (isShow || gameObject.active) {
             base.Hide();
             isShow = false;
-            // After a completed level the game is entered; otherwise the shop refreshes its item
-            // counts.
-            if (levelComplete)
+            // After a spin from a completed level the game is entered; after any other spin the
+            // shop refreshes its item counts. A hide with no spin, as the shop's setup hide, sends
+            // nothing.
+            if (isRunning && levelComplete)
             {
                 Facade.Instance.SendNotification((int)Cmds.SGotoGame);
             }
-            else {
+            else if (isRunning) {
                 Facade.Instance.SendNotification((int)Cmds.SSlotGo);
             }
         }

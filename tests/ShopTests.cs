@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using MobileEngine.Interfaces;
 using MobileEngine.Patterns;
 using UnityEngine;
 using Xunit;
@@ -18,6 +20,23 @@ public class ShopTests
 	static void call(string tail, string method)
 	{
 		Program.run(new[] { "call", tail, method });
+	}
+
+	class GoToGame : Mediator
+	{
+		public int heard;
+
+		public GoToGame() : base(7101) { }
+
+		public override IList<int> ListNotificationInterests()
+		{
+			return new List<int> { Cmds.SGotoGame };
+		}
+
+		public override void HandleNotification(INotification notification)
+		{
+			heard++;
+		}
 	}
 
 	[Fact]
@@ -56,6 +75,13 @@ public class ShopTests
 		Assert.Equal(1, LocalDB.curWeaponIdx);
 		Assert.Equal(1, LocalDB.weaponLevel[1]);
 		Assert.Equal(700, num("TotalGold/GoldNum"));
+		for (int i = 0; i < 4; i++)
+			Play.click("WeaponUpgrade/UpgradeBtn");
+		Assert.False(Play.shown("WeaponUpgrade/UpgradeBtn"));
+		Play.wait(1f);
+		Play.click("CarWeaponCommon/LeftSign");
+		Play.click("Shop/WeaponGoldBuy");
+		Assert.True(Play.shown("WeaponUpgrade/UpgradeBtn"));
 		Play.click("Shop/BankBtn");
 		Assert.Equal(37500, num("BankContent/Item2/GoldNum"));
 
@@ -95,7 +121,12 @@ public class ShopTests
 	[Fact]
 	public void SlotSpinsOnceAndPaysOneReward()
 	{
-		Play.start("Shop");
+		Play.start("MainMenuUI");
+		GoToGame game = new GoToGame();
+		Facade.Instance.RegisterMediator(game);
+		Facade.Instance.SendNotification(Notifications.SHOW_SHOP);
+		Play.wait(0.6f);
+		Assert.Equal(0, game.heard);
 		LocalDB.updateGold(300);
 		Play.wait(1f);
 		Play.click("Shop/PropBtn");
@@ -114,6 +145,12 @@ public class ShopTests
 		Assert.Equal(LocalDB.gold - LocalDB.SALT, num("TotalGold/GoldNum"));
 		Assert.Equal(LocalDB.magnetCount.ToString(), Play.label("Magnet/BagNum"));
 		Assert.DoesNotContain(Player.SceneObjects(), g => g.name.StartsWith("Item") && g.name.EndsWith("(Clone)"));
+		Assert.Equal(0, game.heard);
+		Facade.Instance.SendNotification(Cmds.SShowSlot, true);
+		Play.wait(0.6f);
+		Play.click("SlotDlg/StartGo");
+		Play.wait(12f);
+		Assert.Equal(1, game.heard);
 	}
 
 	static GameObject[] bombs()
