@@ -367,6 +367,8 @@ public class Boss : BossItem
 		sideMoveTime = 0;
 		sideMovePosX = 0;
 		curAttackCount = 0;
+		// Balls left from a previous fight go back to the pool before the fields are cleared.
+		recycleAllBalls ();
 		curBall1 = curBall2 = null;
 		
 		curBall1TargetX = curBall2TargetX = 0;
@@ -416,10 +418,6 @@ public class Boss : BossItem
 		gameObject.SetActive (true);
 		
 		trans.Find ("Body").gameObject.layer = LayerMask.NameToLayer ("GameEffect");
-
-		// Clears balls left from a previous fight; must come after the ball fields are nulled only
-		// if nothing remains to recycle.
-		recycleAllBalls ();
 	}
 
 	/// <summary>

@@ -537,6 +537,7 @@ public class Game : MonoBehaviour
 					}
 					else if (transName.Equals("End"))
 					{
+						isStartEndScene = true;
 						Transform rs = (Resources.Load(resLoadPath + transName) as GameObject).transform;
 						Scene s = rs.GetComponent<Scene>();
 

@@ -1112,7 +1112,7 @@ public class GameUI : MonoBehaviour {
 				forceHelpTip.transform.localScale *= 1.4f;
 			}
 			shieldForceTipped = true;
-			shieldNum.text = (LocalDB.shieldCount + 1) + "X";
+			shieldNum.text = "X" + (LocalDB.shieldCount + 1);
 			shieldBg.color = Color.white;
 			shieldTip.gameObject.SetActive(true);
 			showShieldTip(false);

@@ -30,7 +30,7 @@ public class KeyTest : MonoBehaviour
             else
             {
                 // Retries the lookup on press in case the car didn't exist at Start.
-                car = GameObject.Find("Car").GetComponent<PlayerCar>();
+                Start();
 
             }
         }
@@ -43,7 +43,7 @@ public class KeyTest : MonoBehaviour
             }
             else
             {
-                car = GameObject.Find("Car").GetComponent<PlayerCar>();
+                Start();
             }
         }
     }

@@ -555,7 +555,7 @@ public class PlayerCar : MonoBehaviour
 					var angle = Vector3.Angle(trans.TransformDirection(Global.VECTOR_UP), hit.normal.normalized);
 					
 					if (Vector3.Cross(trans.up, hit.normal.normalized).z < 0)
-						angle *= -angle;
+						angle = -angle;
 					if (angle < 0)
 					{
 						trans.RotateAround (trans.position, trans.forward, angle * 0.007f);
@@ -976,10 +976,10 @@ public class PlayerCar : MonoBehaviour
 			curScene = targetScene;
 		}
 		
-		// The ray goes from the camera along camera position minus car position, which points away
-		// from the car, and it only tests the Default layer. A mesh named "Body" that it hits is
-		// faded to alpha 0.4 through _TintColor, and only one object is faded at a time.
-		if(Physics.Raycast(Game.mainCamTrans.position, Game.mainCamTrans.position - trans.position, out hit, 50, cubeLayer))
+		// The ray goes from the camera toward the car and only tests the Default layer. A mesh
+		// named "Body" that it hits is faded to alpha 0.4 through _TintColor, and only one object
+		// is faded at a time.
+		if(Physics.Raycast(Game.mainCamTrans.position, trans.position - Game.mainCamTrans.position, out hit, 50, cubeLayer))
 		{
 			Transform hitObj = hit.transform;
 			if(hitObj.name.Equals("Body"))

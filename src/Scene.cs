@@ -99,8 +99,9 @@ public class Scene : MonoBehaviour
         if (sceneAnim != null)
         {
             sceneAnim.Stop();
-            // Negative speed plays the clip backwards, ten times fast, rewinding the collapse so
-            // it can fire again.
+            // Stop rewinds to the start, so the clip is set to its end; negative speed then plays
+            // it backwards, ten times fast, rewinding the collapse so it can fire again.
+            sceneAnim[SceneAnim.RoadDown.ToString()].time = sceneAnim[SceneAnim.RoadDown.ToString()].length;
             sceneAnim[SceneAnim.RoadDown.ToString()].speed = -10;
             sceneAnim.Play(SceneAnim.RoadDown.ToString());
         }

@@ -101,16 +101,28 @@ public class BossTests
 		Assert.Equal(0, balls);
 	}
 
+	// A boss fight on level data that holds End within the preloaded stretch keeps End, like
+	// Start, out of the cycled ring.
+	[Fact]
+	public void TheBossRingLeavesOutTheStartAndEndPieces()
+	{
+		fight("1_0", 0, () => { });
+		Assert.NotEmpty(Game.instance.bossScenes);
+		Assert.DoesNotContain(Game.instance.bossScenes, s => s.name == "Start" || s.name == "End");
+	}
+
 	[Fact]
 	public void ARevivePutsTheBossBackAboveTheRoadWithTheBloodItLost()
 	{
 		fight("1_9", 1, () => { weapon(0, 0); LocalDB.updateGold(1000); });
 		Assert.True(waitFor(() => bar < 1, 4f));
+		Assert.True(waitFor(() => balls > 0, 10f));
 		GameUI.instance.updateLife(-GameUI.life);
 		Assert.True(waitFor(() => popup("ReviveDlg"), 3f));
 		BossItem boss = PlayerCar.instance.getBoss();
 		float blood = boss.blood;
 		Assert.False(boss.gameObject.activeSelf);
+		Assert.True(balls > 0);
 		Play.click("ReviveDlg/Normal");
 		Play.wait(2f);
 		Assert.True(boss.gameObject.activeSelf && boss.enabled);
@@ -119,5 +131,6 @@ public class BossTests
 		Assert.Equal(blood, boss.blood);
 		Assert.Equal(blood / boss.initBlood, bar, 3);
 		Assert.Equal(1, GameUI.life);
+		Assert.Equal(0, balls);
 	}
 }

@@ -74,6 +74,12 @@ public class RaceTests
 		driveTo(260);
 		Assert.Contains(Game.instance.scenes, s => s.name == "End");
 		Assert.DoesNotContain(Game.instance.scenes, s => s.name == "Start");
+		// A piece of scenery standing between the camera and the car is faded.
+		GameObject wall = new GameObject("Body");
+		wall.AddComponent<BoxCollider>().size = new Vector3(40f, 40f, 1f);
+		wall.transform.position = Vector3.Lerp(Game.mainCamTrans.position, car.position, 0.5f);
+		Play.wait(0.1f);
+		Assert.Equal(0.4f, wall.transform.renderer.material.GetColor("_TintColor").a, 3);
 	}
 
 	// 29
