@@ -21,6 +21,11 @@ public abstract class BasePopupUI : MonoBehaviour
     /// </summary>
     private static UIPanel root = null;
 
+    /// <summary>
+    /// The scale the popup had on its first Show, the one every scale-in returns to.
+    /// </summary>
+    private Vector3 showScale;
+
     void Start()
     {
         if (root == null)
@@ -43,9 +48,13 @@ public abstract class BasePopupUI : MonoBehaviour
 
         gameObject.SetActive(true);
 
-        Vector3 originalScale = transform.localScale;
+        if (showScale == Vector3.zero)
+        {
+            showScale = transform.localScale;
+        }
+        Vector3 originalScale = showScale;
         Vector3 temp = originalScale;
-        // Starts at 70% width and bounces back to the scale it had before.
+        // Starts at 70% width and bounces back to the scale it had on its first Show.
         temp.x *= 0.7f;
         transform.localScale = temp;
 

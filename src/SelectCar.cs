@@ -457,7 +457,7 @@ public class SelectCar : MonoBehaviour {
 				// These are shared materials, so the tint applies to every renderer using them:
 				// white shows the owned last car, black draws it as a silhouette while locked.
 				for(int i=lastCarMaterials.Length-1; i>=0; i--) {
-					lastCarMaterials[i].SetColor("_TintColor", Color.white);
+					if(lastCarMaterials[i]!=null) lastCarMaterials[i].SetColor("_TintColor", Color.white);
 				}
 			}
 		} else {
@@ -485,7 +485,7 @@ public class SelectCar : MonoBehaviour {
 			
 			if(idx==5) {
 				for(int i=lastCarMaterials.Length-1; i>=0; i--) {
-					lastCarMaterials[i].SetColor("_TintColor", Color.black);
+					if(lastCarMaterials[i]!=null) lastCarMaterials[i].SetColor("_TintColor", Color.black);
 				}
 			}
 		}

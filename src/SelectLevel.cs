@@ -106,6 +106,7 @@ public class SelectLevel : MonoBehaviour
 
     private void Update()
     {
+        updateDrag();
         if (countDownLabel != null)
         {
             countDownTime -= Time.deltaTime;
@@ -153,7 +154,7 @@ public class SelectLevel : MonoBehaviour
         }
     }
 
-    private void FixedUpdate()
+    private void updateDrag()
     {
         // Swipes are ignored while any popup is open.
         if (BasePopupUI.HasUIShow()) return;
@@ -161,8 +162,8 @@ public class SelectLevel : MonoBehaviour
         Vector3 mousePos = Input.mousePosition;
         if (mouseDown)
         {
-            // This is the delta since the previous physics step. mouseDownPos then moves forward,
-            // so each step applies only the new movement.
+            // This is the delta since the previous frame. mouseDownPos then moves forward, so
+            // each frame applies only the new movement.
             mouseMoveDis = mouseDownPos - mousePos;
             mouseDownPos = mousePos;
             // Dragging past the first or last page ends the drag at once and snaps the pages

@@ -90,9 +90,7 @@ public class TaskDlg : BasePopupUI {
             num = temp.Find("Text").GetComponent<UILabel>();
             num.text = "0/" + SelectLevel.taskNums[i];
             
-            if (SelectLevel.taskNums[i] < 0) {
-                num.gameObject.SetActive(false);
-            }
+            num.gameObject.SetActive(SelectLevel.taskNums[i] >= 0);
         }
 
         // The labels are looked up on the first Show; before that, updatePropNum does nothing.

@@ -95,6 +95,12 @@ public class MainMenuTests
 		Play.click("About/Close");
 		Assert.False(about.gameObject.activeSelf);
 		Assert.False(BasePopupUI.HasUIShow());
+		// Reopened while it still bounces in, it ends at its full width again.
+		Play.click("MainMenu/About");
+		Play.click("About/Close");
+		Play.click("MainMenu/About");
+		Play.wait(0.4f);
+		Assert.Equal(1f, about.localScale.x, 3);
 	}
 
 	[Fact]

@@ -56,6 +56,13 @@ public class SelectLevelTests
 		drag(300, 500);
 		Assert.Equal(-2560, pageX());
 		Assert.True(Play.shown("SelectLevel/Right"));
+		// Physics steps rarer than frames: the press and the release are still read, and the
+		// pages stop following the pointer once it is lifted.
+		Time.fixedDeltaTime = 0.1f;
+		drag(300, 500);
+		Program.run(new[] { "mouse", "move", "100", "240" });
+		Play.wait(0.4f);
+		Assert.Equal(-1280, pageX());
 	}
 
 	[Fact]
@@ -132,6 +139,14 @@ public class SelectLevelTests
 		Play.click("PropBuy/Close");
 		Play.click("Target/Close");
 		Assert.False(Play.shown("Anchor/Popup/Target"));
+		// A goal without a count hides its number; the next level's count shows it again.
+		SelectLevel.taskNums[2] = -1;
+		Program.run(new[] { "call", "Anchor/Popup/Target", "Show" });
+		Assert.False(Play.shown("Target_3/Text"));
+		Play.click("Target/Close");
+		Play.click("0_7");
+		Assert.True(Play.shown("Target_3/Text"));
+		Play.click("Target/Close");
 		Play.click("0_9");
 		Play.click("WeaponTip/Close");
 		Assert.Equal(0, Play.find("Target_1/Icon_1").GetComponent<UISpriteAnimation>().currentFrame);
