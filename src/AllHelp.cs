@@ -139,7 +139,10 @@ public class AllHelp : BasePopupUI
 
     public void OnClick()
     {
-        AudioPlayer.instance.playSound(0);
+        if (!LocalDB.soundOff)
+        {
+            AudioPlayer.instance.playSound(0);
+        }
 
         string cName = UICamera.lastHit.transform.name;
         switch (cName)

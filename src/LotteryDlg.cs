@@ -293,6 +293,9 @@ public class LotteryDlg : BasePopupUI {
 				r = getRandIdxExceptId(r);
 			} else if (r == (int)RewardType.RewardX2FreeX1 && rewardsIds.Contains(r)) {
 				r = getRandIdxExceptId(r);
+				if (r == (int)RewardType.UnlockCar5 && (LocalDB.carUnlocked[5] || rewardsIds.Contains(r))) {
+					r = getRandIdxExceptId(r);
+				}
 			}
 
 			if (r == (int)RewardType.UnlockCar5 && Random.Range(1, 11) <= 4) {
