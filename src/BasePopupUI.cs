@@ -24,7 +24,7 @@ public abstract class BasePopupUI : MonoBehaviour
     /// <summary>
     /// The scale the popup had on its first Show, the one every scale-in returns to.
     /// </summary>
-    private Vector3 showScale;
+    protected Vector3 showScale;
 
     void Start()
     {

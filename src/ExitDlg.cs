@@ -15,7 +15,7 @@ public class ExitDlg : BasePopupUI
         {
             case "Yes":
                 Hide();
-                AudioPlayer.instance.playSound(2);
+                if (!LocalDB.soundOff) AudioPlayer.instance.playSound(2);
                 Facade.Instance.SendNotification(31);
 
                 // Quit is held back 0.3 s so the sound and notification 31 can run first.
@@ -25,7 +25,7 @@ public class ExitDlg : BasePopupUI
                 }, true);
                 break;
             case "No":
-                AudioPlayer.instance.playSound(0);
+                if (!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
                 Hide();
                 break;
         }

@@ -36,7 +36,7 @@ public class GiftBox : MonoBehaviour {
 
     public void OnClick()
     {
-        AudioPlayer.instance.playSound(0);
+        if (!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
 
         string name = UICamera.lastHit.transform.name;
 

@@ -21,9 +21,9 @@ public class GiftDlg : BasePopupUI {
         base.Show();
 
         Transform thisTran = transform;
-        Vector3 vt = thisTran.localScale;
+        Vector3 vt = showScale;
 
-        // Starts at 30% of the current scale and bounces back to full size over 0.4 s.
+        // Starts at 30% of the show scale and bounces back to full size over 0.4 s.
         thisTran.localScale = vt * 0.3f;
 
         Go.to(thisTran, 0.4f, new GoTweenConfig()
@@ -33,7 +33,7 @@ public class GiftDlg : BasePopupUI {
 
     public void OnClick()
     {
-        AudioPlayer.instance.playSound(0);
+        if (!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
 
         string frtName = UICamera.lastHit.transform.name;
 

@@ -287,15 +287,13 @@ public class LotteryDlg : BasePopupUI {
 				r = eqIdxs[Random.Range(0, eqIdxs.Count)];
 			}
 			r = sortedRatesIdx[r];
-			// Extra results also skip a duplicate car or a second RewardX2FreeX1 in the same
-			// batch.
+			// Extra results also skip a second RewardX2FreeX1 in the same batch, then a duplicate
+			// car.
+			if (r == (int)RewardType.RewardX2FreeX1 && rewardsIds.Contains(r)) {
+				r = getRandIdxExceptId(r);
+			}
 			if (r == (int)RewardType.UnlockCar5 && (LocalDB.carUnlocked[5] || rewardsIds.Contains(r))) {
 				r = getRandIdxExceptId(r);
-			} else if (r == (int)RewardType.RewardX2FreeX1 && rewardsIds.Contains(r)) {
-				r = getRandIdxExceptId(r);
-				if (r == (int)RewardType.UnlockCar5 && (LocalDB.carUnlocked[5] || rewardsIds.Contains(r))) {
-					r = getRandIdxExceptId(r);
-				}
 			}
 
 			if (r == (int)RewardType.UnlockCar5 && Random.Range(1, 11) <= 4) {

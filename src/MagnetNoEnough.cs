@@ -76,7 +76,7 @@ public class MagnetNoEnough : BasePopupUI {
 				buy(2);
 				break;
 			case "Close":
-				AudioPlayer.instance.playSound(0);
+				if (!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
 				Hide();
 				Game.instance.resume(true);
 				break;
@@ -92,7 +92,7 @@ public class MagnetNoEnough : BasePopupUI {
 	}
 
 	private void buy(int id) {
-		AudioPlayer.instance.playSound(1);
+		if (!LocalDB.soundOff) AudioPlayer.instance.playSound(1);
 
 		// Hidden before checking gold; on failure the race stays paused and the gold popup is sent
 		// instead.

@@ -88,7 +88,7 @@ public class ShieldNoEnough : BasePopupUI
 				buy(2);
 				break;
 			case "Close":
-				AudioPlayer.instance.playSound(0);
+				if (!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
 				Hide();
 				Game.instance.resume(true);
 				break;
@@ -107,7 +107,7 @@ public class ShieldNoEnough : BasePopupUI
 	
 	private void buy(int id)
 	{
-		AudioPlayer.instance.playSound(1);
+		if (!LocalDB.soundOff) AudioPlayer.instance.playSound(1);
 		
 		// The dialog closes before the gold check, so a failed buy leaves it hidden with the game
 		// still paused.

@@ -218,7 +218,7 @@ public class SlotDlg : BasePopupUI {
 
         Transform curGo = transform;
 
-        temp = curGo.localScale;
+        temp = showScale;
 
         curGo.localScale = temp*0.2f;
 
@@ -232,7 +232,7 @@ public class SlotDlg : BasePopupUI {
     }
 
 	public void OnClick() {
-        AudioPlayer.instance.playSound(AudioList.ButtonClick);
+        if (!LocalDB.soundOff) AudioPlayer.instance.playSound(AudioList.ButtonClick);
         string buttonName = UICamera.lastHit.transform.name;
         switch (buttonName)
         {
@@ -376,7 +376,7 @@ public class SlotDlg : BasePopupUI {
     }
 
     private void showReward() {
-        AudioPlayer.instance.playSound(slotWinSound);
+        if (!LocalDB.soundOff) AudioPlayer.instance.playSound(slotWinSound);
         ITEM_TYPE curReward = itemReward[randIdx];
 
         switch (curReward) {

@@ -148,6 +148,7 @@ public class ShopTests
 		Assert.Equal(0, game.heard);
 		Facade.Instance.SendNotification(Cmds.SShowSlot, true);
 		Play.wait(0.6f);
+		Assert.Equal(1f, Play.find("Anchor/Popup/SlotDlg").transform.localScale.x, 3);
 		Play.click("SlotDlg/StartGo");
 		Play.wait(12f);
 		Assert.Equal(1, game.heard);
@@ -201,6 +202,8 @@ public class ShopTests
 		Play.start("Shop");
 		Play.wait(0.5f);
 		call("Anchor/Popup/GiftDlg", "Show");
+		Play.wait(0.5f);
+		Assert.Equal(1f, Play.find("Anchor/Popup/GiftDlg").transform.localScale.x, 3);
 		Play.click("GiftDlg/Buy");
 		Assert.True(Play.shown("Anchor/Popup/GiftDlg"));
 		Play.click("GiftDlg/Cancel");
