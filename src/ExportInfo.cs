@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Reflection;
-using LitJsonX;
+using LitJson;
 
 /// <summary>
 /// Editor helper. It exports children's transforms as JSON once, then disables itself.

@@ -1,7 +1,7 @@
 /// <summary>
 /// 游戏场景的主要类
 /// </summary>
-using LitJsonX;
+using LitJson;
 using MobileEngine.Patterns;
 using System.Collections.Generic;
 using UnityEngine;

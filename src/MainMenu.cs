@@ -1,7 +1,7 @@
 using UnityEngine;
 using MobileEngine.Patterns;
 using MobileEngine.Interfaces;
-using LitJsonX;
+using LitJson;
 
 public class MainMenu : MonoBehaviour {
 	private static bool hasInit = false;

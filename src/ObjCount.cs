@@ -1,5 +1,5 @@
 using UnityEngine;
-using LitJsonX;
+using LitJson;
 using System;
 
 /// <summary>

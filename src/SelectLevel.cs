@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LitJsonX;
+using LitJson;
 using MobileEngine.Patterns;
 using UnityEngine;
 using MobileEngine.Interfaces;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using LitJson;
-using LitJsonX;
 using MobileEngine.Interfaces;
 using MobileEngine.Patterns;
 using Xunit;

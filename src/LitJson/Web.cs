@@ -1,7 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 
-namespace LitJsonX
+namespace LitJson
 {
 	internal static class Web
 	{

@@ -1,4 +1,4 @@
-namespace LitJsonX
+namespace LitJson
 {
     public static class PyJsonMapper
     {
