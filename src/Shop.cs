@@ -303,7 +303,7 @@ public class Shop : MonoBehaviour {
 				return;
 			}
 			stopBubble(true);
-			((IMessage)Facade.Instance).SendNotification(Notification.OpenMainUI);
+			Facade.Instance.SendNotification(Notification.OpenMainUI);
 		} else {
 			// This timer gates carousel moves. It is reset to 0 by every
 			// updateCarIdx/updateWeaponIdx call, including non-tweened ones after a buy or select.
@@ -323,7 +323,7 @@ public class Shop : MonoBehaviour {
 		case "Back":
 			AudioPlayer.instance.playSound(SoundType.Click);
 			stopBubble(true);
-			((IMessage)Facade.Instance).SendNotification(Notification.OpenMainUI);
+			Facade.Instance.SendNotification(Notification.OpenMainUI);
 			break;
 		case "CarBtn":
 			AudioPlayer.instance.playSound(SoundType.Click);
@@ -378,7 +378,7 @@ public class Shop : MonoBehaviour {
 				// When paymentBuying is false, nothing is shown. The car index is only kept in the
 				// static buyCarIdx for other code to read.
 				if (paymentBuying) {
-					((IMessage)Facade.Instance).SendNotification(Notification.OpenNoGold);
+					Facade.Instance.SendNotification(Notification.OpenNoGold);
 				} else {
 					buyCarIdx = curCarIdx;
 				}
@@ -406,7 +406,7 @@ public class Shop : MonoBehaviour {
 				LocalDB.updateCurWeapon(curWeaponIdx);
 				updateWeaponIdx(curWeaponIdx, false, false);
 			} else {
-				((IMessage)Facade.Instance).SendNotification(Notification.OpenNoGold);
+				Facade.Instance.SendNotification(Notification.OpenNoGold);
 			}
 			break;
 		case "WeaponSelect":	//select
@@ -430,7 +430,7 @@ public class Shop : MonoBehaviour {
 					updateWeaponIdx(curWeaponIdx, false, false);
 					totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 				} else {
-					((IMessage)Facade.Instance).SendNotification(Notification.OpenNoGold);
+					Facade.Instance.SendNotification(Notification.OpenNoGold);
 				}
 			}
 			break;
@@ -449,7 +449,7 @@ public class Shop : MonoBehaviour {
 				LocalDB.updateMagnet(1);
 				updatePropNums();
 			} else {
-				((IMessage)Facade.Instance).SendNotification(Notification.OpenNoGold);
+				Facade.Instance.SendNotification(Notification.OpenNoGold);
 			}
 			break;
 		case "ShieldBuy":
@@ -461,18 +461,18 @@ public class Shop : MonoBehaviour {
 				LocalDB.updateShield(1);
 				updatePropNums();
 			} else {
-				((IMessage)Facade.Instance).SendNotification(Notification.OpenNoGold);
+				Facade.Instance.SendNotification(Notification.OpenNoGold);
 			}
 			break;
 		case "BoxBuy":
 			AudioPlayer.instance.playSound(SoundType.BtnNet);
 			totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 			if (LocalDB.gold >= Global.BOX_OPEN_PRICE) {
-				((IMessage)Facade.Instance).SendNotification(Notification.OpenSlot);
+				Facade.Instance.SendNotification(Notification.OpenSlot);
 				LocalDB.updateGold(-(Global.BOX_OPEN_PRICE - GOLD_OFFSET));
 				totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 			} else {
-				((IMessage)Facade.Instance).SendNotification(Notification.OpenNoGold);
+				Facade.Instance.SendNotification(Notification.OpenNoGold);
 			}
 			break;
 		case "Bank1":
@@ -486,7 +486,7 @@ public class Shop : MonoBehaviour {
 			break;
 		case "Box":
 			AudioPlayer.instance.playSound(SoundType.Click);
-			((IMessage)Facade.Instance).SendNotification(Notification.OpenMagnetMore);
+			Facade.Instance.SendNotification(Notification.OpenMagnetMore);
 			break;
 		}
 	}

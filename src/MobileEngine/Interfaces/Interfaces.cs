@@ -16,7 +16,7 @@ namespace MobileEngine.Interfaces
 	/// <summary>
 	/// 消息发送者
 	/// </summary>
-	public interface IMessage
+	public interface INotifier
 	{
 		void SendNotification(int notificationName);
 		void SendNotification(int notificationName, object body);
@@ -28,21 +28,21 @@ namespace MobileEngine.Interfaces
 	/// <summary>
 	/// 外观：发送消息并管理介质
 	/// </summary>
-	public interface IHandle : IMessage
+	public interface IFacade : INotifier
 	{
 		/// <summary>
 		/// The hub itself, so code that reaches the hub through Notifier's Facade property can
 		/// still write Facade.Instance.
 		/// </summary>
-		IHandle Instance { get; }
-		void RegisterMediator(IAgent mediator);
-		IAgent RemoveMediator(int mediatorName);
+		IFacade Instance { get; }
+		void RegisterMediator(IMediator mediator);
+		IMediator RemoveMediator(int mediatorName);
 	}
 
 	/// <summary>
 	/// 介质
 	/// </summary>
-	public interface IAgent
+	public interface IMediator
 	{
 		IList<int> ListNotificationInterests();
 		void HandleNotification(INotification notification);
@@ -55,7 +55,7 @@ namespace MobileEngine.Interfaces
 	/// <summary>
 	/// 模型
 	/// </summary>
-	public interface IDelegat
+	public interface IProxy
 	{
 		void OnRegister();
 		void OnRemove();

@@ -8,7 +8,7 @@ namespace MobileEngine.Patterns
 	/// <summary>
 	/// 外观：全局唯一的消息中心，保存已注册的介质并把消息同步派发给关注它的介质
 	/// </summary>
-	public class Facade : IHandle
+	public class Facade : IFacade
 	{
 		private static Facade m_instance;
 
@@ -25,7 +25,7 @@ namespace MobileEngine.Patterns
 			}
 		}
 
-		IHandle IHandle.Instance
+		IFacade IFacade.Instance
 		{
 			get
 			{ return this; }
@@ -34,8 +34,8 @@ namespace MobileEngine.Patterns
 		/// <summary>
 		/// Registration order is kept, so mediators hear a message in the order they registered.
 		/// </summary>
-		private List<IAgent> m_mediators = new List<IAgent>();
-		private Dictionary<IAgent, IList<int>> m_interests = new Dictionary<IAgent, IList<int>>();
+		private List<IMediator> m_mediators = new List<IMediator>();
+		private Dictionary<IMediator, IList<int>> m_interests = new Dictionary<IMediator, IList<int>>();
 
 		protected Facade() { }
 
@@ -51,7 +51,7 @@ namespace MobileEngine.Patterns
 		/// <summary>
 		/// The interests are read once; OnRegister runs at once, so a screen can show itself there.
 		/// </summary>
-		public void RegisterMediator(IAgent mediator)
+		public void RegisterMediator(IMediator mediator)
 		{
 			if (m_interests.ContainsKey(mediator))
 				return;
@@ -60,9 +60,9 @@ namespace MobileEngine.Patterns
 			mediator.OnRegister();
 		}
 
-		public IAgent RemoveMediator(int mediatorName)
+		public IMediator RemoveMediator(int mediatorName)
 		{
-			IAgent mediator = m_mediators.Find(m => m.MediatorName == mediatorName);
+			IMediator mediator = m_mediators.Find(m => m.MediatorName == mediatorName);
 			if (mediator == null)
 				return null;
 			m_mediators.Remove(mediator);
@@ -98,7 +98,7 @@ namespace MobileEngine.Patterns
 		public void SendNotification(int notificationName, object body, string type)
 		{
 			Note note = new Note(notificationName, body, type);
-			foreach (IAgent mediator in m_mediators.ToArray())
+			foreach (IMediator mediator in m_mediators.ToArray())
 			{
 				IList<int> interests;
 				if (m_interests.TryGetValue(mediator, out interests) && interests.Contains(notificationName))

@@ -9,7 +9,7 @@ namespace MobileEngine.Patterns
 	/// <summary>
 	/// 封装了视图与服务的介质
 	/// </summary>
-	public class Mediator : Notifier,IAgent
+	public class Mediator : Notifier,IMediator
 	{
 		/// <summary>
 		/// 介质名称

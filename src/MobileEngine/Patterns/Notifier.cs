@@ -9,13 +9,13 @@ namespace MobileEngine.Patterns
 	/// <summary>
 	/// 用于向观察者发送模块
 	/// </summary>
-	public class Notifier : IMessage
+	public class Notifier : INotifier
 	{
 		/// <summary>
 		/// The hub is captured once, when the object is built. Every send below goes to that
 		/// instance.
 		/// </summary>
-		private IHandle m_facade = MobileEngine.Patterns.Facade.Instance;
+		private IFacade m_facade = MobileEngine.Patterns.Facade.Instance;
 
 		public Notifier() { }
 
@@ -75,7 +75,7 @@ namespace MobileEngine.Patterns
 		/// <summary>
 		/// 外观类
 		/// </summary>
-		protected IHandle Facade
+		protected IFacade Facade
 		{
 			// Subclasses get the same captured hub, not a new lookup of Facade.Instance.
 			get

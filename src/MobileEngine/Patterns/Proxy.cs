@@ -8,7 +8,7 @@ namespace MobileEngine.Patterns
 	/// 模型基类
 	/// </summary>
 	public class Proxy : Notifier
-		, IDelegat
+		, IProxy
 	{
 		/// <summary>
 		/// 模块名称
