@@ -50,7 +50,6 @@ public class BossTests
 		return done();
 	}
 
-	// 38
 	[Fact]
 	public void TheBossWarnsDropsInLosesItsBarUnderFireDiesAndTheLevelCompletes()
 	{

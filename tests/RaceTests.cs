@@ -59,7 +59,6 @@ public class RaceTests
 			Play.wait(0.05f);
 	}
 
-	// 28
 	[Fact]
 	public void LevelIsBuiltFromItsDataAndStreamedWithTheChosenCar()
 	{
@@ -82,7 +81,6 @@ public class RaceTests
 		Assert.Equal(0.4f, wall.transform.renderer.material.GetColor("_TintColor").a, 3);
 	}
 
-	// 29
 	[Fact]
 	public void FirstLevelShowsItsHelpPagesThenTheCountdownThenTheCarDrivesFaster()
 	{
@@ -107,7 +105,6 @@ public class RaceTests
 		Assert.True(Play.find("Percent/Shade/Line").transform.localPosition.y < 0);
 	}
 
-	// 30
 	[Fact]
 	public void ButtonsSteerInTouchModeAndTiltSteersInGravityMode()
 	{
@@ -126,7 +123,6 @@ public class RaceTests
 		Assert.True(car.position.x > 3);
 	}
 
-	// 31
 	[Fact]
 	public void TheWeaponShootsByItselfAndBreaksABoxBeforeTheCarGetsThere()
 	{
@@ -138,7 +134,6 @@ public class RaceTests
 		Assert.Equal(3, GameUI.life);
 	}
 
-	// 32
 	[Fact]
 	public void PropButtonsSpendOneAndWithNoneLeftOpenPropBuy()
 	{
@@ -158,7 +153,6 @@ public class RaceTests
 		Assert.Equal(Global.PropId.Missile, PropBuyDlg.curPropId);
 	}
 
-	// 33
 	[Fact]
 	public void SugarFillsTheRingGoalAndCoinsAreCounted()
 	{
@@ -257,7 +251,6 @@ public class RaceTests
 		Assert.False(PlayerCar.shieldState);
 	}
 
-	// 35
 	[Fact]
 	public void AtTheEndCompleteDlgPaysTheCoinsAndStarBonusSavesStarsAndOpensTheNextLevel()
 	{
@@ -304,7 +297,7 @@ public class RaceTests
 		GameUI.instance.rainLetters.Clear();
 		for (int i = 0; i < letters; i++)
 			GameUI.instance.rainLetters.Add(i);
-		Facade.Instance.SendNotification(6);
+		Facade.Instance.SendNotification(Notifications.GAME_COMPLETED);
 		return Play.label("Reward/Text");
 	}
 
@@ -355,7 +348,6 @@ public class RaceTests
 		Assert.Equal("SelectLevelUI", Application.loadedLevelName);
 	}
 
-	// 34
 	[Fact]
 	public void PauseFreezesTheRaceAndItsButtonsWork()
 	{
@@ -390,7 +382,6 @@ public class RaceTests
 		Assert.Equal(1, SelectLevel.curSubLevel);
 	}
 
-	// 36
 
 	/// <summary>
 	/// A run on 0_4 ended by a fall below the track, until the revive offer.
@@ -464,7 +455,7 @@ public class RaceTests
 		bool gift = false, levels = false;
 		for (int i = 0; i < 20 && !(gift && levels); i++)
 		{
-			Facade.Instance.SendNotification(9);
+			Facade.Instance.SendNotification(Notifications.GAME_FAILED);
 			Play.click("FailedDlg/Close");
 			if (popup("GiftBag"))
 			{
@@ -482,7 +473,6 @@ public class RaceTests
 		Assert.Equal("SelectLevelUI", Application.loadedLevelName);
 	}
 
-	// 37
 	[Fact]
 	public void PaidSuperReviveGivesLivesUpToTheCarsAndAShieldAndUnpaidOpensReviveAgain()
 	{

@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 42-46: the developer tools and helpers, added to objects as the editor's Add Component
+/// The developer tools and helpers, added to objects as the editor's Add Component
 /// would, and the library calls.
 /// </summary>
 public class ToolsTests
@@ -81,7 +81,7 @@ public class ToolsTests
 			props.AddComponent<ExportInfo>().type = ExportInfo.Type.PROP;
 			Player.Frame();
 
-			// Read back with Game's own calls (Game.cs:515-527, 599-614, 664-686).
+			// Read back with the calls Game's level loading makes.
 			List<JsonData> scene = JsonMapper.ToObject<List<JsonData>>(File.ReadAllText("Assets/Resources/Data/Scene/Scene3_5.txt"));
 			Assert.Equal(2, scene.Count);
 			Assert.Equal("Road1_1", (string)scene[1]["name"]);
