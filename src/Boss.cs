@@ -340,9 +340,7 @@ public class Boss : BossItem
 		pos.z -= normalDis;
 		trans.position = pos;
 		
-		Vector3 euler = Vector3.zero;
-		euler.y = 0;
-		trans.eulerAngles = euler;
+		trans.eulerAngles = Vector3.zero;
 
 		// Half the collider width in world units, e.g. size 2 and scale 3 give 3.
 		halfBoundW = trans.GetComponent<BoxCollider> ().size.x * trans.localScale.x * 0.5f;
@@ -573,22 +571,21 @@ public class Boss : BossItem
 	
 	private void setBall2PosX ()
 	{
-		// Despite the name this is the full width, size.x times scale.x, used as the gap from ball
-		// 1's target.
-		float ball2HalfBoundW = curBall2.transform.GetComponent<BoxCollider> ().size.x * curBall2.transform.localScale.x;
+		// The full width, size.x times scale.x, used as the gap from ball 1's target.
+		float ball2BoundW = curBall2.transform.GetComponent<BoxCollider> ().size.x * curBall2.transform.localScale.x;
 		
 		float minX = 0;
 		float maxX = 0;
 
 		bool isLeft = false;
-		if ((curBall1TargetX - ball2HalfBoundW > minX) && (curBall1TargetX + ball2HalfBoundW < maxX)) {// 360 random
+		if ((curBall1TargetX - ball2BoundW > minX) && (curBall1TargetX + ball2BoundW < maxX)) {// 360 random
 			if (Random.Range (0f, 1.01f) > 0.5f) {
 				isLeft = true;
 			} else {
 				isLeft = false;
 			}
 		} else {
-			if (curBall1TargetX - ball2HalfBoundW > minX) {// only left 180
+			if (curBall1TargetX - ball2BoundW > minX) {// only left 180
 				isLeft = true;
 			} else {
 				isLeft = false;
@@ -596,9 +593,9 @@ public class Boss : BossItem
 		}
 		
 		if (isLeft) {
-			curBall2TargetX = Random.Range (minX, curBall1TargetX - ball2HalfBoundW);
+			curBall2TargetX = Random.Range (minX, curBall1TargetX - ball2BoundW);
 		} else {
-			curBall2TargetX = Random.Range (curBall1TargetX + ball2HalfBoundW, maxX);
+			curBall2TargetX = Random.Range (curBall1TargetX + ball2BoundW, maxX);
 		}
 	}
 
@@ -632,12 +629,9 @@ public class Boss : BossItem
 	private void showTalk ()
 	{
 		Transform curTalkTrans = null;
-		bool isLeft = false;
 		if (Random.Range (0, 1f) < 0.5f) {
-			isLeft = true;
 			curTalkTrans = trans.Find ("LeftTalk");
 		} else {
-			isLeft = false;
 			curTalkTrans = trans.Find ("RightTalk");
 		}
 			

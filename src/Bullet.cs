@@ -107,9 +107,9 @@ public class Bullet : MonoBehaviour {
         {
             camBg = Game.instance.camBg;
             damage = Global.WEAPON_DAMAGE[LocalDB.curWeaponIdx] + Global.WEAPON_UPGRADE_DAMAGE[LocalDB.curWeaponIdx] * LocalDB.weaponLevel[LocalDB.curWeaponIdx];
-            // Fixed per-step move: (car speed + 150) units per second times the physics step, e.g.
-            // car speed 50 at 0.02 s gives 4 units per step.
-            moveDis = Global.VECTOR_FORWARD * (Game.carSpeed + 150) * Time.fixedDeltaTime;            
+            // Fixed per-step move: (car speed + BULLET_SPEED) units per second times the physics
+            // step, e.g. car speed 50 at 0.02 s gives 4 units per step.
+            moveDis = Global.VECTOR_FORWARD * (Game.carSpeed + Global.BULLET_SPEED) * Time.fixedDeltaTime;            
         }  
     }
 

@@ -15,11 +15,11 @@ public class CompleteDlg : BasePopupUI
 
     private UILabel coinNum;
 
-    private Transform start1;
+    private Transform star1;
 
-    private Transform start2;
+    private Transform star2;
 
-    private Transform start3;
+    private Transform star3;
 
     void Awake()
     {
@@ -46,7 +46,7 @@ public class CompleteDlg : BasePopupUI
 
         Facade.Instance.ShowInterstitial(AD_POS.LEVEL_SUCCESS);
         
-        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(21);
+        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound((int)Global.GameSound.Success);
         
         Transform markTrans = gameObject.transform.Find("Mark");
         markTrans.Find("BigLevel/One").gameObject.SetActive(false);
@@ -80,12 +80,12 @@ public class CompleteDlg : BasePopupUI
         // Small-level children are named one-based: sub level 0 shows child "1".
         levelTrans.Find((SelectLevel.curSubLevel + 1).ToString()).gameObject.SetActive(true);
 
-        start1 = gameObject.transform.Find("Star1/Star");
-        start2 = gameObject.transform.Find("Star2/Star");
-        start3 = gameObject.transform.Find("Star3/Star");
-        start1.gameObject.SetActive(false);
-        start2.gameObject.SetActive(false);
-        start3.gameObject.SetActive(false);
+        star1 = gameObject.transform.Find("Star1/Star");
+        star2 = gameObject.transform.Find("Star2/Star");
+        star3 = gameObject.transform.Find("Star3/Star");
+        star1.gameObject.SetActive(false);
+        star2.gameObject.SetActive(false);
+        star3.gameObject.SetActive(false);
 
         coinNum = gameObject.transform.Find("Reward/Text").GetComponent<UILabel>();
         // 统计星星满足条件的
@@ -104,32 +104,33 @@ public class CompleteDlg : BasePopupUI
             taskId = SelectLevel.taskIds[i];
             switch (taskId)
             {
-                case 5:
+                case (int)Global.TaskType.ArriveEnd:
                     taskComplete = true;
-                    // Finishing task 5 also tells the game UI that the end was reached.
+                    // Finishing the ArriveEnd task also tells the game UI that the end was
+                    // reached.
                     GameUI.instance.arriveEnd();
                     break;
-                case 0:
-                case 1:
-                case 2:
-                case 6:
+                case (int)Global.TaskType.Boss1:
+                case (int)Global.TaskType.Boss2:
+                case (int)Global.TaskType.Boss3:
+                case (int)Global.TaskType.Boss4:
                     taskComplete = true;
                     break;
-                case 7:
+                case (int)Global.TaskType.Letter:
                     if (GameUI.instance.rainLetters.Count >= 4)
                     {
                         taskComplete = true;
                     }
                     break;
-                case 3:
-                    // Tasks 3 and 4 compare against the target count in taskNums at the same
-                    // index.
+                case (int)Global.TaskType.Life:
+                    // The Life and Ring tasks compare against the target count in taskNums at the
+                    // same index.
                     if (GameUI.life >= SelectLevel.taskNums[i])
                     {
                         taskComplete = true;
                     }
                     break;
-                case 4:
+                case (int)Global.TaskType.Ring:
                     if (GameUI.ringCount >= SelectLevel.taskNums[i])
                     {
                         taskComplete = true;
@@ -159,13 +160,13 @@ public class CompleteDlg : BasePopupUI
                 break;
         }
 
-        // Skill 6 takes priority over skill 7; 245 coins become 270 with 1.1 or 294 with 1.2,
-        // rounded up.
-        if (PlayerCar.firstSkillId == 6 || PlayerCar.secondSkillId == 6)
+        // ExtraGoldPer10 takes priority over ExtraGoldPer20; 245 coins become 270 with 1.1 or 294
+        // with 1.2, rounded up.
+        if (PlayerCar.firstSkillId == (int)Global.CarSkill.ExtraGoldPer10 || PlayerCar.secondSkillId == (int)Global.CarSkill.ExtraGoldPer10)
         {
             gold = Mathf.CeilToInt(gold * 1.1f);
         }
-        else if (PlayerCar.firstSkillId == 7 || PlayerCar.secondSkillId == 7)
+        else if (PlayerCar.firstSkillId == (int)Global.CarSkill.ExtraGoldPer20 || PlayerCar.secondSkillId == (int)Global.CarSkill.ExtraGoldPer20)
         {
             gold = Mathf.CeilToInt(gold * 1.2f);
         }
@@ -187,7 +188,7 @@ public class CompleteDlg : BasePopupUI
         if (subLevel >= 10)
         {
             bigLevel++;
-            if (bigLevel >= 4)
+            if (bigLevel >= Global.TOTAL_LEVEL)
             {
                 bigLevel--;
                 subLevel--;
@@ -237,7 +238,7 @@ public class CompleteDlg : BasePopupUI
 
     public void OnClick()
     {
-        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(0);
+        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(AudioList.ButtonClick);
 
         string cName = UIEventTrigger.current.name;
         switch (cName)
@@ -245,7 +246,7 @@ public class CompleteDlg : BasePopupUI
             case "Close":
                 Hide();
 
-                Facade.Instance.SendNotification(1);
+                Facade.Instance.SendNotification(Notifications.GOTO_START_ACTION);
                 break;
 
             case "RestartButton":
@@ -253,13 +254,13 @@ public class CompleteDlg : BasePopupUI
 
                 // Restart selects the same level again by its "big_sub" name.
                 LevelItem.clickedItemName = SelectLevel.curBigLevel + "_" + SelectLevel.curSubLevel;
-                Facade.Instance.SendNotification(2);
+                Facade.Instance.SendNotification(Notifications.GAME_START);
                 break;
 
             case "ContinueButton":
                 Hide();
 
-                Facade.Instance.SendNotification(1);
+                Facade.Instance.SendNotification(Notifications.GOTO_START_ACTION);
                 break;
         }
     }
@@ -287,44 +288,44 @@ public class CompleteDlg : BasePopupUI
             switch (starCount)
             {
                 case 1:
-                    start1.gameObject.SetActive(true);
-                    Vector3 vector = start1.localScale;
-                    start1.localScale = vector * 8;
-                    if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(35);
-                    Go.to(start1, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut));
+                    star1.gameObject.SetActive(true);
+                    Vector3 vector = star1.localScale;
+                    star1.localScale = vector * 8;
+                    if (!LocalDB.soundOff)   AudioPlayer.instance.playSound((int)Global.GameSound.Star);
+                    Go.to(star1, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut));
                     break;
                 case 2:
-                    start1.gameObject.SetActive(true);
-                    vector = start1.localScale;
-                    start1.localScale = vector * 8;
-                    if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(35);
-                    Go.to(start1, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut))
+                    star1.gameObject.SetActive(true);
+                    vector = star1.localScale;
+                    star1.localScale = vector * 8;
+                    if (!LocalDB.soundOff)   AudioPlayer.instance.playSound((int)Global.GameSound.Star);
+                    Go.to(star1, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut))
                           .setOnCompleteHandler(delegate(AbstractGoTween c) {
-                              start2.gameObject.SetActive(true);
-                              vector = start2.localScale;
-                              start2.localScale = vector * 5;
-                              if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(35);
-                              Go.to(start2, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut));
+                              star2.gameObject.SetActive(true);
+                              vector = star2.localScale;
+                              star2.localScale = vector * 5;
+                              if (!LocalDB.soundOff)   AudioPlayer.instance.playSound((int)Global.GameSound.Star);
+                              Go.to(star2, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut));
                           });
                     break;
                 case 3:
-                    start1.gameObject.SetActive(true);
-                    vector = start1.localScale;
-                    start1.localScale = vector * 8;
-                    if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(35);
-                    Go.to(start1, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut))
+                    star1.gameObject.SetActive(true);
+                    vector = star1.localScale;
+                    star1.localScale = vector * 8;
+                    if (!LocalDB.soundOff)   AudioPlayer.instance.playSound((int)Global.GameSound.Star);
+                    Go.to(star1, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut))
                           .setOnCompleteHandler(delegate(AbstractGoTween c) {
-                              start2.gameObject.SetActive(true);
-                              vector = start2.localScale;
-                              start2.localScale = vector * 8;
-                              if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(35);
-                              Go.to(start2, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut))
+                              star2.gameObject.SetActive(true);
+                              vector = star2.localScale;
+                              star2.localScale = vector * 8;
+                              if (!LocalDB.soundOff)   AudioPlayer.instance.playSound((int)Global.GameSound.Star);
+                              Go.to(star2, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut))
                                     .setOnCompleteHandler(delegate(AbstractGoTween d) {
-                                        start3.gameObject.SetActive(true);
-                                        vector = start3.localScale;
-                                        start3.localScale = vector * 8;
-                                        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(35);
-                                        Go.to(start3, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut));
+                                        star3.gameObject.SetActive(true);
+                                        vector = star3.localScale;
+                                        star3.localScale = vector * 8;
+                                        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound((int)Global.GameSound.Star);
+                                        Go.to(star3, 0.4f, new GoTweenConfig().scale(vector, false).setEaseType(GoEaseType.BounceOut));
                                     });
                           });
                     break;

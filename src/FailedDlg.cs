@@ -27,14 +27,14 @@ public class FailedDlg : BasePopupUI
 
         Facade.Instance.ShowInterstitial(AD_POS.LEVEL_SUCCESS);
 
-        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(10);
+        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound((int)Global.GameSound.Failed);
 
         LocalDB.save();
     }
 
     public void OnClick()
     {
-        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(0);
+        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(AudioList.ButtonClick);
 
         string cName = UIEventTrigger.current.name;
         switch (cName)
@@ -54,11 +54,11 @@ public class FailedDlg : BasePopupUI
                         GiftBagDlg.curGiftId = 4;
                     }
 
-                    Facade.Instance.SendNotification(40);
+                    Facade.Instance.SendNotification(Notifications.SHOW_GIFT);
                 }
                 else
                 {
-                    Facade.Instance.SendNotification(1);
+                    Facade.Instance.SendNotification(Notifications.GOTO_START_ACTION);
                 }
                 break;
 
@@ -69,7 +69,7 @@ public class FailedDlg : BasePopupUI
                 LevelItem.clickedItemName = SelectLevel.curBigLevel + "_" + SelectLevel.curSubLevel;
                 // Restart passes the "lv" name of the current big level along with the
                 // notification.
-                Facade.Instance.SendNotification(2, string.Format("lv{0}", SelectLevel.curBigLevel));
+                Facade.Instance.SendNotification(Notifications.GAME_START, string.Format("lv{0}", SelectLevel.curBigLevel));
                 break;
         }
     }

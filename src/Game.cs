@@ -90,7 +90,7 @@ public class Game : MonoBehaviour
 			LocalDB.Clear();
 		}
 		LocalDB.Init();
-		Application.targetFrameRate = 30;
+		Application.targetFrameRate = Global.FRAME_RATE;
 		if (test)
 		{
 			LevelItem.clickedItemName = bigLevel + "_" + subLevel;
@@ -123,13 +123,13 @@ public class Game : MonoBehaviour
 		PlayerCar.fightingBoss = false;
 		//根据当前进入关卡的ID判断是否要挑战Boss
 		int taskId = 0;
-		// Scanning stops at the first task id of 0, 1, 2 or 6; any one of them marks this level as
-		// a boss fight.
+		// Scanning stops at the first task id of Boss1, Boss2, Boss3 or Boss4; any one of them marks
+		// this level as a boss fight.
 		for (int i = SelectLevel.taskIds.Length - 1; i >= 0; i--)
 		{
 
 			taskId = SelectLevel.taskIds[i];
-			if (taskId == 0 || taskId == 1 || taskId == 2 || taskId == 6)
+			if (taskId == (int)Global.TaskType.Boss1 || taskId == (int)Global.TaskType.Boss2 || taskId == (int)Global.TaskType.Boss3 || taskId == (int)Global.TaskType.Boss4)
 			{
 				PlayerCar.fightingBoss = true;
 				break;
@@ -462,9 +462,9 @@ public class Game : MonoBehaviour
 		rotateAngle = 0f;
 		mainCamTrans.eulerAngles = camOriginAngle;
 
-		Vector3 sqos = mainCamTrans.position;
-		sqos.y = camOriginY;
-		mainCamTrans.position = sqos;
+		Vector3 camPos = mainCamTrans.position;
+		camPos.y = camOriginY;
+		mainCamTrans.position = camPos;
 
 		int idx = SelectLevel.curBigLevel * 2 * 5 + SelectLevel.curSubLevel;
 		int count = 0;
@@ -554,9 +554,9 @@ public class Game : MonoBehaviour
                         // loaded, so all ordinary pieces are assumed to share one size.
                         if (sceneHalfLen < 0f)
                         {
-                            Scene sss = sceneRes[transName].GetComponent<Scene>();
-                            sceneHalfLen = sss.HalfLength;
-                            sceneHalfW = sss.boundWidth*0.5f;
+                            Scene firstPiece = sceneRes[transName].GetComponent<Scene>();
+                            sceneHalfLen = firstPiece.HalfLength;
+                            sceneHalfW = firstPiece.boundWidth*0.5f;
                         }
 					}
                 }
@@ -734,9 +734,9 @@ public class Game : MonoBehaviour
 		{
 			selectedCarIdx = 0;
 		}
-		else if (selectedCarIdx >= 6)
+		else if (selectedCarIdx >= Global.TOTAL_CAR)
 		{
-			selectedCarIdx = 5;
+			selectedCarIdx = Global.TOTAL_CAR - 1;
 		}
 		(Instantiate(Resources.Load("Cars/Car" + selectedCarIdx)) as GameObject).GetComponent<PlayerCar>();
 
@@ -770,13 +770,13 @@ public class Game : MonoBehaviour
         camComplete = true;
 
         Animation anim=null;
-        int videoLen = hasAnimItems.Count;
-        int curVideoLen = animItemsSpeed.Count;
+        int animItemCount = hasAnimItems.Count;
+        int savedSpeedCount = animItemsSpeed.Count;
         // Items added after the pause have no saved speed and are skipped; their speed is left
         // unchanged.
-        for (int i = 0; i < videoLen; i++)
+        for (int i = 0; i < animItemCount; i++)
         {
-            if (curVideoLen > i)
+            if (savedSpeedCount > i)
             {
                 anim = hasAnimItems[i].defAnim;
                 anim[anim.clip.name].speed = animItemsSpeed[i];
@@ -791,7 +791,7 @@ public class Game : MonoBehaviour
     public void failed(bool showFailed,bool upCamera = true)
     {
 		//取消汽车移动动画音效
-		AudioPlayer.instance.stopSound(27);//停止音效
+		AudioPlayer.instance.stopSound((int)Global.GameSound.SnowBallRun);//停止音效
         if (showFailed)       //判断是否显示 失败对话框
         {
             if (upCamera)
@@ -920,7 +920,7 @@ public class Game : MonoBehaviour
     /**Boss 被消灭*/
     public void bossDie()
     {
-        Facade.Instance.SendNotification(6);
+        Facade.Instance.SendNotification(Notifications.GAME_COMPLETED);
     }
 	/// <summary>
 	/// With normal false, a pooled item is handed out without being added to the active list, so
@@ -973,13 +973,13 @@ public class Game : MonoBehaviour
 		sPos.y = Global.RAINBOW_CAR_Y;
 		rainbowScene.position = sPos;
 		rainbowScene.gameObject.SetActive(true);
-		Transform items = rainbowScene.Find("Items");
-		int cnt = items.childCount;
+		Transform itemsRoot = rainbowScene.Find("Items");
+		int cnt = itemsRoot.childCount;
 
 		Item item = null;
 		for (int i = 0; i < cnt; i++)
 		{
-			item = items.GetChild(i).GetComponent<Item>();
+			item = itemsRoot.GetChild(i).GetComponent<Item>();
 			if (item != null)
 			{
 				item.resetBounds();

@@ -253,7 +253,7 @@ public class GameUI : MonoBehaviour {
 		// livingLife[i] is slot i+1 and the list length equals curCarTotalLife.
 		curCarTotalLife = Global.CAR_LIFE[LocalDB.curCarIdx];
 		Transform lifeTrans = trans.Find("lifeAll");
-		for (int i = 1; i <= 5; ++i) {
+		for (int i = 1; i <= Global.TOTAL_LIFE; ++i) {
 			if (i > curCarTotalLife) {
 				UnityEngine.Object.Destroy(lifeTrans.Find("Life_" + i).gameObject);
 				UnityEngine.Object.Destroy(lifeTrans.Find("Life" + i).gameObject);
@@ -340,16 +340,16 @@ public class GameUI : MonoBehaviour {
 		missileTip.gameObject.SetActive(false);
 
 		if (!LocalDB.musicOff) {
-			AudioPlayer.instance.playMusic(0);
+			AudioPlayer.instance.playMusic((int)Global.GameMusic.GameMusic);
 		}
 
 		countDown.gameObject.SetActive(true);
-		// After 0.5 s, the very first level opens the help dialog through notification 11 instead
-		// of the countdown. The help flow is then responsible for starting it.
+		// After 0.5 s, the very first level opens the help dialog through GOTO_HELP instead of the
+		// countdown. The help flow is then responsible for starting it.
 		GameTimer.Start(0.5f, 1, null, delegate {
 			if( SelectLevel.curBigLevel == 0 && SelectLevel.curSubLevel == 0) {
 				HelpDlg.curHelpIdx = 0;
-				Facade.Instance.SendNotification(11);
+				Facade.Instance.SendNotification(Notifications.GOTO_HELP);
 			}
 			else {
 				showCountDown();
@@ -447,20 +447,19 @@ public class GameUI : MonoBehaviour {
 			return;
 		}
 		if (!LocalDB.soundOff) {
-			AudioPlayer.instance.playSound(0);
+			AudioPlayer.instance.playSound((int)Global.GameSound.Click);
 		}
-		String name = UIEventTrigger.current.name;
-		switch (name) {
+		switch (UIEventTrigger.current.name) {
 			case "pause":
-				Facade.Instance.SendNotification(5);
+				Facade.Instance.SendNotification(Notifications.GAME_PAUSE);
 				Facade.Instance.ShowInterstitial(AD_POS.PAUSE);
 				break;
 			
 			case "Magnet":
 				if (!PlayerCar.magnetState) {
 					if (!LocalDB.soundOff) {
-						AudioPlayer.instance.stopSound(0);
-						AudioPlayer.instance.playSound(37);
+						AudioPlayer.instance.stopSound((int)Global.GameSound.Click);
+						AudioPlayer.instance.playSound((int)Global.GameSound.MagnetClick);
 					}
 					
 					// The timer bar is cleared before the stock check, so it also resets when the
@@ -473,7 +472,7 @@ public class GameUI : MonoBehaviour {
 					}
 					else {
 						PropBuyDlg.curPropId = Global.PropId.Magnet;
-						Facade.Instance.SendNotification(37);
+						Facade.Instance.SendNotification(Notifications.BUY_ITEM);
 					}
 				}
 				break;
@@ -481,8 +480,8 @@ public class GameUI : MonoBehaviour {
 			case "Shield":
 				if (!PlayerCar.shieldState) {
 					if (!LocalDB.soundOff) {
-						AudioPlayer.instance.stopSound(0);
-						AudioPlayer.instance.playSound(38);
+						AudioPlayer.instance.stopSound((int)Global.GameSound.Click);
+						AudioPlayer.instance.playSound((int)Global.GameSound.ShieldClick);
 					}
 					
 					updateShieldTime(0.0f);
@@ -493,7 +492,7 @@ public class GameUI : MonoBehaviour {
 					}
 					else {
 						PropBuyDlg.curPropId = Global.PropId.Shield;
-						Facade.Instance.SendNotification(37);
+						Facade.Instance.SendNotification(Notifications.BUY_ITEM);
 					}
 				}
 				break;
@@ -514,7 +513,7 @@ public class GameUI : MonoBehaviour {
 					}
 					else {
 						PropBuyDlg.curPropId = Global.PropId.Missile;
-						Facade.Instance.SendNotification(37);
+						Facade.Instance.SendNotification(Notifications.BUY_ITEM);
 					}
 				}
 				break;
@@ -527,8 +526,7 @@ public class GameUI : MonoBehaviour {
 		if (BasePopupUI.HasUIShow() || PlayerCar.showComplete || SlotDlg.isShow || Game.bossCamChanging || !PlayerCar.isReady || PlayerCar.paused || PlayerCar.showBossAppear || PlayerCar.showCar) {
 			return;
 		}
-		String name = UIEventTrigger.current.name;
-		switch (name) {
+		switch (UIEventTrigger.current.name) {
 		case "LeftBtn":
 			leftClick = true;
 			PlayerCar.instance.moveCarX(-1.0f);
@@ -543,8 +541,7 @@ public class GameUI : MonoBehaviour {
 	}
 
 	public void OnPressUp() {
-		String name = UIEventTrigger.current.name;
-		switch (name) {
+		switch (UIEventTrigger.current.name) {
 		case "LeftBtn":
 			leftClick = false;
 			PlayerCar.instance.moveCarX(0.0f);
@@ -722,11 +719,11 @@ public class GameUI : MonoBehaviour {
 			}
 		}
 
-		// Task id 3 tracks remaining lives. Only the first match from the end is updated.
+		// The Life task tracks remaining lives. Only the first match from the end is updated.
 		for (int i = SelectLevel.taskIds.Length - 1; i >= 0; --i) {
-			if (SelectLevel.taskIds[i] == 3) {
+			if (SelectLevel.taskIds[i] == (int)Global.TaskType.Life) {
 				taskNums[i].text = life + "/" + SelectLevel.taskNums[i];
-				flashTaskIcon(3);
+				flashTaskIcon((int)Global.TaskType.Life);
 				break;
 			}
 		}
@@ -744,7 +741,7 @@ public class GameUI : MonoBehaviour {
 		// Integer Random.Range excludes the upper bound, so num is 2 to 7. Each reused inactive
 		// splash lowers num, and the loop below creates num + 1 more. For example, num 5 with 2
 		// reused creates 4 new ones, and num may go negative so that none are created.
-		int num = UnityEngine.Random.Range(2, 8);
+		int num = UnityEngine.Random.Range(MIN_FRAGMENT, MAX_FRAGMENT);
 		UISprite clone = null;
 		Vector3 pos = Vector3.zero;
 		Vector3 scale = Vector3.one;
@@ -758,8 +755,8 @@ public class GameUI : MonoBehaviour {
 					trans = clone.transform;
 
 					// Reused tomatoes may come out 0.8 times smaller than new ones.
-					scale.x = UnityEngine.Random.Range(152.0f * 0.8f, 304.0f);
-					scale.y = UnityEngine.Random.Range(111.0f * 0.8f, 222.0f);
+					scale.x = UnityEngine.Random.Range(TOMATO_S_X * 0.8f, 304.0f);
+					scale.y = UnityEngine.Random.Range(TOMATO_S_Y * 0.8f, 222.0f);
 					trans.localScale = scale;
 
 					pos.x = UnityEngine.Random.Range(minX, maxX);
@@ -780,8 +777,8 @@ public class GameUI : MonoBehaviour {
 			trans = (Transform)Instantiate(gumPrefab);
 			trans.parent = parrentTrans;
 
-			scale.x = UnityEngine.Random.Range(152.0f, 304.0f);
-			scale.y = UnityEngine.Random.Range(111.0f, 222.0f);
+			scale.x = UnityEngine.Random.Range(TOMATO_S_X, 304.0f);
+			scale.y = UnityEngine.Random.Range(TOMATO_S_Y, 222.0f);
 			trans.localScale = scale;
 
 			pos.x = UnityEngine.Random.Range(minX, maxX);
@@ -809,7 +806,7 @@ public class GameUI : MonoBehaviour {
 		
 		gumState = true;
 
-		int num = UnityEngine.Random.Range(2, 8);
+		int num = UnityEngine.Random.Range(MIN_FRAGMENT, MAX_FRAGMENT);
 		UISprite clone = null;
 		Vector3 tempPos = Vector3.zero;
 		Transform trans = null;
@@ -1136,7 +1133,7 @@ public class GameUI : MonoBehaviour {
 				return;
 			}
 			if (!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(4);
+				AudioPlayer.instance.playSound((int)Global.GameSound.Ready321);
 			}
 			countDown.Find("BG_3/Red").gameObject.SetActive(false);
 			GameTimer.Start(1.0f, 1, null, delegate {
@@ -1144,7 +1141,7 @@ public class GameUI : MonoBehaviour {
 					return;
 				}
 				if (!LocalDB.soundOff) {
-					AudioPlayer.instance.playSound(4);
+					AudioPlayer.instance.playSound((int)Global.GameSound.Ready321);
 				}
 				countDown.Find("BG_2/Red").gameObject.SetActive(false);
 				GameTimer.Start(1.0f, 1, null, delegate {
@@ -1152,7 +1149,7 @@ public class GameUI : MonoBehaviour {
 						return;
 					}
 					if (!LocalDB.soundOff) {
-						AudioPlayer.instance.playSound(4);
+						AudioPlayer.instance.playSound((int)Global.GameSound.Ready321);
 					}
 					countDown.Find("BG_1/Red").gameObject.SetActive(false);
 
@@ -1163,8 +1160,8 @@ public class GameUI : MonoBehaviour {
 						tempPos.z = carPos.z + -45.0f - 20.0f;
 					}
 					else {
-						tempPos.y = carPos.y + 20.0f;
-						tempPos.z = carPos.z + -45.0f;
+						tempPos.y = carPos.y + Global.NORMAL_SPEED_CAMERA_P_Y;
+						tempPos.z = carPos.z + Global.NORMAL_SPEED_CAMERA_DIS;
 					}
 					Game.mainCamTrans.positionTo(1.2f, tempPos);
 					tempPos = Global.VECTOR_ZERO;
@@ -1172,7 +1169,7 @@ public class GameUI : MonoBehaviour {
 						tempPos.x = 25.0f;
 					}
 					else {
-						tempPos.x = 18.0f;
+						tempPos.x = Global.NORMAL_SPEED_CAMERA_R_X;
 					}
 					Game.mainCamTrans.rotationTo(1.2f, tempPos);
 
@@ -1181,7 +1178,7 @@ public class GameUI : MonoBehaviour {
 							return;
 						}
 						if (!LocalDB.soundOff) {
-							AudioPlayer.instance.playSound(12);
+							AudioPlayer.instance.playSound((int)Global.GameSound.Go);
 						}
 						countDown.Find("BG_3/Green").gameObject.SetActive(true);
 						countDown.Find("BG_2/Green").gameObject.SetActive(true);
@@ -1193,7 +1190,6 @@ public class GameUI : MonoBehaviour {
 							countDown.gameObject.SetActive(false);
 							PlayerCar.isReady = true;
 							PlayerCar.instance.playWeaponAnim(true);
-							carPos = PlayerCar.instance.trans.position;
 						}, true);
 					}, true);
 				}, true);
@@ -1243,9 +1239,9 @@ public class GameUI : MonoBehaviour {
 		}
 
 		for (int i = SelectLevel.taskIds.Length - 1; i >= 0; --i) {
-			if (SelectLevel.taskIds[i] == 7) {
+			if (SelectLevel.taskIds[i] == (int)Global.TaskType.Letter) {
 				taskNums[i].text = rainLetters.Count + "/" + SelectLevel.taskNums[i];
-				flashTaskIcon(7);
+				flashTaskIcon((int)Global.TaskType.Letter);
 				break;
 			}
 		}
@@ -1306,21 +1302,21 @@ public class GameUI : MonoBehaviour {
 		int taskId = 0;
 		for (int i = SelectLevel.taskIds.Length - 1; i >= 0; --i) {
 			taskId = SelectLevel.taskIds[i];
-			// Task ids 0, 1, 2 and 6 are boss-kill tasks. The one flashed depends on the current
+			// The Boss1 to Boss4 tasks are boss-kill tasks. The one flashed depends on the current
 			// big level.
-			if (taskId == 0 || taskId == 1 || taskId == 2 || taskId == 6) {
+			if (taskId == (int)Global.TaskType.Boss1 || taskId == (int)Global.TaskType.Boss2 || taskId == (int)Global.TaskType.Boss3 || taskId == (int)Global.TaskType.Boss4) {
 				taskNums[i].text = SelectLevel.taskNums[i] + "/" + SelectLevel.taskNums[i];
 				if (SelectLevel.curBigLevel == 0) {
-					flashTaskIcon(0);
+					flashTaskIcon((int)Global.TaskType.Boss1);
 				}
 				else if (SelectLevel.curBigLevel == 1) {
-					flashTaskIcon(1);
+					flashTaskIcon((int)Global.TaskType.Boss2);
 				}
 				else if (SelectLevel.curBigLevel == 2) {
-					flashTaskIcon(2);
+					flashTaskIcon((int)Global.TaskType.Boss3);
 				}
 				else if (SelectLevel.curBigLevel == 3) {
-					flashTaskIcon(6);
+					flashTaskIcon((int)Global.TaskType.Boss4);
 				}
 				break;
 			}
@@ -1360,9 +1356,9 @@ public class GameUI : MonoBehaviour {
 	public void addRing(int num) {
 		ringCount += num;
 		for (int i = SelectLevel.taskIds.Length - 1; i >= 0; --i) {
-			if (SelectLevel.taskIds[i] == 4) {
+			if (SelectLevel.taskIds[i] == (int)Global.TaskType.Ring) {
 				taskNums[i].text = ringCount + "/" + SelectLevel.taskNums[i];
-				flashTaskIcon(4);
+				flashTaskIcon((int)Global.TaskType.Ring);
 				break;
 			}
 		}
@@ -1414,25 +1410,25 @@ public class GameUI : MonoBehaviour {
 			randTool.gameObject.SetActive(false);
 		});
 		switch (type) {
-		case 1:
+		case (int)Global.RandTool.ChangeBig:
 			PlayerCar.instance.changeBig();
 			PlayerCar.instance.useShield(true);
 			break;
-		case 2:
+		case (int)Global.RandTool.ChangeSmall:
 			PlayerCar.instance.changeSmall();
 			break;
-		case 5:
+		case (int)Global.RandTool.Magnet:
 			PlayerCar.instance.useMagnet(true);
 			break;
-		case 3:
+		case (int)Global.RandTool.Missile:
 			// missileState is cleared first so that a missile fires even while one is active.
 			PlayerCar.missileState = false;
 			PlayerCar.instance.useMissile();
 			break;
-		case 4:
+		case (int)Global.RandTool.Shield:
 			PlayerCar.instance.useShield(true);
 			break;
-		case 0:
+		case (int)Global.RandTool.SnowBall:
 			PlayerCar.instance.changeSnowBall();
 			break;
 		}
@@ -1440,9 +1436,9 @@ public class GameUI : MonoBehaviour {
 
 	public void arriveEnd() {
 		for (int i = SelectLevel.taskIds.Length - 1; i >= 0; --i) {
-			if (SelectLevel.taskIds[i] == 5) {
+			if (SelectLevel.taskIds[i] == (int)Global.TaskType.ArriveEnd) {
 				taskNums[i].text = SelectLevel.taskNums[i] + "/" + SelectLevel.taskNums[i];
-				flashTaskIcon(5);
+				flashTaskIcon((int)Global.TaskType.ArriveEnd);
 				break;
 			}
 		}
@@ -1497,7 +1493,7 @@ public class GameUI : MonoBehaviour {
 				LocalDB.updateMissile(30);
 				LocalDB.updateGold(40000);
 				LocalDB.updateCarUnlocked(5, true);
-				Facade.Instance.SendNotification(1);
+				Facade.Instance.SendNotification(Notifications.GOTO_START_ACTION);
 				break;
 		case 11:
 				Game.instance.revive(true);
@@ -1515,11 +1511,11 @@ public class GameUI : MonoBehaviour {
 		Debug.LogError("PayFailed, " + billingId);
 		switch (billingId) {
 		case 4:
-			Facade.Instance.SendNotification(1);
+			Facade.Instance.SendNotification(Notifications.GOTO_START_ACTION);
 			break;
 		case 11:
 			if (!ReviveDlg.isShow) {
-				Facade.Instance.SendNotification(17);
+				Facade.Instance.SendNotification(Notifications.GAME_REBORN);
 			}
 			break;
 		}

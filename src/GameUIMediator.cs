@@ -38,8 +38,8 @@ public class GameUIMediator : Mediator
         revive = popupRoot.Find("ReviveDlg").GetComponent<ReviveDlg>();
 
         // The EndLoading cover is shown on every registration, which happens on each scene entry.
-        EndLoading el = popupRoot.Find("EndLoading").GetComponent<EndLoading>();
-        el.Show();
+        EndLoading endLoading = popupRoot.Find("EndLoading").GetComponent<EndLoading>();
+        endLoading.Show();
 
         buyPropDlg = popupRoot.Find("PropBuy").GetComponent<PropBuyDlg>();
         goldNoEnough = popupRoot.Find("GoldNotEnough").GetComponent<GoldNoEnough>();
@@ -64,42 +64,42 @@ public class GameUIMediator : Mediator
 	/// the default case and does nothing.
 	/// </summary>
 	public override IList<int> ListNotificationInterests (){
-		List<int> intestLsit = new List<int>();
-		intestLsit.Add(Notifications.GOTO_START_ACTION);
-        intestLsit.Add(Notifications.GAME_COMPLETED);
-        intestLsit.Add(Notifications.GAME_PAUSE);
-		intestLsit.Add(Notifications.GAME_START);
-        intestLsit.Add(Notifications.GAME_FAILED);
-        intestLsit.Add(Notifications.GOTO_HELP);
-        intestLsit.Add(Notifications.GAME_OVER);
-		intestLsit.Add(Notifications.GAME_ROBOT_ED);
-		intestLsit.Add(Notifications.APPLE_CHANGE);
+		List<int> interestList = new List<int>();
+		interestList.Add(Notifications.GOTO_START_ACTION);
+        interestList.Add(Notifications.GAME_COMPLETED);
+        interestList.Add(Notifications.GAME_PAUSE);
+		interestList.Add(Notifications.GAME_START);
+        interestList.Add(Notifications.GAME_FAILED);
+        interestList.Add(Notifications.GOTO_HELP);
+        interestList.Add(Notifications.GAME_OVER);
+		interestList.Add(Notifications.GAME_ROBOT_ED);
+		interestList.Add(Notifications.APPLE_CHANGE);
 
-        intestLsit.Add(Notifications.USER_ADD_ROTATE);
-        intestLsit.Add(Notifications.ADD_USER_DEAD);
-		intestLsit.Add(Notifications.ADD_USER_ONWAY);
+        interestList.Add(Notifications.USER_ADD_ROTATE);
+        interestList.Add(Notifications.ADD_USER_DEAD);
+		interestList.Add(Notifications.ADD_USER_ONWAY);
 
-        intestLsit.Add(Notifications.GAME_REBORN);
+        interestList.Add(Notifications.GAME_REBORN);
 
-        intestLsit.Add(Notifications.GO_RESTART);
+        interestList.Add(Notifications.GO_RESTART);
 
-        intestLsit.Add(Notifications.GOTO_MAIN_MENU);
+        interestList.Add(Notifications.GOTO_MAIN_MENU);
 
-        intestLsit.Add(Notifications.GO_NEXTLEVEL);
+        interestList.Add(Notifications.GO_NEXTLEVEL);
 
-        intestLsit.Add(Notifications.BUY_ITEM);
+        interestList.Add(Notifications.BUY_ITEM);
 
-        intestLsit.Add(Notifications.GOLD_NOT_ENOUGH);
+        interestList.Add(Notifications.GOLD_NOT_ENOUGH);
 
-        intestLsit.Add(Notifications.UPDATE_ITEM_NUM);
+        interestList.Add(Notifications.UPDATE_ITEM_NUM);
 
-        intestLsit.Add(Notifications.SHOW_GIFT);
+        interestList.Add(Notifications.SHOW_GIFT);
 
-        intestLsit.Add(Notifications.PAY_SUCCESS);
+        interestList.Add(Notifications.PAY_SUCCESS);
 
-        intestLsit.Add(Notifications.PAY_FAILED);
+        interestList.Add(Notifications.PAY_FAILED);
 
-		return intestLsit;
+		return interestList;
 	}
 
 	/// <summary>

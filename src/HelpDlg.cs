@@ -29,7 +29,7 @@ public class HelpDlg : BasePopupUI {
 
         if (! LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(3);
+            AudioPlayer.instance.playSound((int)Global.GameSound.HelpBuyPropDlg);
         }
         
         this.enabled = false;
@@ -39,7 +39,7 @@ public class HelpDlg : BasePopupUI {
     {
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(0);
+            AudioPlayer.instance.playSound(AudioList.ButtonClick);
         }
 
         if (UIEventTrigger.current.name.Equals("Close"))

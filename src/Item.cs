@@ -8,7 +8,6 @@ public class Item : MonoBehaviour {
 		GATE, SWITCH, GYRO, PENCIL, RUN_BALL, BOSS1, BOSS2, BOSS3, TIP_ARROW, COIN, GUM, SNOW_BALL, 
 		SNOW_MAN, RAND_TOOL, BATTERY, DRAGON, BOSS4, NUT,
 	}
-	private static System.Action gf;
 	private Transform trans;
 	public ITEM_TYPE type = ITEM_TYPE.SUGAR;
 	private bool scaled = false;
@@ -125,12 +124,11 @@ public class Item : MonoBehaviour {
 				EffectItem bomb = (EffectItem)Game.instance.getItem("BombEffect", true);
 				bomb.reset(trans.position);
 			Game.instance.recycleItem(this);
-			Missile missile = info.transform.GetComponent<Missile>();
-			missile.hitObj();
+			info.transform.GetComponent<Missile>().hitObj();
 		}
 		else if(type == ITEM_TYPE.BILLIARDS && name.Equals("Body")){
 			if(!LocalDB.soundOff){
-				AudioPlayer.instance.playSound(5);
+				AudioPlayer.instance.playSound((int)Global.GameSound.BilliardsDown);
 			}
 		}
 		// The block check runs after the projectile branches. It matches on the colliding object's
@@ -156,17 +154,16 @@ public class Item : MonoBehaviour {
 				}
 			}
 			else if(!PlayerCar.dying){
-				ITEM_TYPE _type = type;
 				if(PlayerCar.snowBallState){
 					if(!LocalDB.soundOff){
-						AudioPlayer.instance.playSound(17);
+						AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
 					}
 				}
 				else{
 					Game.instance.shakeCam(Global.VECTOR_ONE * 2f, 0.2f);
 					player.flashCar(lossLife);
 					if(!LocalDB.soundOff && type == ITEM_TYPE.BATTERY){
-						AudioPlayer.instance.playSound(28);
+						AudioPlayer.instance.playSound((int)Global.GameSound.Battery);
 					}
 				}
 			}
@@ -197,11 +194,11 @@ public class Item : MonoBehaviour {
 				case ITEM_TYPE.BOSS3:
 				case ITEM_TYPE.BOSS4:
 				return false;
-				// The dragon's looping sound (42) is stopped on a half-second timer rather than
+				// The dragon's looping sound (DragonMove) is stopped on a half-second timer rather than
 				// immediately when the dragon leaves the view.
 				case ITEM_TYPE.DRAGON:
 				GameTimer.Start(0.5f, 1, null, ()=>{
-					AudioPlayer.instance.stopSound(42);
+					AudioPlayer.instance.stopSound((int)Global.GameSound.DragonMove);
 				});
 				return true;
 				default:
@@ -243,7 +240,7 @@ public class Item : MonoBehaviour {
 				if(pos.y - trans.position.y < 0.2f){
 					scaled = true;
 					if(!LocalDB.soundOff){
-						AudioPlayer.instance.playSound(19);
+						AudioPlayer.instance.playSound((int)Global.GameSound.Ring);
 					}
 					GameUI.instance.addRing(1);
 					player.showEatEffect();
@@ -330,7 +327,7 @@ public class Item : MonoBehaviour {
 				if(!droped && defAnim[defAnim.clip.name].normalizedTime > 0.95f){
 					droped = true;
 					if(!LocalDB.soundOff){
-						AudioPlayer.instance.playSound(11);
+						AudioPlayer.instance.playSound((int)Global.GameSound.ForkDown);
 					}
 				}
 				// Contact is ignored while the car is dying or flashing, so one crash cannot chain
@@ -342,7 +339,7 @@ public class Item : MonoBehaviour {
 						if(PlayerCar.snowBallState){
 							checkCrashDir();
 							if(!LocalDB.soundOff){
-								AudioPlayer.instance.playSound(17);
+								AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
 							}
 						}
 						else{
@@ -367,8 +364,8 @@ public class Item : MonoBehaviour {
 			if(!hitted){
 				if(PlayerCar.magnetState || PlayerCar.flashState){
 					// The magnet pull for letters, coins and tools only works when either skill
-					// slot holds id 8.
-					if(PlayerCar.firstSkillId == 8 || PlayerCar.secondSkillId == 8){
+					// slot holds SuperMagnet.
+					if(PlayerCar.firstSkillId == (int)Global.CarSkill.SuperMagnet || PlayerCar.secondSkillId == (int)Global.CarSkill.SuperMagnet){
 						pos = player.trans.position;
 						if(Mathf.Abs(trans.position.z - pos.z) < 40){
 							crashTime += dt;
@@ -380,7 +377,7 @@ public class Item : MonoBehaviour {
 				if(bounds.Intersects(player.trans.collider.bounds)){
 					hitted = true;
 					if(!LocalDB.soundOff){
-						AudioPlayer.instance.playSound(25);
+						AudioPlayer.instance.playSound((int)Global.GameSound.OtherProp);
 					}
 					GameUI.instance.addLetter(id);
 					player.showEatEffect();
@@ -411,7 +408,7 @@ public class Item : MonoBehaviour {
 						if(PlayerCar.snowBallState){
 							checkCrashDir();
 							if(!LocalDB.soundOff){
-								AudioPlayer.instance.playSound(17);
+								AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
 							}
 						}
 						else{
@@ -436,10 +433,10 @@ public class Item : MonoBehaviour {
 							defAnim.Stop();
 							if(!LocalDB.soundOff){
 								if(isWood){
-									AudioPlayer.instance.playSound(33);
+									AudioPlayer.instance.playSound((int)Global.GameSound.GateOpen);
 								}
 								else{
-									AudioPlayer.instance.playSound(32);
+									AudioPlayer.instance.playSound((int)Global.GameSound.DoorOpen);
 								}
 							}
 							break;
@@ -451,7 +448,7 @@ public class Item : MonoBehaviour {
 			case ITEM_TYPE.SWITCH:
 			if(!hitted && bounds.Intersects(player.trans.collider.bounds)){
 				if(!LocalDB.soundOff){
-					AudioPlayer.instance.playSound(36);
+					AudioPlayer.instance.playSound((int)Global.GameSound.Switch);
 				}
 				hitted = true;
 				// The switch records its id, and gates with the same id read that id to open. The
@@ -489,7 +486,7 @@ public class Item : MonoBehaviour {
 							if(PlayerCar.snowBallState){
 								checkCrashDir();
 								if(!LocalDB.soundOff){
-									AudioPlayer.instance.playSound(17);
+									AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
 								}
 							}
 							else{
@@ -525,7 +522,7 @@ public class Item : MonoBehaviour {
 						if(PlayerCar.snowBallState){
 							checkCrashDir();
 							if(!LocalDB.soundOff){
-								AudioPlayer.instance.playSound(17);
+								AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
 							}
 						}
 						else{
@@ -540,10 +537,10 @@ public class Item : MonoBehaviour {
 				defAnim.Stop();
 				if(!LocalDB.soundOff){
 					if(isWood){
-						AudioPlayer.instance.playSound(15);
+						AudioPlayer.instance.playSound((int)Global.GameSound.Pencil);
 					}
 					else{
-						AudioPlayer.instance.playSound(44);
+						AudioPlayer.instance.playSound((int)Global.GameSound.Stone);
 					}
 				}
 			}
@@ -569,7 +566,7 @@ public class Item : MonoBehaviour {
 							if(PlayerCar.snowBallState){
 								checkCrashDir();
 								if(!LocalDB.soundOff){
-									AudioPlayer.instance.playSound(17);
+									AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
 								}
 							}
 							else{
@@ -587,7 +584,7 @@ public class Item : MonoBehaviour {
 			case ITEM_TYPE.BOSS4:
 			if(!hitted){
 				// A boss starts its encounter once, when the car comes within 350 units in z.
-				if(Mathf.Abs(trans.position.z - player.trans.position.z) < 350){
+				if(Mathf.Abs(trans.position.z - player.trans.position.z) < Global.MEET_BOSS_DIS){
 					hitted = true;
 					player.meetBoss(trans.GetComponent<BossItem>());
 				}
@@ -596,7 +593,7 @@ public class Item : MonoBehaviour {
 			case ITEM_TYPE.COIN:
 			if(!hitted){
 				if(PlayerCar.magnetState || PlayerCar.flashState){
-					if(PlayerCar.firstSkillId == 8 || PlayerCar.secondSkillId == 8){
+					if(PlayerCar.firstSkillId == (int)Global.CarSkill.SuperMagnet || PlayerCar.secondSkillId == (int)Global.CarSkill.SuperMagnet){
 						pos = player.trans.position;
 						if(Mathf.Abs(trans.position.z - pos.z) < 40){
 							crashTime += dt;
@@ -611,7 +608,7 @@ public class Item : MonoBehaviour {
 				if(bounds.Intersects(player.trans.collider.bounds)){
 					hitted = true;
 					if(!LocalDB.soundOff){
-						AudioPlayer.instance.playSound(9);
+						AudioPlayer.instance.playSound((int)Global.GameSound.Coin);
 					}
 					// Without a magnet this branch never runs. With one, the coin is
 					// auto-collected after 0.5 s of pull even if the bounds never touch the car.
@@ -623,7 +620,7 @@ public class Item : MonoBehaviour {
 				}
 				else if(crashTime > 0.5f){
 					if(!LocalDB.soundOff){
-						AudioPlayer.instance.playSound(9);
+						AudioPlayer.instance.playSound((int)Global.GameSound.Coin);
 					}
 					hitted = true;
 					GameUI.instance.addCoin(1);
@@ -636,7 +633,7 @@ public class Item : MonoBehaviour {
 			case ITEM_TYPE.GUM:
 			if(!hitted && bounds.Intersects(player.trans.collider.bounds)){
 				if(!LocalDB.soundOff){
-					AudioPlayer.instance.playSound(34);
+					AudioPlayer.instance.playSound((int)Global.GameSound.Gum);
 				}
 				hitted = true;
 				GameUI.instance.showGum(trans.position);
@@ -670,7 +667,7 @@ public class Item : MonoBehaviour {
 				bounds = defCollider.bounds;
 				if(bounds.Intersects(player.trans.collider.bounds)){
 					if(!LocalDB.soundOff){
-						AudioPlayer.instance.playSound(25);
+						AudioPlayer.instance.playSound((int)Global.GameSound.OtherProp);
 					}
 					hitted = true;
 					player.changeSnowBall();
@@ -685,7 +682,7 @@ public class Item : MonoBehaviour {
 				angle.y += 2;
 				trans.eulerAngles = angle;
 				if(PlayerCar.magnetState || PlayerCar.flashState){
-					if(PlayerCar.firstSkillId == 8 || PlayerCar.secondSkillId == 8){
+					if(PlayerCar.firstSkillId == (int)Global.CarSkill.SuperMagnet || PlayerCar.secondSkillId == (int)Global.CarSkill.SuperMagnet){
 						pos = player.trans.position;
 						if(Mathf.Abs(trans.position.z - pos.z) < 40){
 							crashTime += dt;
@@ -696,7 +693,7 @@ public class Item : MonoBehaviour {
 				bounds = defCollider.bounds;
 				if(bounds.Intersects(player.trans.collider.bounds)){
 					if(!LocalDB.soundOff){
-						AudioPlayer.instance.playSound(25);
+						AudioPlayer.instance.playSound((int)Global.GameSound.OtherProp);
 					}
 					hitted = true;
 					GameUI.instance.showRandTool();
@@ -706,7 +703,7 @@ public class Item : MonoBehaviour {
 				}
 				else if(crashTime > 0.5f){
 					if(!LocalDB.soundOff){
-						AudioPlayer.instance.playSound(25);
+						AudioPlayer.instance.playSound((int)Global.GameSound.OtherProp);
 					}
 					hitted = true;
 					GameUI.instance.showRandTool();
@@ -727,14 +724,14 @@ public class Item : MonoBehaviour {
 				crashTime += dt;
 			}
 			else{
-				// A dragon with no collider is decoration: it only plays its clips with sound 41.
-				// A dragon with a collider moves, plays sound 42, and can hit the car.
+				// A dragon with no collider is decoration: it only plays its clips with sound DragonAttack.
+				// A dragon with a collider moves, plays sound DragonMove, and can hit the car.
 				checkAnimTrigger();
 				if(defCollider == null){
 					if(animTriggered){
 						animTriggered = false;
 						if(!LocalDB.soundOff){
-							AudioPlayer.instance.playSound(41);
+							AudioPlayer.instance.playSound((int)Global.GameSound.DragonAttack);
 						}
 					}
 				}
@@ -742,7 +739,7 @@ public class Item : MonoBehaviour {
 					if(animTriggered){
 						animTriggered = false;
 						if(!LocalDB.soundOff){
-							AudioPlayer.instance.playSound(42);
+							AudioPlayer.instance.playSound((int)Global.GameSound.DragonMove);
 						}
 					}
 					trans.Translate(moveSpeed, Space.World);
@@ -755,9 +752,9 @@ public class Item : MonoBehaviour {
 									checkCrashDir();
 									// The stop call on the looping sound sits outside the soundOff
 									// check, so it runs even when sound is off.
-									AudioPlayer.instance.stopSound(42);
+									AudioPlayer.instance.stopSound((int)Global.GameSound.DragonMove);
 									if(!LocalDB.soundOff){
-										AudioPlayer.instance.playSound(17);
+										AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
 									}
 								}
 								else{
@@ -790,7 +787,7 @@ public class Item : MonoBehaviour {
 				if(!droped && defAnim[defAnim.clip.name].normalizedTime > 0.95f){
 					droped = true;
 					if(!LocalDB.soundOff){
-						AudioPlayer.instance.playSound(43);
+						AudioPlayer.instance.playSound((int)Global.GameSound.NutDown);
 					}
 				}
 			}
@@ -975,7 +972,7 @@ public class Item : MonoBehaviour {
 			case ITEM_TYPE.BOSS2:
 			case ITEM_TYPE.BOSS3:
 			case ITEM_TYPE.BOSS4:
-			((BossItem)trans.GetComponent<BossItem>()).enabled = false;
+			trans.GetComponent<BossItem>().enabled = false;
 			break;
 			case ITEM_TYPE.SNOW_BALL:
 			rotateBody = trans.Find("Body");
@@ -1042,7 +1039,7 @@ public class Item : MonoBehaviour {
 		if(blood <= 0){
 			hitted = true;
 			if(!LocalDB.soundOff){
-				AudioPlayer.instance.playSound(13);
+				AudioPlayer.instance.playSound((int)Global.GameSound.ObstacleDie);
 			}
 			if(type != ITEM_TYPE.BALLOON){
 				EffectItem bomb = null;
@@ -1061,7 +1058,7 @@ public class Item : MonoBehaviour {
 		}
 		else{
 			if(!LocalDB.soundOff){
-				AudioPlayer.instance.playSound(14);
+				AudioPlayer.instance.playSound((int)Global.GameSound.ObstacleHurt);
 			}
 			hurtTime = 0;
 			if(hurtState){

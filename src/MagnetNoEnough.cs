@@ -53,7 +53,7 @@ public class MagnetNoEnough : BasePopupUI {
 		goldNum2.setNum(Global.MAGNET_PRICE[1] - GameUI.goldNumOffsets);
 		goldNum3.setNum(Global.MAGNET_PRICE[2] - GameUI.goldNumOffsets);
 
-		effectCamera.depth = 25f;
+		effectCamera.depth = Global.TOOL_EFFECT_CAMERA_DEPATH;
 		magnetModel1.gameObject.SetActive(true);
 		magnetModel2.gameObject.SetActive(true);
 		magnetModel3.gameObject.SetActive(true);
@@ -76,7 +76,7 @@ public class MagnetNoEnough : BasePopupUI {
 				buy(2);
 				break;
 			case "Close":
-				if (!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
+				if (!LocalDB.soundOff) AudioPlayer.instance.playSound(AudioList.ButtonClick);
 				Hide();
 				Game.instance.resume(true);
 				break;
@@ -114,7 +114,7 @@ public class MagnetNoEnough : BasePopupUI {
 
 			Game.instance.resume(true);
 		} else {
-			Facade.Instance.SendNotification(14, 15);
+			Facade.Instance.SendNotification(Notifications.SHOW_GOLD_NO_ENOUGH, 15);
 		}
 	}
 }

@@ -254,15 +254,15 @@ public class PlayerCar : MonoBehaviour
 				weaponShakeDis = LocalDB.curWeaponIdx * 0.5f + 1;
 				if(LocalDB.curWeaponIdx == 0)
 				{
-					shootSound = 22;
+					shootSound = (int)Global.GameSound.Weapon1;
 				}
 				else if(LocalDB.curWeaponIdx == 1)
 				{
-					shootSound = 23;
+					shootSound = (int)Global.GameSound.Weapon2;
 				}
 				else
 				{
-					shootSound = 24;
+					shootSound = (int)Global.GameSound.Weapon3;
 				}
 				if(weaponAnim == null)
 				{
@@ -273,8 +273,8 @@ public class PlayerCar : MonoBehaviour
 			playWeaponAnim(false);
 		}
 		trans.position = pos;
-		camHeight = 20;
-		camDisZ = -45;
+		camHeight = Global.NORMAL_SPEED_CAMERA_P_Y;
+		camDisZ = Global.NORMAL_SPEED_CAMERA_DIS;
 		if(fightingBoss)
 		{
 			scenes = Game.instance.bossScenes;
@@ -314,12 +314,12 @@ public class PlayerCar : MonoBehaviour
 					break;
 			}
 		}
-		// Skill 4 starts each run or revive with the magnet on, and skill 2 with the shield on.
-		if(firstSkillId == 4 || secondSkillId == 4)
+		// FreeMagnet starts each run or revive with the magnet on, and FreeShield with the shield on.
+		if(firstSkillId == (int)Global.CarSkill.FreeMagnet || secondSkillId == (int)Global.CarSkill.FreeMagnet)
 		{
 			useMagnet(true);
 		}
-		if(firstSkillId == 2 || secondSkillId == 2)
+		if(firstSkillId == (int)Global.CarSkill.FreeShield || secondSkillId == (int)Global.CarSkill.FreeShield)
 		{
 			useShield(true);
 		}
@@ -336,14 +336,12 @@ public class PlayerCar : MonoBehaviour
 		Transform body = trans.Find("Body");
 		
 		Renderer bodyR = null;
-		Material material = null;
 		for(int i=body.childCount-1;i>=0;i--)
 		{
 			bodyR = body.GetChild(i).renderer;
 			if(bodyR != null && bodyR.sharedMaterial != null)
 			{
-				material = bodyR.sharedMaterial;
-				material.SetColor("_TintColor", Color.white);
+				bodyR.sharedMaterial.SetColor("_TintColor", Color.white);
 			}
 		}
 	}
@@ -500,7 +498,7 @@ public class PlayerCar : MonoBehaviour
 					if(z >= curScene.fistCube.position.z && z <= curScene.lastCube.position.z)
 					{
 						// Under the loop with no ground below, the speed is eased toward 50.
-						setMoveSpeed(50);
+						setMoveSpeed(Global.CIRCLE_SPEED);
 						resetGravity(true, 1, false);
 						trans.rotation = Quaternion.Lerp(trans.rotation, Quaternion.Euler(Global.VECTOR_ZERO), 0.05f);
 					}
@@ -581,13 +579,13 @@ public class PlayerCar : MonoBehaviour
 						rigid.velocity = Global.VECTOR_UP * 0.2f;
 					}
 				}
-				Vector3 pos2 = trans.position;
+				Vector3 pos = trans.position;
 				// On a spiral the car is pushed back toward the track when x is below -3, at twice
 				// the bound width per second.
-				if(pos2.x < -3)
+				if(pos.x < -3)
 				{
-					pos2.x += curScene.boundWidth * Time.fixedDeltaTime * 2;
-					trans.position = pos2;
+					pos.x += curScene.boundWidth * Time.fixedDeltaTime * 2;
+					trans.position = pos;
 				}
 			}
 		}
@@ -630,24 +628,23 @@ public class PlayerCar : MonoBehaviour
 	private void camFollow()
 	{
 		Vector3 pos = Game.mainCamTrans.position;
-		Vector3 pos2 = trans.position + new Vector3(0, camHeight, 0);
-		Vector3 disDir = pos - pos2;
-		pos.x = pos2.x;
+		Vector3 camTarget = trans.position + new Vector3(0, camHeight, 0);
+		pos.x = camTarget.x;
 
 		float posY = trans.position.y;
 		if(posY > -20)
 		{
 			if(snowBallState)
 			{
-				pos.z = Mathf.Lerp(pos.z, pos2.z + camDisZ-30, 0.15f);
+				pos.z = Mathf.Lerp(pos.z, camTarget.z + camDisZ-30, 0.15f);
 			}
 			else
 			{
-				pos.z = Mathf.Lerp(pos.z, pos2.z + camDisZ, 0.15f);
+				pos.z = Mathf.Lerp(pos.z, camTarget.z + camDisZ, 0.15f);
 			}
 			if (posY < 50)
 			{
-				pos.y = Mathf.Lerp(pos.y, pos2.y, 0.02f);
+				pos.y = Mathf.Lerp(pos.y, camTarget.y, 0.02f);
 			}
 			// Falling below the dead line, which is 5 under the ornament height, or below y -20
 			// counts as a drop.
@@ -675,7 +672,7 @@ public class PlayerCar : MonoBehaviour
 		}
 		else
 		{
-			pos.x = Mathf.Lerp (pos.x, 18, 0.01f);
+			pos.x = Mathf.Lerp (pos.x, Global.NORMAL_SPEED_CAMERA_R_X, 0.01f);
 		}
 		
 		Game.mainCamTrans.eulerAngles = pos;
@@ -693,13 +690,11 @@ public class PlayerCar : MonoBehaviour
 		
 		float sceneX = curScene.transform.position.x;
 		float halfBorderW = curScene.boundWidth * 0.5f;
-		float left = 0;
-		float right = 0;
 		// The allowed x range is the scene's bound width minus half the car's width on each side.
 		// For example, a scene at x 0 with bound width 20 and halfCarW 1 gives left -9 and right
 		// 9.
-		left = sceneX - halfBorderW + halfCarW;
-		right = sceneX + halfBorderW - halfCarW;
+		float left = sceneX - halfBorderW + halfCarW;
+		float right = sceneX + halfBorderW - halfCarW;
 		if(curScene.isCircle)
 		{
 			// Loops allow a little extra room on the left only.
@@ -797,14 +792,12 @@ public class PlayerCar : MonoBehaviour
 	
 	private void updateCarPos()
 	{
-		float dir = 0;
 		// Tilt steering scales the accelerometer's x by 380 per second. At the fixed step of 0.02
 		// and a full tilt of 1, the input is 7.6.
-		dir = Input.acceleration.x * gravitySensor * Time.fixedDeltaTime;
-		checkCarPos(dir);
+		checkCarPos(Input.acceleration.x * gravitySensor * Time.fixedDeltaTime);
 	}
 	
-	private void checkCarPos(float x)
+	private void checkCarPos(float steer)
 	{
 		if(curScene == null)
 		{
@@ -813,10 +806,8 @@ public class PlayerCar : MonoBehaviour
 
 		float sceneX = curScene.transform.position.x;
 		float halfBorderW = curScene.boundWidth * 0.5f;
-		float left = 0;
-		float right = 0;
-		left = sceneX - halfBorderW + halfCarW;
-		right = sceneX + halfBorderW - halfCarW;
+		float left = sceneX - halfBorderW + halfCarW;
+		float right = sceneX + halfBorderW - halfCarW;
 		float posX = trans.position.x;
 		if(curScene.isCircle)
 		{
@@ -859,12 +850,12 @@ public class PlayerCar : MonoBehaviour
 
 		if(contraryOpState)
 		{
-			x = -x;
+			steer = -steer;
 		}
 			
-		if(curScene.isSpiral && posX < -4 && x < 0)
+		if(curScene.isSpiral && posX < -4 && steer < 0)
 		{
-			x = 0;
+			steer = 0;
 		}
 		
 		if(!bananaState && !snowBallState)
@@ -873,18 +864,18 @@ public class PlayerCar : MonoBehaviour
 			// The yaw target is 15 degrees per unit of input, reached by a 10% lerp on each step.
 			// In the banana and snowball states, input shifts the car 0.15 sideways and does not
 			// turn it.
-			euler.y = x * 15;
+			euler.y = steer * 15;
 			
 			trans.rotation = Quaternion.Lerp(trans.rotation, Quaternion.Euler(euler), 0.1f);
 		}
 		else
 		{
 			Vector3 pos = trans.position;
-			if(x > 0)
+			if(steer > 0)
 			{
 				pos.x = trans.position.x + 0.15f;
 			}
-			else if(x < 0)
+			else if(steer < 0)
 			{
 				pos.x = trans.position.x - 0.15f;
 			}
@@ -936,8 +927,7 @@ public class PlayerCar : MonoBehaviour
 					}
 					if(!rigid.isKinematic)
 					{
-						Vector3 gravity = Physics.gravity;
-						if(gravity.y > 0)
+						if(Physics.gravity.y > 0)
 						{
 							rigid.velocity = Global.VECTOR_UP * 0.2f;
 						}
@@ -1030,7 +1020,7 @@ public class PlayerCar : MonoBehaviour
 			{
 				if(!showComplete)
 				{
-					AudioPlayer.instance.stopSound(27);
+					AudioPlayer.instance.stopSound((int)Global.GameSound.SnowBallRun);
 					speedEffect.gameObject.SetActive(false);
 					speedEf.gameObject.SetActive(false);
 					showComplete = true;
@@ -1053,7 +1043,7 @@ public class PlayerCar : MonoBehaviour
 					trans.eulerAngles = pos;
 					// The turn direction depends on which side of the centre the car was on: right
 					// of centre turns to -180 and left turns to 180. When the turn finishes,
-					// notification 6 is sent.
+					// GAME_COMPLETED is sent.
 					if(posX > 0)
 					{
 						pos.y = -180;
@@ -1086,7 +1076,7 @@ public class PlayerCar : MonoBehaviour
 					bananaState = contraryOpState = false;
 				
 					trans.eulerAnglesTo(0.5f, pos).setOnCompleteHandler(c=>{
-						Facade.Instance.SendNotification(6);
+						Facade.Instance.SendNotification(Notifications.GAME_COMPLETED);
 					});
 				}
 			}
@@ -1265,7 +1255,7 @@ public class PlayerCar : MonoBehaviour
 			{
 				if(!LocalDB.soundOff)
 				{
-					AudioPlayer.instance.playSound(26);
+					AudioPlayer.instance.playSound((int)Global.GameSound.Change);
 				}
 				smallStateTime = 0;
 				float time = 0.3f;
@@ -1335,7 +1325,7 @@ public class PlayerCar : MonoBehaviour
 			{
 				if(!LocalDB.soundOff)
 				{
-					AudioPlayer.instance.playSound(26);
+					AudioPlayer.instance.playSound((int)Global.GameSound.Change);
 				}
 				bigStateTime = 0;
 				float time = 0.3f;
@@ -1459,8 +1449,8 @@ public class PlayerCar : MonoBehaviour
 			{
 				if(!LocalDB.soundOff)
 				{
-					AudioPlayer.instance.playSound(26);
-					AudioPlayer.instance.stopSound(27);
+					AudioPlayer.instance.playSound((int)Global.GameSound.Change);
+					AudioPlayer.instance.stopSound((int)Global.GameSound.SnowBallRun);
 				}
 				snowBallStateTime = 0;
 				float time = 0.3f;
@@ -1575,12 +1565,12 @@ public class PlayerCar : MonoBehaviour
 			}
 		}
 		
-		// Skill 9 keeps the magnet on with no timeout. Skill 1 doubles the magnet time from 5 to
-		// 10 seconds, and the UI gets the fraction of time used.
-		if(magnetState && firstSkillId != 9 && secondSkillId != 9)
+		// MagnetTimeNoLimit keeps the magnet on with no timeout. MagnetTimeX2 doubles the magnet time
+		// from 5 to 10 seconds, and the UI gets the fraction of time used.
+		if(magnetState && firstSkillId != (int)Global.CarSkill.MagnetTimeNoLimit && secondSkillId != (int)Global.CarSkill.MagnetTimeNoLimit)
 		{
 			magnetTime += Time.fixedDeltaTime;
-			if(firstSkillId == 1 || secondSkillId == 1)
+			if(firstSkillId == (int)Global.CarSkill.MagnetTimeX2 || secondSkillId == (int)Global.CarSkill.MagnetTimeX2)
 			{
 				//2倍持续时间
 				GameUI.instance.updateMagnetTime(magnetTime/10f);
@@ -1591,8 +1581,8 @@ public class PlayerCar : MonoBehaviour
 			}
 			else
 			{
-				GameUI.instance.updateMagnetTime(magnetTime/5f);
-				if(magnetTime > 5f)
+				GameUI.instance.updateMagnetTime(magnetTime/Global.MAGNET_TIME);
+				if(magnetTime > Global.MAGNET_TIME)
 				{
 					useMagnet(false);
 				}
@@ -1602,8 +1592,8 @@ public class PlayerCar : MonoBehaviour
 		if(shieldState)
 		{
 			shieldTime += Time.fixedDeltaTime;
-			// Skill 5 doubles the shield duration from 5 to 10 seconds.
-			if(firstSkillId == 5 || secondSkillId == 5)
+			// ShieldTimeX2 doubles the shield duration from 5 to 10 seconds.
+			if(firstSkillId == (int)Global.CarSkill.ShieldTimeX2 || secondSkillId == (int)Global.CarSkill.ShieldTimeX2)
 			{
 				//2倍持续时间
 				GameUI.instance.updateShieldTime(shieldTime/10f);
@@ -1614,8 +1604,8 @@ public class PlayerCar : MonoBehaviour
 			}
 			else
 			{
-				GameUI.instance.updateShieldTime(shieldTime/5f);
-				if(shieldTime > 5f)
+				GameUI.instance.updateShieldTime(shieldTime/Global.SHIELD_TIME);
+				if(shieldTime > Global.SHIELD_TIME)
 				{
 					useShield(false);
 				}
@@ -1678,14 +1668,14 @@ public class PlayerCar : MonoBehaviour
 			return;
 		}
 		
-		// Only a negative lossLife counts as a hit. The shield absorbs the hit if active. Skill 3
+		// Only a negative lossLife counts as a hit. The shield absorbs the hit if active. FixHurt1
 		// limits the loss to one life, and outside boss fights the speed drops to 1% and
 		// speedAt0Time holds it there for 0.1 seconds.
 		if(lossLife < 0)
 		{
 			if(!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(17);
+				AudioPlayer.instance.playSound((int)Global.GameSound.PlayerHurt);
 			}
 			if(shieldState)
 			{
@@ -1694,7 +1684,7 @@ public class PlayerCar : MonoBehaviour
 			}
 			else
 			{
-				if(firstSkillId == 3 || secondSkillId == 3)
+				if(firstSkillId == (int)Global.CarSkill.FixHurt1 || secondSkillId == (int)Global.CarSkill.FixHurt1)
 				{
 					lossLife = -1;
 				}
@@ -1706,7 +1696,7 @@ public class PlayerCar : MonoBehaviour
 					speedChanging = true;
 					camDisZUp = false;
 					camDisZUpTime = -1;
-					camDisZ = Mathf.Lerp(camDisZ, -45, 0.3f);
+					camDisZ = Mathf.Lerp(camDisZ, Global.NORMAL_SPEED_CAMERA_DIS, 0.3f);
 				}
 			}
 		}
@@ -1722,7 +1712,7 @@ public class PlayerCar : MonoBehaviour
 		{
 			if(!LocalDB.soundOff)
 			{
-				AudioPlayer.instance.playSound(16);
+				AudioPlayer.instance.playSound((int)Global.GameSound.PlayerDie);
 			}
 			flashState = false;
 			flashInterval = -100;
@@ -1746,7 +1736,7 @@ public class PlayerCar : MonoBehaviour
 		}
 		if(!LocalDB.soundOff)
 		{
-			AudioPlayer.instance.playSound(26);
+			AudioPlayer.instance.playSound((int)Global.GameSound.Change);
 		}
 		changing = true;
 		smallState = true;
@@ -1799,7 +1789,7 @@ public class PlayerCar : MonoBehaviour
 		}
 		if(!LocalDB.soundOff)
 		{
-			AudioPlayer.instance.playSound(26);
+			AudioPlayer.instance.playSound((int)Global.GameSound.Change);
 		}
 		
 		changing = true;
@@ -1913,8 +1903,8 @@ public class PlayerCar : MonoBehaviour
 		}
 		if(!LocalDB.soundOff)
 		{
-			AudioPlayer.instance.playSound(26);
-			AudioPlayer.instance.playSound(27);
+			AudioPlayer.instance.playSound((int)Global.GameSound.Change);
+			AudioPlayer.instance.playSound((int)Global.GameSound.SnowBallRun);
 		}
 		changing = true;
 		snowBallState = true;
@@ -2108,7 +2098,7 @@ public class PlayerCar : MonoBehaviour
 				}
 				if(!LocalDB.soundOff)
 				{
-					AudioPlayer.instance.playSound(16);
+					AudioPlayer.instance.playSound((int)Global.GameSound.PlayerDie);
 				}
 			}
 			_droped = value;
@@ -2253,7 +2243,7 @@ public class PlayerCar : MonoBehaviour
 	{
 		if(!LocalDB.soundOff)
 		{
-			AudioPlayer.instance.playSound(20);
+			AudioPlayer.instance.playSound((int)Global.GameSound.SpeedLine);
 		}
 		camDisZUp = true;
 		camDisZUpTime = 1;
@@ -2294,17 +2284,17 @@ public class PlayerCar : MonoBehaviour
 			{
 				moveSpeed += 0.3f;
 			}
-			camDisZ = Mathf.Lerp(camDisZ, -45, 0.02f);
+			camDisZ = Mathf.Lerp(camDisZ, Global.NORMAL_SPEED_CAMERA_DIS, 0.02f);
 			if(Mathf.Abs(moveSpeed - initMaxSpeed) < 0.2f)
 			{
 				speedEffect.gameObject.SetActive(false);
 				
 				speedEf.gameObject.SetActive(false);
-				if(Mathf.Abs(camDisZ + 45) < 0.2f)
+				if(Mathf.Abs(camDisZ - Global.NORMAL_SPEED_CAMERA_DIS) < 0.2f)
 				{
 					speedChanging = false;
 					moveSpeed = initMaxSpeed;
-					camDisZ = -45;
+					camDisZ = Global.NORMAL_SPEED_CAMERA_DIS;
 				}
 			}
 		}
@@ -2323,8 +2313,8 @@ public class PlayerCar : MonoBehaviour
 		speedChanging = false;
 		moveSpeed = initMaxSpeed;
 		camDisZUp = false;
-		camDisZ = -45;
-		camHeight = 20;
+		camDisZ = Global.NORMAL_SPEED_CAMERA_DIS;
+		camHeight = Global.NORMAL_SPEED_CAMERA_P_Y;
 		meetBossPos = trans.position;
 		meetBossPos.x = 0;
 		// The saved boss and rainbow return heights are capped at 5.
@@ -2429,7 +2419,7 @@ public class PlayerCar : MonoBehaviour
 		speedChanging = false;
 		moveSpeed = initMaxSpeed * 1.5f;
 		camDisZUp = false;
-		camDisZ = -45;
+		camDisZ = Global.NORMAL_SPEED_CAMERA_DIS;
 		startRainbowPos = trans.position;
 		
 		startRainbowPos.x = 0;
@@ -2445,12 +2435,12 @@ public class PlayerCar : MonoBehaviour
 		trans.position = pos;
 		trans.eulerAngles = Global.VECTOR_ZERO;
 		pos = Global.VECTOR_ZERO;
-		pos.x = 18;
+		pos.x = Global.NORMAL_SPEED_CAMERA_R_X;
 		pos.y = 0;
 		Game.mainCamTrans.eulerAngles = pos;
 		pos = Global.VECTOR_ZERO;
 		pos.x = 0;
-		pos.y = trans.position.y + 20;
+		pos.y = trans.position.y + Global.NORMAL_SPEED_CAMERA_P_Y;
 		pos.z += camDisZ;
 		Game.mainCamTrans.position = pos;
 		speedEffect.gameObject.SetActive(true);
@@ -2458,7 +2448,7 @@ public class PlayerCar : MonoBehaviour
 		speedEf.gameObject.SetActive(true);
 		if(!LocalDB.soundOff)
 		{
-			AudioPlayer.instance.playSound(18);
+			AudioPlayer.instance.playSound((int)Global.GameSound.RainbowWhite);
 			
 		}
 		if(!rigid.isKinematic)
@@ -2478,16 +2468,16 @@ public class PlayerCar : MonoBehaviour
 		speedChanging = false;
 		moveSpeed = initMaxSpeed;
 		camDisZUp = false;
-		camDisZ = -45;
+		camDisZ = Global.NORMAL_SPEED_CAMERA_DIS;
 		trans.position = startRainbowPos;
 		trans.eulerAngles = Global.VECTOR_ZERO;
 		Vector3 pos = Global.VECTOR_ZERO;
-		pos.x = 18;
+		pos.x = Global.NORMAL_SPEED_CAMERA_R_X;
 		pos.y = 0;
 		Game.mainCamTrans.eulerAngles = pos;
 		pos = trans.position;
 		pos.x = 0;
-		pos.y += 20;
+		pos.y += Global.NORMAL_SPEED_CAMERA_P_Y;
 		pos.z += camDisZ;
 		Game.mainCamTrans.position = pos;
 		speedEffect.gameObject.SetActive(false);

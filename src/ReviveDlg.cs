@@ -30,14 +30,14 @@ public class ReviveDlg : BasePopupUI {
 		
 		if (!LocalDB.soundOff) 
 		{
-			AudioPlayer.instance.playSound (2);
+			AudioPlayer.instance.playSound (AudioList.Show);
 		}
 	}
 
 	public void  OnClick ()
 	{
 		if(!LocalDB.soundOff) {
-		AudioPlayer.instance.playSound (0);
+		AudioPlayer.instance.playSound (AudioList.ButtonClick);
 		}
 		switch (UIEventTrigger.current.name)
 		{
@@ -47,8 +47,8 @@ public class ReviveDlg : BasePopupUI {
 		case "Normal":
 			if(!LocalDB.soundOff) 
 			{
-				AudioPlayer.instance.stopSound (0);
-				AudioPlayer.instance.playSound (1);
+				AudioPlayer.instance.stopSound (AudioList.ButtonClick);
+				AudioPlayer.instance.playSound ((int)Global.GameSound.GoldBuyClick);
 			}
 			// The plain revive costs 500 gold. The dialog is hidden before revive so its Hide does
 			// not run after the game restarts.

@@ -61,7 +61,7 @@ public class ShieldNoEnough : BasePopupUI
 		goldNum2.setNum(Global.SHIELD_PRICE[1] - -446732);
 		goldNum3.setNum(Global.SHIELD_PRICE[2] - -446732);
 		
-		effectCamera.depth = 25;
+		effectCamera.depth = Global.TOOL_EFFECT_CAMERA_DEPATH;
 		
 		shieldModel1.gameObject.SetActive(true);
 		shieldModel2.gameObject.SetActive(true);
@@ -88,7 +88,7 @@ public class ShieldNoEnough : BasePopupUI
 				buy(2);
 				break;
 			case "Close":
-				if (!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
+				if (!LocalDB.soundOff) AudioPlayer.instance.playSound(AudioList.ButtonClick);
 				Hide();
 				Game.instance.resume(true);
 				break;
@@ -136,7 +136,7 @@ public class ShieldNoEnough : BasePopupUI
 		{
 			// When gold is short, notification 14 is sent with body 16 instead of resuming the
 			// game.
-			Facade.Instance.SendNotification(14, 16);
+			Facade.Instance.SendNotification(Notifications.SHOW_GOLD_NO_ENOUGH, 16);
 		}
 	}
 }
