@@ -5,7 +5,7 @@ public class AboutDlg : BasePopupUI
     public override void Show()
     {
         base.Show();
-        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(2);  // play the show sound
+        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(AudioList.Show);  // play the show sound
 
         // Fixed bug:马上点击会触发 
         enabled = false;
@@ -13,7 +13,7 @@ public class AboutDlg : BasePopupUI
 
     public void onClick()
     {
-        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(0);
+        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(AudioList.ButtonClick);
 
         // Button name from the current NGUI event; only Close has an effect.
         string cName = UIEventTrigger.current.name;

@@ -6,7 +6,7 @@ public class CarTipDlg : BasePopupUI
     public override void Show()
     {
         base.Show();
-        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(2);  // play the show sound
+        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(AudioList.Show);  // play the show sound
 
         // Fixed bug:马上点击会触发 
         enabled = false;
@@ -14,7 +14,7 @@ public class CarTipDlg : BasePopupUI
 
     public void onClick()
     {
-        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(0);
+        if (!LocalDB.soundOff)   AudioPlayer.instance.playSound(AudioList.ButtonClick);
 
         string cName = UIEventTrigger.current.name;
 
@@ -22,16 +22,16 @@ public class CarTipDlg : BasePopupUI
         {
             Hide();
 
-            // Buy opens car selection with the weapon view off before notification 33 is sent.
+            // Buy opens car selection with the weapon view off before SHOW_SELECT_CAR is sent.
             SelectCar.showWeapon = false;
 
-            Facade.Instance.SendNotification(33);
+            Facade.Instance.SendNotification(Notifications.SHOW_SELECT_CAR);
         }
         else if (cName.Equals("Close"))
         {
             Hide();
 
-            Facade.Instance.SendNotification(35);
+            Facade.Instance.SendNotification(Notifications.SHOW_TASK_DLG);
         }
     }
 }

@@ -16,16 +16,16 @@ public class ExitDlg : BasePopupUI
             case "Yes":
                 Hide();
                 if (!LocalDB.soundOff) AudioPlayer.instance.playSound(2);
-                Facade.Instance.SendNotification(31);
+                Facade.Instance.SendNotification(Notifications.MAIN_STOP_SCENE_RUN);
 
-                // Quit is held back 0.3 s so the sound and notification 31 can run first.
+                // Quit is held back 0.3 s so the sound and MAIN_STOP_SCENE_RUN can run first.
                 GameTimer.Start(0.3f, 1, null, () =>
                 {
                     UnityEngine.Application.Quit();
                 }, true);
                 break;
             case "No":
-                if (!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
+                if (!LocalDB.soundOff) AudioPlayer.instance.playSound(AudioList.ButtonClick);
                 Hide();
                 break;
         }

@@ -25,7 +25,6 @@ public sealed class UINotificationDefine
 /// </summary>
 public sealed class Cmds
 {
-	public const int SAbank = Notifications.ENTER_GAME;
 	public const int SGotoGame = Notifications.ENTER_GAME;
 	public const int SMbankBack = Notifications.GO_BANK;
 	public const int SMGoldNoEnough = Notifications.SHOW_GOLD_NO_ENOUGH;

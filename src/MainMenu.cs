@@ -65,7 +65,7 @@ public class MainMenu : MonoBehaviour {
 				transform.Find("PlayBtn").collider.enabled = true;
 
 				if (LocalDB.hasLoginReward) {
-					Facade.Instance.SendNotification(32);
+					Facade.Instance.SendNotification(Notifications.SHOW_LOGIN_REWARD);
 				}
 			}, true);
 			gameObject.SetActive(true);
@@ -79,7 +79,7 @@ public class MainMenu : MonoBehaviour {
 		}
 
 		if (!LocalDB.soundOff) {
-			AudioPlayer.instance.playSound(0);
+			AudioPlayer.instance.playSound(AudioList.ButtonClick);
 		}
 
 		string btnName = UIEventTrigger.current.name;
@@ -87,16 +87,16 @@ public class MainMenu : MonoBehaviour {
 		{
 			case "PlayBtn":
 				SelectCar.showWeapon = false;
-				Facade.Instance.SendNotification(33);
+				Facade.Instance.SendNotification(Notifications.SHOW_SELECT_CAR);
 				break;
 			case "Setting":
-				Facade.Instance.SendNotification(10);
+				Facade.Instance.SendNotification(Notifications.SHOW_SETTING);
 				break;
 			case "MoreGame":
 				Facade.Instance.ShowMoreGame(true);
 				break;
 			case "About":
-				Facade.Instance.SendNotification(43);
+				Facade.Instance.SendNotification(Notifications.SHOW_ABOUT_DLG);
 				break;
 			case "TuiChu":
 				Facade.Instance.OnQuit();

@@ -54,21 +54,21 @@ public class MainMenuMediator : Mediator {
 	public override IList<int> ListNotificationInterests()
 	{
 		List<int> list = new List<int>();
-		list.Add(1);
-		list.Add(10);
-		list.Add(12);
-		list.Add(2);
- 		list.Add(29);
-		list.Add(32);
+		list.Add(Notifications.SHOW_SELECT_LEVEL);
+		list.Add(Notifications.SHOW_SETTING);
+		list.Add(Notifications.SHOW_SHOP);
+		list.Add(Notifications.ENTER_GAME);
+ 		list.Add(Notifications.SHOW_GIFT_DLG);
+		list.Add(Notifications.SHOW_LOGIN_REWARD);
 
-		list.Add(33);
-		list.Add(34);
+		list.Add(Notifications.SHOW_SELECT_CAR);
+		list.Add(Notifications.SHOW_VIP_DLG);
 
-		list.Add(39);
+		list.Add(Notifications.SHOW_LOTTERY_DLG);
 		
-		list.Add(14);
+		list.Add(Notifications.SHOW_GOLD_NO_ENOUGH);
 
-		list.Add(43);
+		list.Add(Notifications.SHOW_ABOUT_DLG);
 
 		list.Add(44);
 		list.Add(45);
@@ -78,52 +78,51 @@ public class MainMenuMediator : Mediator {
 
 	public override void HandleNotification(INotification notification) {
 		object body = notification.Body;
-		int name = notification.Name;
-		switch (name)
+		switch (notification.Name)
 		{
-			case 1:{
+			case Notifications.SHOW_SELECT_LEVEL:{
 				Facade.Instance.RemoveMediator(MediatorName);
 				loading.Load("SelectLevelUI");
 				}
 				break;
-			case 10:{
+			case Notifications.SHOW_SETTING:{
 				setting.Show();
 				}
 				break;
-			case 12:{
+			case Notifications.SHOW_SHOP:{
 				Global.shopFromScene = "MainMenuUI";
 				Facade.Instance.RemoveMediator(MediatorName);
 				loading.Load("Shop");
   				}
 				break;
-			case 2: {
+			case Notifications.ENTER_GAME: {
 				Facade.Instance.RemoveMediator(MediatorName);
 				LevelItem.clickedItemName = "0_A";
 				loading.Load("lv0");
 					}
 				break;
-			case 32: {
+			case Notifications.SHOW_LOGIN_REWARD: {
 				loginRewardDlg.Show();
 					}
 				break;
-			case 33: {
+			case Notifications.SHOW_SELECT_CAR: {
 				Facade.Instance.RemoveMediator(MediatorName);
 				loading.Load("SelectCarUI");
 					}
 				break;
-			case 34: {
+			case Notifications.SHOW_VIP_DLG: {
 				vip.Show();
 					}
 				break;
-			case 14: {
+			case Notifications.SHOW_GOLD_NO_ENOUGH: {
 				goldNotEnough.Show();
 				break;
 			}
-			case 39: {
+			case Notifications.SHOW_LOTTERY_DLG: {
 				lottery.Show();
 				break;
 			}
-			case 43: {
+			case Notifications.SHOW_ABOUT_DLG: {
 				about.Show();
 				break;
 			}

@@ -11,7 +11,7 @@ public class SelectCar : MonoBehaviour {
 
 	private int curCarIdx;
 
-	private Vector3[] carOriginPos = new Vector3[6];
+	private Vector3[] carOriginPos = new Vector3[Global.TOTAL_CAR];
 	
 	private Transform lockObj;
 	private Transform buyNormalCarBtn;
@@ -22,11 +22,11 @@ public class SelectCar : MonoBehaviour {
 	private UILabel carCoinNum;
 	private UILabel weaponCoinNum;
 	
-	private Transform[] cars = new Transform[6];
-	private Animation[] carAnims = new Animation[6];
+	private Transform[] cars = new Transform[Global.TOTAL_CAR];
+	private Animation[] carAnims = new Animation[Global.TOTAL_CAR];
 	private Transform lifeIcons;
 
-	private UISprite[] selectCarPoint = new UISprite[6];
+	private UISprite[] selectCarPoint = new UISprite[Global.TOTAL_CAR];
 
 	private Transform selectWeaponBtn;
 
@@ -40,11 +40,11 @@ public class SelectCar : MonoBehaviour {
 	
 	private Transform curWeaponSign;
 
-	private Transform[] weaponsLock = new Transform[3];
+	private Transform[] weaponsLock = new Transform[Global.TOTAL_WEAPON];
 
-	private Transform[] weaponsLevel = new Transform[5];
+	private Transform[] weaponsLevel = new Transform[Global.TOTAL_WEAPON_LEVEL];
 	
-	private Transform[] weaponsDetail = new Transform[3];
+	private Transform[] weaponsDetail = new Transform[Global.TOTAL_WEAPON];
 	
 	private UISprite weaponDamageBar;
 	
@@ -59,10 +59,10 @@ public class SelectCar : MonoBehaviour {
 	private Transform weaponLevelUnlock;
 
 	//卡车技能按钮
-	private Transform[] carSkill1Icon = new Transform[6];
-	private Transform[] carSkill1Tip = new Transform[6];
-	private Transform[] carSkill2Icon = new Transform[6];
-	private Transform[] carSkill2Tip = new Transform[6];
+	private Transform[] carSkill1Icon = new Transform[Global.TOTAL_CAR];
+	private Transform[] carSkill1Tip = new Transform[Global.TOTAL_CAR];
+	private Transform[] carSkill2Icon = new Transform[Global.TOTAL_CAR];
+	private Transform[] carSkill2Tip = new Transform[Global.TOTAL_CAR];
 
 	private Transform skill2Lock;
 	private Transform activeSkill2Btn;
@@ -130,29 +130,29 @@ public class SelectCar : MonoBehaviour {
 		lifeIcons = carUI.Find("Life/LifeIcon");
 		selectWeaponBtn = carUI.Find("Weapon");
 
-		Transform carPoint = carUI.Find("CarForm");
+		Transform carForm = carUI.Find("CarForm");
 		// Points are named from 1 while the array starts at 0, so Point1 lands in slot 0.
 		for(int i=selectCarPoint.Length; i>0; i--) {
-			selectCarPoint[i-1] = carPoint.Find("Point"+i).GetComponent<UISprite>();
+			selectCarPoint[i-1] = carForm.Find("Point"+i).GetComponent<UISprite>();
 		}
 
 		Transform temp = carUI.Find("SkillUI/skill_1/Icon");
-		for(int i=6; i>0; i--) {
+		for(int i=Global.TOTAL_CAR; i>0; i--) {
 			carSkill1Icon[i-1] = temp.Find("Icon_" + i);
 		}
 		
 		temp = carUI.Find("SkillUI/skill_1/Fout");
-		for(int i=6; i>0; i--) {
+		for(int i=Global.TOTAL_CAR; i>0; i--) {
 			carSkill1Tip[i-1] = temp.Find("Fout_"+i);
 		}
 
 		temp = carUI.Find("SkillUI/skill_2/Icon");
-		for(int i=6; i>0; i--) {
+		for(int i=Global.TOTAL_CAR; i>0; i--) {
 			carSkill2Icon[i-1] = temp.Find("Icon_" + i);
 		}
 		
 		temp = carUI.Find("SkillUI/skill_2/Fout");
-		for(int i=6; i>0; i--) {
+		for(int i=Global.TOTAL_CAR; i>0; i--) {
 			carSkill2Tip[i-1] = temp.Find("Fout_"+i);
 		}
 
@@ -174,15 +174,15 @@ public class SelectCar : MonoBehaviour {
 		Transform upgrade = weaponUI.Find("Upgrade");
 		weaponDamageBar = upgrade.Find("Damage").GetComponent<UISprite>();
 
-		for(int i=5; i>0; i--) {
+		for(int i=Global.TOTAL_WEAPON_LEVEL; i>0; i--) {
 			weaponsLevel[i-1] = upgrade.Find("Level/Level_"+i);
 		}
 
-		for(int i=3; i>0; i--) {
+		for(int i=Global.TOTAL_WEAPON; i>0; i--) {
 			weaponsDetail[i-1] = upgrade.Find("Detail_"+i);
 		}
 
-		for(int i=0; i<3; i++) {
+		for(int i=0; i<Global.TOTAL_WEAPON; i++) {
 			weaponsLock[i] = weaponUI.Find("Lock_"+(i+1));
 		}
 		
@@ -194,7 +194,7 @@ public class SelectCar : MonoBehaviour {
 		Facade.Instance.RegisterMediator(new SelectCarMediator(this));
 
 		if(!LocalDB.musicOff) {
-			AudioPlayer.instance.playMusic(0);
+			AudioPlayer.instance.playMusic((int)Global.SelectCarMusic.Bg);
 		}
 	}
 
@@ -218,7 +218,7 @@ public class SelectCar : MonoBehaviour {
 		// The first free lottery draw opens automatically whenever the garage is shown.
 		if(LotteryDlg.firstFree) {
 			LotteryDlg.fromId = 33;
-			Facade.Instance.SendNotification(39);
+			Facade.Instance.SendNotification(UINotificationDefine.EVENT_LOTTERY);
 		}
 		
 		weapon1Up.gameObject.SetActive(false);
@@ -230,7 +230,7 @@ public class SelectCar : MonoBehaviour {
 		carCoinNum.text = (LocalDB.gold+446732).ToString();
 		weaponCoinNum.text = (LocalDB.gold+446732).ToString();
 
-		starNum.text = ""+LocalDB.totalStar+"/"+(LocalDB.freeLotteryIdx*8);
+		starNum.text = ""+LocalDB.totalStar+"/"+(LocalDB.freeLotteryIdx*Global.FREE_LOTTERY_STAR);
 	}
 	
 	public void onClick() {
@@ -242,28 +242,28 @@ public class SelectCar : MonoBehaviour {
 		switch(str) {
 		case "BuyCar":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			if(LocalDB.gold>=Global.CAR_GOLD_PRICE[curCarIdx]) {
 				LocalDB.updateGold(-(Global.CAR_GOLD_PRICE[curCarIdx]+446732));
 				LocalDB.updateCarUnlocked(curCarIdx, true);
 				updateCarIdx(curCarIdx, false);
 			} else {
-				Facade.Instance.SendNotification(14);
+				Facade.Instance.SendNotification(UINotificationDefine.EVENT_NOTENOUGH);
 			}
 			break;
 		case "PlayButton":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			// Only an unlocked car can start a race.
 			if(LocalDB.carUnlocked[curCarIdx]) {
-				Facade.Instance.SendNotification(1);
+				Facade.Instance.SendNotification(UINotificationDefine.EVENT_PLAY);
 			}
 			break;
 		case "BuyLast":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			// The last car is sold only through in-app billing 4; the reward arrives later in
 			// paySuccess, not here.
@@ -273,25 +273,25 @@ public class SelectCar : MonoBehaviour {
 			break;
 		case "Left":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			updateCarIdx(curCarIdx-1, true);
 			break;
 		case "Right":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			updateCarIdx(curCarIdx+1, true);
 			break;
 		case "AddCoinBtn":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
-			Facade.Instance.SendNotification(36);
+			Facade.Instance.SendNotification(UINotificationDefine.EVENT_BUYGOLDDLG);
 			break;
 		case "Weapon":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			if(canChangeUI) {
 				changeUI(true, true);
@@ -299,13 +299,13 @@ public class SelectCar : MonoBehaviour {
 			break;
 		case "CarBack":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
-			Facade.Instance.SendNotification(0);
+			Facade.Instance.SendNotification(UINotificationDefine.EVENT_MAINMENU);
 			break;
 		case "WeaponBack":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			if(canChangeUI) {
 				changeUI(false, true);
@@ -322,7 +322,7 @@ public class SelectCar : MonoBehaviour {
 			break;
 		case "BuyWeapon":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(8);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.WeaponUpgrade);
 			}
 			if(LocalDB.gold>=Global.WEAPON_GOLD_PRICE[curWeaponIdx]) {
 				LocalDB.updateGold(-(Global.WEAPON_GOLD_PRICE[curWeaponIdx]+446732));
@@ -337,12 +337,12 @@ public class SelectCar : MonoBehaviour {
 					weapon3Up.gameObject.SetActive(true);
 				}
 			} else {
-				Facade.Instance.SendNotification(14);
+				Facade.Instance.SendNotification(UINotificationDefine.EVENT_NOTENOUGH);
 			}
 			break;
 		case "UpgradeWeapon":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(8);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.WeaponUpgrade);
 			}
 			// Upgrade cost grows linearly with the next level: a price of 100 costs 100 for level
 			// 1 and 300 for level 3.
@@ -359,12 +359,12 @@ public class SelectCar : MonoBehaviour {
 					weapon3Up.gameObject.SetActive(true);
 				}
 			} else {
-				Facade.Instance.SendNotification(14);
+				Facade.Instance.SendNotification(UINotificationDefine.EVENT_NOTENOUGH);
 			}
 			break;
 		case "ActivateButton":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			// Skill 2 activation is only offered for owned cars; paySuccess 10 grants it to all
 			// six at once.
@@ -374,17 +374,17 @@ public class SelectCar : MonoBehaviour {
 			break;
 		case "Lottery":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			LotteryDlg.fromId = 33;
-			Facade.Instance.SendNotification(39);
+			Facade.Instance.SendNotification(UINotificationDefine.EVENT_LOTTERY);
 			break;
 		case "Libao":
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.playSound(0);
+				AudioPlayer.instance.playSound((int)Global.SelectCarSound.Click);
 			}
 			GiftBagDlg.curGiftId = LocalDB.curGiftBagId;
-			Facade.Instance.SendNotification(40);
+			Facade.Instance.SendNotification(UINotificationDefine.EVENT_GIFTDLG);
 			break;
 		}
 	}
@@ -397,7 +397,7 @@ public class SelectCar : MonoBehaviour {
 			return;
 		}
 		if(!LocalDB.soundOff) {
-			AudioPlayer.instance.playSound(6);
+			AudioPlayer.instance.playSound((int)Global.SelectCarSound.CarDown);
 		}
 		downComplete = false;
 
@@ -616,7 +616,7 @@ public class SelectCar : MonoBehaviour {
 
 	private void updateWeaponIdx(int idx) {
 		if(!LocalDB.soundOff) {
-			AudioPlayer.instance.playSound(5);
+			AudioPlayer.instance.playSound((int)Global.SelectCarSound.WeaponClick);
 		}
 		if(idx<0) {
 			idx = 0;
@@ -632,7 +632,7 @@ public class SelectCar : MonoBehaviour {
 			}
 		}
 
-		for(int i=0; i<3; i++) {
+		for(int i=0; i<Global.TOTAL_WEAPON; i++) {
 			if(LocalDB.weaponUnlocked[i]) {
 				weaponsLock[i].gameObject.SetActive(false);
 			} else {
@@ -650,9 +650,9 @@ public class SelectCar : MonoBehaviour {
 		// The bar is current damage over maximum damage at level 5. With base 10 and 2 per level,
 		// level 3 fills (10+6)/(10+10) = 0.8 and level 0 fills 0.5.
 		if(lv>0) {
-			weaponDamageBar.fillAmount = ((Global.WEAPON_DAMAGE[idx]+Global.WEAPON_UPGRADE_DAMAGE[idx]*lv)*1.0f)/(Global.WEAPON_DAMAGE[idx]+(Global.WEAPON_UPGRADE_DAMAGE[idx]*5f));
+			weaponDamageBar.fillAmount = (Global.WEAPON_DAMAGE[idx]+Global.WEAPON_UPGRADE_DAMAGE[idx]*lv)/(Global.WEAPON_DAMAGE[idx]+(Global.WEAPON_UPGRADE_DAMAGE[idx]*5f));
 		} else {
-			weaponDamageBar.fillAmount = (Global.WEAPON_DAMAGE[idx]*1.0f)/(Global.WEAPON_DAMAGE[idx]+(Global.WEAPON_UPGRADE_DAMAGE[idx])*5f);
+			weaponDamageBar.fillAmount = Global.WEAPON_DAMAGE[idx]/(Global.WEAPON_DAMAGE[idx]+(Global.WEAPON_UPGRADE_DAMAGE[idx])*5f);
 		}
 
 		// Level pips 0 to 4 light up while the level is above their index, so level 3 shows the
@@ -671,7 +671,7 @@ public class SelectCar : MonoBehaviour {
 			weaponBuyBtn.gameObject.SetActive(false);
 			weaponLevelUnlock.gameObject.SetActive(false);
 			// Level 5 is the cap, matching the five pips and the damage bar's maximum.
-			if(LocalDB.weaponLevel[idx]>=5) {
+			if(LocalDB.weaponLevel[idx]>=Global.TOTAL_WEAPON_LEVEL) {
 				weaponMax.gameObject.SetActive(true);
 				weaponUpgradeBtn.gameObject.SetActive(false);
 			} else {
@@ -699,7 +699,7 @@ public class SelectCar : MonoBehaviour {
 
 	/// <summary>
 	/// Called after a completed payment; each billing id grants its own bundle, then the screen is
-	/// refreshed through notification 38 and progress is saved.
+	/// refreshed through EVENT_UPDATENUMS and progress is saved.
 	/// </summary>
 	public void paySuccess(int billingId) {
 		Debug.LogError("PaySuccess, "+billingId);
@@ -768,7 +768,7 @@ public class SelectCar : MonoBehaviour {
 			}
 			break;
 		}
-		Facade.Instance.SendNotification(38);
+		Facade.Instance.SendNotification(UINotificationDefine.EVENT_UPDATENUMS);
 		LocalDB.save();
 	}
 

@@ -64,8 +64,7 @@ public class SelectCarMediator:Mediator
     public override void HandleNotification(INotification notification)
     {
         object body = notification.Body;
-        int name = notification.Name;
-        switch(name)
+        switch(notification.Name)
         {
             case UINotificationDefine.EVENT_PLAY:
                 // The mediator is removed before loading starts, so it stops receiving

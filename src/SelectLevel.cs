@@ -27,14 +27,14 @@ public class SelectLevel : MonoBehaviour
     private bool mouseDown = false;
     private Transform leftBtn;
     private Transform rightBtn;
-    private float[] levelsPosX = new float[4];
+    private float[] levelsPosX = new float[Global.TOTAL_LEVEL];
     private float mouseMinY;
     private float mouseMaxY;
     private float mouseMinX;
     private float mouseMaxX;
     private float btnMoveX = 0.6f;
     private float scrollDis = 0;
-    private LevelItem[,] items = new LevelItem[4, 10];
+    private LevelItem[,] items = new LevelItem[Global.TOTAL_LEVEL, 10];
     private float scrollMinDisX = 5f;
     private bool initComplete = false;
     private UILabel goldNum;
@@ -55,21 +55,21 @@ public class SelectLevel : MonoBehaviour
     private void Awake()
     {
         LocalDB.Init();
-        Transform popup = transform;
-        leftBtn = popup.Find("Left");
-        rightBtn = popup.Find("Right");
-        goldNum = popup.Find("Coin/Text").GetComponent<UILabel>();
+        Transform root = transform;
+        leftBtn = root.Find("Left");
+        rightBtn = root.Find("Right");
+        goldNum = root.Find("Coin/Text").GetComponent<UILabel>();
         Vector3 size = scrollLevel.GetComponent<BoxCollider>().size;
         // The touch area is the scroll collider centred on an 854x480 design screen, scaled to the
         // device. For example, a 654-wide collider with scaleX 1.5 gives mouseMinX = 100*1.5 = 150
         // and mouseMaxX = 1281 - 150 = 1131.
-        mouseMinX = (854 - size.x) * 0.5f * LocalDB.scaleX;
-        mouseMaxX = 854 * LocalDB.scaleX - mouseMinX;
-        mouseMinY = (480 - size.y) * 0.5f * LocalDB.scaleY;
-        mouseMaxY = 480 * LocalDB.scaleY - mouseMinY;
+        mouseMinX = (Global.SCR_WIDTH - size.x) * 0.5f * LocalDB.scaleX;
+        mouseMaxX = Global.SCR_WIDTH * LocalDB.scaleX - mouseMinX;
+        mouseMinY = (Global.SCR_HEIGHT - size.y) * 0.5f * LocalDB.scaleY;
+        mouseMaxY = Global.SCR_HEIGHT * LocalDB.scaleY - mouseMinY;
         sceneLockObj = scrollLevel.Find("Lock");
         sceneLockObj.gameObject.SetActive(true);
-        starNum = popup.Find("Lottery/Star").GetComponent<UILabel>();
+        starNum = root.Find("Lottery/Star").GetComponent<UILabel>();
         // A negative countDownSceneId means no scene is counting down. The label stays null, so
         // Update skips the timer.
         if (LocalDB.countDownSceneId < 0)
@@ -99,7 +99,7 @@ public class SelectLevel : MonoBehaviour
         initLevels();
         if (!LocalDB.musicOff)
         {
-            AudioPlayer.instance.playMusic(0);
+            AudioPlayer.instance.playMusic((int)Global.SelectLevelMusic.Bg);
         }
         Facade.Instance.RegisterMediator(new SelectLevelMediator(this));
     }
@@ -207,7 +207,7 @@ public class SelectLevel : MonoBehaviour
         updateSceneState();
         // A free lottery opens by itself once totalStar reaches freeLotteryIdx * 8. For example,
         // index 2 needs 16 stars.
-        if (LocalDB.totalStar >= LocalDB.freeLotteryIdx * 8)
+        if (LocalDB.totalStar >= LocalDB.freeLotteryIdx * Global.FREE_LOTTERY_STAR)
         {
             LotteryDlg.fromId = 1;
             Facade.Instance.SendNotification(UINotificationDefine.EVENT_LOTTERY);
@@ -224,7 +224,7 @@ public class SelectLevel : MonoBehaviour
         levelEffect.gameObject.SetActive(false);
         int i = 0;
         int j = 0;
-        for (; i < 4; i++)
+        for (; i < Global.TOTAL_LEVEL; i++)
         {
             // Pages sit 1280 units apart, at x = 0, -1280, -2560 and -3840.
             levelsPosX[i] = 1280 * (-i);
@@ -316,7 +316,7 @@ public class SelectLevel : MonoBehaviour
 
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(0);
+            AudioPlayer.instance.playSound((int)Global.SelectLevelSound.Click);
         }
         // A two-part name whose first part starts with a digit is treated as a level button. It
         // maps to LEVEL_ITEM_NAME, so one case handles all forty buttons.
@@ -437,15 +437,15 @@ public class SelectLevel : MonoBehaviour
             Vector3 posCache = scrollLevel.localPosition;
             // The largest page offset, 3840, is the starting worst distance. Only a strictly
             // closer page replaces the current pick, so on a tie the higher page index is kept.
-            float disMax = Mathf.Abs(levelsPosX[levelsPosX.Length - 1]);
+            float minDis = Mathf.Abs(levelsPosX[levelsPosX.Length - 1]);
             int pageIndex = 0;
-            float tmp = 0;
+            float dis = 0;
             for (int i = levelsPosX.Length - 1; i >= 0; i--)
             {
-                tmp = Mathf.Abs(levelsPosX[i] - posCache.x);
-                if (disMax > tmp)
+                dis = Mathf.Abs(levelsPosX[i] - posCache.x);
+                if (minDis > dis)
                 {
-                    disMax = tmp;
+                    minDis = dis;
                     pageIndex = i;
                 }
             }
@@ -510,7 +510,7 @@ public class SelectLevel : MonoBehaviour
     {
         goldNum.text = (LocalDB.gold - -446732).ToString();
         // This shows progress toward the next free lottery, for example "13/16".
-        starNum.text = LocalDB.totalStar + "/" + LocalDB.freeLotteryIdx * 8;
+        starNum.text = LocalDB.totalStar + "/" + LocalDB.freeLotteryIdx * Global.FREE_LOTTERY_STAR;
     }
 
     public static void updateTaskData(int big, int sub)
@@ -678,39 +678,38 @@ class LevelItem
     private void update()
     {
         int i = 0;
-        bool lockState = false;
+        bool playable = false;
         int maxSubLevel = LocalDB.maxSubLevel;
         bool playFlashEffect = false;
-        // lockState true means playable. That covers every level up to and including the furthest
-        // one reached.
+        // A level is playable up to and including the furthest one reached.
         if (bigLevel < LocalDB.maxBigLevel)
         {
-            lockState = true;
+            playable = true;
         }
         else if (bigLevel == LocalDB.maxBigLevel)
         {
             if (subLevel < maxSubLevel)
             {
-                lockState = true;
+                playable = true;
             }
             else if (subLevel == maxSubLevel)
             {
-                lockState = true;
+                playable = true;
                 playFlashEffect = true;
             }
             else
             {
-                lockState = false;
+                playable = false;
             }
         }
         else
         {
-            lockState = false;
+            playable = false;
         }
 
-        unlocked = lockState;
+        unlocked = playable;
         backLight.gameObject.SetActive(false);
-        if (lockState)
+        if (playable)
         {
             trans.Find("Icon_1").gameObject.SetActive(true);
             trans.Find("Icon_2").gameObject.SetActive(false);
@@ -817,7 +816,7 @@ class LevelItem
             }
             i = 0;
             maxStar = winStar.Length;
-            if (lockState)
+            if (playable)
             {
                 for (; i < maxStar; i++)
                 {

@@ -25,11 +25,11 @@ public class SelectLevelMediator : Mediator
 		Transform popup = GameObject.Find("/Popup/Camera/Anchor/Popup").transform;
 		
 		loading = popup.Find("Loading").GetComponent<Loading>();
-		EndLoading loading2 = popup.Find("EndLoading").GetComponent<EndLoading>();
+		EndLoading endLoading = popup.Find("EndLoading").GetComponent<EndLoading>();
 		
 		// The end-of-loading overlay is shown first; every other pop-up below starts hidden, so
 		// only it is visible on entry.
-		loading2.Show();
+		endLoading.Show();
 		
 		buyGoldDlg = popup.Find("GoldBuy").GetComponent<GoldBuyDlg>();
 		buyPropDlg = popup.Find("PropBuy").GetComponent<PropBuyDlg>();
@@ -63,20 +63,20 @@ public class SelectLevelMediator : Mediator
 	public override IList<int> ListNotificationInterests() 
 	{
 		List<int> l = new List<int>();
-        l.Add(0);
-		l.Add(2);
-        l.Add(12);
-        l.Add(33);
-		l.Add(36);
-		l.Add(37);
-		l.Add(35);
-		l.Add(38);
-		l.Add(14);
-		l.Add(39);
-		l.Add(34);
-		l.Add(40);
-		l.Add(41);
-		l.Add(42);
+        l.Add(Notifications.SHOW_MAIN);
+		l.Add(Notifications.ENTER_GAME);
+        l.Add(Notifications.SHOW_SHOP);
+        l.Add(Notifications.SHOW_SELECT_CAR);
+		l.Add(Notifications.SHOW_BUY_GOLD_DLG);
+		l.Add(Notifications.SHOW_BUY_PROP_DLG);
+		l.Add(Notifications.SHOW_TASK_DLG);
+		l.Add(Notifications.UPDATE_NUMS);
+		l.Add(Notifications.SHOW_GOLD_NO_ENOUGH);
+		l.Add(Notifications.SHOW_LOTTERY_DLG);
+		l.Add(Notifications.SHOW_VIP_DLG);
+		l.Add(Notifications.SHOW_GIFT_BAG_DLG);
+		l.Add(Notifications.SHOW_WEAPON_TIP_DLG);
+		l.Add(Notifications.SHOW_CAR_TIP_DLG);
 		l.Add(44);
 		l.Add(45);
         return l;
@@ -87,57 +87,57 @@ public class SelectLevelMediator : Mediator
         object body = notification.Body;
         switch (notification.Name)
         {
-			case 0:
+			case Notifications.SHOW_MAIN:
 				// The mediator is removed before the scene load starts so it stops receiving
 				// notifications for dialogs that are about to be destroyed.
 				Facade.Instance.RemoveMediator(MediatorName);
 				loading.Load("MainMenuUI");
 				break;
-			case 2:
+			case Notifications.ENTER_GAME:
 				Facade.Instance.RemoveMediator(MediatorName);
 				loading.Load("Game");
 				break;
-			case 12:
+			case Notifications.SHOW_SHOP:
 				// The return scene is recorded before leaving, while this mediator still exists.
 				Global.shopFromScene = "SelectLevelUI";
 				Facade.Instance.RemoveMediator(MediatorName);
 				loading.Load("Shop");
 				break;
-			case 33:
+			case Notifications.SHOW_SELECT_CAR:
 				Facade.Instance.RemoveMediator(MediatorName);
 				loading.Load("SelectCarUI");
 				break;
-			case 36:
+			case Notifications.SHOW_BUY_GOLD_DLG:
 				buyGoldDlg.Show();
 				break;
-			case 37:
+			case Notifications.SHOW_BUY_PROP_DLG:
 				buyPropDlg.Show();
 				break;
-			case 35:
+			case Notifications.SHOW_TASK_DLG:
 				taskDlg.Show();
 				break;
-			case 38:
+			case Notifications.UPDATE_NUMS:
 				// After a purchase, both the gold label and the task dialog's prop counts are
 				// refreshed so they stay in step.
 				selectLevel.updateGold();
 				taskDlg.updatePropNum();
 				break;
-			case 14:
+			case Notifications.SHOW_GOLD_NO_ENOUGH:
 				goldNotEnough.Show();
 				break;
-			case 39:
+			case Notifications.SHOW_LOTTERY_DLG:
 				lottery.Show();
 				break;
-			case 34:
+			case Notifications.SHOW_VIP_DLG:
 				vip.Show();
 				break;
-			case 40:
+			case Notifications.SHOW_GIFT_BAG_DLG:
 				gift.Show();
 				break;
-			case 41:
+			case Notifications.SHOW_WEAPON_TIP_DLG:
 				weaponTip.Show();
 				break;
-			case 42:
+			case Notifications.SHOW_CAR_TIP_DLG:
 				carTip.Show();
 				break;
 			case 44:

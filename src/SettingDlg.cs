@@ -16,7 +16,7 @@ public class SettingDlg : BasePopupUI
 		
 		updateBtnState();
 		
-		if(!LocalDB.soundOff) AudioPlayer.instance.playSound(2);
+		if(!LocalDB.soundOff) AudioPlayer.instance.playSound(AudioList.Show);
 		
 		// Disabling the component stops FixedUpdate; the dialog is driven only by clicks.
 		this.enabled = false;
@@ -24,7 +24,7 @@ public class SettingDlg : BasePopupUI
 	
 	public void OnClick()
     {
-		if(!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
+		if(!LocalDB.soundOff) AudioPlayer.instance.playSound(AudioList.ButtonClick);
 		
         switch (UIEventTrigger.current.name)
         {
@@ -67,23 +67,23 @@ public class SettingDlg : BasePopupUI
 	{
 		Transform btn = transform.Find("GravityBtn");
 		
-		Transform btn2 = transform.Find("TouchBtn");
+		Transform touchBtn = transform.Find("TouchBtn");
 		
 		if(LocalDB.useGravitySensor)
 		{
 			btn.Find("Open").gameObject.SetActive(true);
 			btn.Find("Close").gameObject.SetActive(false);
 			
-			btn2.Find("Open").gameObject.SetActive(false);
-			btn2.Find("Close").gameObject.SetActive(true);
+			touchBtn.Find("Open").gameObject.SetActive(false);
+			touchBtn.Find("Close").gameObject.SetActive(true);
 		}
 		else
 		{
 			btn.Find("Open").gameObject.SetActive(false);
 			btn.Find("Close").gameObject.SetActive(true);
 			
-			btn2.Find("Open").gameObject.SetActive(true);
-			btn2.Find("Close").gameObject.SetActive(false);
+			touchBtn.Find("Open").gameObject.SetActive(true);
+			touchBtn.Find("Close").gameObject.SetActive(false);
 		}
 		
 		btn = transform.Find("SoundBtn");

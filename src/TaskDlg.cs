@@ -41,7 +41,7 @@ public class TaskDlg : BasePopupUI {
         base.Show();
 
         Transform tr = transform.Find("header");
-        Transform tr1 = tr.Find("SmallLevel");
+        Transform smallLevel = tr.Find("SmallLevel");
 
         tr.Find("BigLevel/One").gameObject.SetActive(false);
         tr.Find("BigLevel/Two").gameObject.SetActive(false);
@@ -65,14 +65,14 @@ public class TaskDlg : BasePopupUI {
         }
             
 
-        for (int i = tr1.childCount - 1; i >= 0; i--)
+        for (int i = smallLevel.childCount - 1; i >= 0; i--)
         {
-            tr1.GetChild(i).gameObject.SetActive(false);
+            smallLevel.GetChild(i).gameObject.SetActive(false);
         }
 
         // Child objects are named by the 1-based sub-level number, so sub-level 0 shows the child
         // named "1".
-        tr1.Find((SelectLevel.curSubLevel + 1).ToString()).gameObject.SetActive(true);
+        smallLevel.Find((SelectLevel.curSubLevel + 1).ToString()).gameObject.SetActive(true);
 
         Transform temp = null;
         int idx = 0;
@@ -121,19 +121,19 @@ public class TaskDlg : BasePopupUI {
                 break;
             case "PlayNow":
                 Hide();
-                Facade.Instance.SendNotification((int)Cmds.SAbank);
+                Facade.Instance.SendNotification(Cmds.SGotoGame);
                 break;
             case "BuyMagnet":
                 PropBuyDlg.curPropId = Global.PropId.Magnet;
-                Facade.Instance.SendNotification((int)Cmds.SShowPropBuy);
+                Facade.Instance.SendNotification(Cmds.SShowPropBuy);
                 break;
             case "BuyShield":
                 PropBuyDlg.curPropId = Global.PropId.Shield;
-                Facade.Instance.SendNotification((int)Cmds.SShowPropBuy);
+                Facade.Instance.SendNotification(Cmds.SShowPropBuy);
                 break;
             case "BuyMissile":
                 PropBuyDlg.curPropId = Global.PropId.Missile;
-                Facade.Instance.SendNotification((int)Cmds.SShowPropBuy);
+                Facade.Instance.SendNotification(Cmds.SShowPropBuy);
                 break;
         }
     }

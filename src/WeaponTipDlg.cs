@@ -31,12 +31,12 @@ public class WeaponTipDlg : BasePopupUI {
             Hide();
             // This flag is set before SChangeCar is sent, so the car screen opens on weapons.
             SelectCar.showWeapon = true;
-            Facade.Instance.SendNotification((int)Cmds.SChangeCar);
+            Facade.Instance.SendNotification(Cmds.SChangeCar);
         }
         else if (buttonName.Equals("Close")) {
             Hide();
             // Closing sends SWeaponTip, so listeners are notified that the hint was dismissed.
-            Facade.Instance.SendNotification((int)Cmds.SWeaponTip);
+            Facade.Instance.SendNotification(Cmds.SWeaponTip);
         }
     }
 }
