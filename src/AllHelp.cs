@@ -141,7 +141,7 @@ public class AllHelp : BasePopupUI
     {
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(0);
+            AudioPlayer.instance.playSound(AudioList.ButtonClick);
         }
 
         string cName = UICamera.lastHit.transform.name;

@@ -37,7 +37,7 @@ public class GiftBagDlg : BasePopupUI {
 
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(2);
+            AudioPlayer.instance.playSound(AudioList.Show);
         }
         
         this.enabled = false;
@@ -47,7 +47,7 @@ public class GiftBagDlg : BasePopupUI {
     {
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(0);
+            AudioPlayer.instance.playSound(AudioList.ButtonClick);
         }
 
         string eventName = UIEventTrigger.current.name;

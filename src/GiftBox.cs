@@ -36,7 +36,7 @@ public class GiftBox : MonoBehaviour {
 
     public void OnClick()
     {
-        if (!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
+        if (!LocalDB.soundOff) AudioPlayer.instance.playSound(AudioList.ButtonClick);
 
         string name = UICamera.lastHit.transform.name;
 

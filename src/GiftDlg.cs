@@ -33,11 +33,11 @@ public class GiftDlg : BasePopupUI {
 
     public void OnClick()
     {
-        if (!LocalDB.soundOff) AudioPlayer.instance.playSound(0);
+        if (!LocalDB.soundOff) AudioPlayer.instance.playSound(AudioList.ButtonClick);
 
-        string frtName = UICamera.lastHit.transform.name;
+        string buttonName = UICamera.lastHit.transform.name;
 
-        switch (frtName) {
+        switch (buttonName) {
             case "Cancel":
                 Hide();
                 break;

@@ -14,7 +14,7 @@ public class GoldBuyDlg : BasePopupUI {
 
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(2);
+            AudioPlayer.instance.playSound(AudioList.Show);
         }
         
         this.enabled = false;
@@ -24,7 +24,7 @@ public class GoldBuyDlg : BasePopupUI {
     {
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(0);
+            AudioPlayer.instance.playSound(AudioList.ButtonClick);
         }
 
         string eventName = UIEventTrigger.current.name;

@@ -30,7 +30,7 @@ public class GoldNoEnough : BasePopupUI {
     {
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(0);
+            AudioPlayer.instance.playSound(AudioList.ButtonClick);
         }
 
         string eventName = UIEventTrigger.current.name;

@@ -73,7 +73,7 @@ public class LoginRewardDlg : BasePopupUI {
             }
             else
             {
-                updateRewardState();
+                close();
             }
         }
     }
@@ -147,7 +147,7 @@ public class LoginRewardDlg : BasePopupUI {
 
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(2);
+            AudioPlayer.instance.playSound(AudioList.Show);
         }
         
         // The timer stays off until Get is tapped.
@@ -165,7 +165,7 @@ public class LoginRewardDlg : BasePopupUI {
 
         if (!LocalDB.soundOff)
         {
-            AudioPlayer.instance.playSound(0);
+            AudioPlayer.instance.playSound(AudioList.ButtonClick);
         }
 
         string eventName = UIEventTrigger.current.name;
@@ -298,7 +298,7 @@ public class LoginRewardDlg : BasePopupUI {
                 }
                 else
                 {
-                    updateRewardState();
+                    close();
                 }
 
                 break;
@@ -324,7 +324,7 @@ public class LoginRewardDlg : BasePopupUI {
         base.Hide();
     }
 
-    private void updateRewardState()
+    private void close()
     {
         this.enabled = false;
         Hide();

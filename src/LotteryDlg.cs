@@ -70,9 +70,9 @@ public class LotteryDlg : BasePopupUI {
  
 	void FixedUpdate() {
 		if (running) {
-			Vector3 pos = circle.localEulerAngles;
-			pos.z += speed;
-			circle.localEulerAngles = pos;
+			Vector3 angles = circle.localEulerAngles;
+			angles.z += speed;
+			circle.localEulerAngles = angles;
 
 			if (speedUp) {
 				// Lerp only approaches maxSpeed, so a 0.5 tolerance ends the ramp-up.
@@ -86,12 +86,12 @@ public class LotteryDlg : BasePopupUI {
 					// Stop once the angle is within two frames' travel of the target; a looser
 					// test could stop early, a tighter one could step over the target and spin
 					// another lap.
-					if (Mathf.Abs(pos.z - randAngle) < Mathf.Abs(speed + speed)) {
+					if (Mathf.Abs(angles.z - randAngle) < Mathf.Abs(speed + speed)) {
 						running = false;
 
-						pos = circle.localEulerAngles;
-						pos.z = randAngle;
-						circle.localEulerAngles = pos;
+						angles = circle.localEulerAngles;
+						angles.z = randAngle;
+						circle.localEulerAngles = angles;
 						
 						showReward();
 					}
@@ -122,7 +122,7 @@ public class LotteryDlg : BasePopupUI {
 		updateFreeState();
 
 		if (!LocalDB.soundOff) {
-			AudioPlayer.instance.playSound(2);
+			AudioPlayer.instance.playSound(AudioList.Show);
 			AudioPlayer.instance.stopSound(4);
 		}
 		
@@ -137,7 +137,7 @@ public class LotteryDlg : BasePopupUI {
 		}
 
 		if (!LocalDB.soundOff) {
-			AudioPlayer.instance.playSound(0);
+			AudioPlayer.instance.playSound(AudioList.ButtonClick);
 		}
 
 		string btnName = UIEventTrigger.current.name;
@@ -161,7 +161,7 @@ public class LotteryDlg : BasePopupUI {
 					break;
 				case "Button_1":
 				if (!LocalDB.soundOff) {
-					AudioPlayer.instance.stopSound(0);
+					AudioPlayer.instance.stopSound(AudioList.ButtonClick);
 					AudioPlayer.instance.playSound(1);
 				}
 				// Gold is compared after removing GameUI.goldNumOffsets, so the player needs 1000
@@ -175,17 +175,17 @@ public class LotteryDlg : BasePopupUI {
 					}
 					slotGo();
 				} else {
-					Facade.Instance.SendNotification(14);
+					Facade.Instance.SendNotification(Notifications.SHOW_GOLD_NO_ENOUGH);
 				}
 				break;
 			case "Button_1_VIP":
 				if (!LocalDB.vipState) {
-					Facade.Instance.SendNotification(34);
+					Facade.Instance.SendNotification(Notifications.SHOW_VIP_DLG);
 				}
 				break;
 			case "Button_2":
 				if (!LocalDB.soundOff) {
-					AudioPlayer.instance.stopSound(0);
+					AudioPlayer.instance.stopSound(AudioList.ButtonClick);
 					AudioPlayer.instance.playSound(1);
 				}
 				if (LocalDB.gold >= (GameUI.goldNumOffsets + 9500)) {
@@ -197,12 +197,12 @@ public class LotteryDlg : BasePopupUI {
 					}
 					slotGo();
 				} else {
-					Facade.Instance.SendNotification(14);
+					Facade.Instance.SendNotification(Notifications.SHOW_GOLD_NO_ENOUGH);
 				} 
 				break;
 			case "Button_2_VIP":
 				if (!LocalDB.vipState) {
-					Facade.Instance.SendNotification(34);
+					Facade.Instance.SendNotification(Notifications.SHOW_VIP_DLG);
 				}
 				break;
 			case "Free":
@@ -303,7 +303,7 @@ public class LotteryDlg : BasePopupUI {
 			rewardsIds[i] = r;
 		}
 		updateFreeState();
-		Facade.Instance.SendNotification(38);
+		Facade.Instance.SendNotification(Notifications.UPDATE_NUMS);
 		if (!LocalDB.soundOff) {
 			AudioPlayer.instance.playSound(4);
 		}
@@ -392,7 +392,7 @@ public class LotteryDlg : BasePopupUI {
 
 		LocalDB.save();
 
-		Facade.Instance.SendNotification(38);
+		Facade.Instance.SendNotification(Notifications.UPDATE_NUMS);
 	}
 	#endregion
 
@@ -464,8 +464,7 @@ public class LotteryDlg : BasePopupUI {
 	/// Rolls like slotGo and recurses until the result differs from exceptId.
 	/// </summary>
 	private int getRandIdxExceptId(int exceptId) {
-		int r = 0;
-		r = 3;
+		int r = 3;
 		int randNum = Random.Range(1, 101);
 		for (int j = slotRates.Length - 1; j >= 0; --j) {
 			if (slotRates[j] >= randNum) {
@@ -486,12 +485,12 @@ public class LotteryDlg : BasePopupUI {
 
 	private void updateFreeState() {
 		// fromId 33 with firstFree always shows the free button; from 1 or 33, free shows once
-		// totalStar reaches freeLotteryIdx*8, e.g. idx 3 needs 24 stars.
+		// totalStar reaches freeLotteryIdx*FREE_LOTTERY_STAR, e.g. idx 3 needs 24 stars.
 		if (firstFree && fromId == 33) {
 			button1.gameObject.SetActive(false);
 			free.gameObject.SetActive(true);
 		} else if (fromId == 33 || fromId == 1) {
-			if (LocalDB.totalStar >= LocalDB.freeLotteryIdx * 8) {
+			if (LocalDB.totalStar >= LocalDB.freeLotteryIdx * Global.FREE_LOTTERY_STAR) {
 				button1.gameObject.SetActive(false);
 				free.gameObject.SetActive(true);
 			} else {

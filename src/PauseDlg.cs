@@ -25,7 +25,7 @@ public class PauseDlg : BasePopupUI
     public void OnClick()
     {
 		if(!LocalDB.soundOff) {
-			AudioPlayer.instance.playSound(0);
+			AudioPlayer.instance.playSound(AudioList.ButtonClick);
 		}
         switch (UIEventTrigger.current.name)
         {

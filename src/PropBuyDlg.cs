@@ -76,7 +76,7 @@ public class PropBuyDlg : BasePopupUI {
 		string name = UIEventTrigger.current.name;
 		
 		if(!LocalDB.soundOff) {
-			AudioPlayer.instance.playSound(0);
+			AudioPlayer.instance.playSound(AudioList.ButtonClick);
 		}
 		switch(name) {
 		case "Close":
@@ -84,21 +84,21 @@ public class PropBuyDlg : BasePopupUI {
 			break;
 		case "Buy1" :
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.stopSound(0);
+				AudioPlayer.instance.stopSound(AudioList.ButtonClick);
 				AudioPlayer.instance.playSound(1);
 			}
 			buyProp(0);
 			break;
 		case "Buy2" :
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.stopSound(0);
+				AudioPlayer.instance.stopSound(AudioList.ButtonClick);
 				AudioPlayer.instance.playSound(1);
 			}
 			buyProp(1);
 			break;
 		case "Buy3" :
 			if(!LocalDB.soundOff) {
-				AudioPlayer.instance.stopSound(0);
+				AudioPlayer.instance.stopSound(AudioList.ButtonClick);
 				AudioPlayer.instance.playSound(1);
 			}
 			buyProp(2);

@@ -27,7 +27,7 @@ public class ReviewDlg : BasePopupUI {
 
 	public void  OnClick ()
 	{
-		if (!LocalDB.soundOff) AudioPlayer.instance.playSound (0);
+		if (!LocalDB.soundOff) AudioPlayer.instance.playSound (AudioList.ButtonClick);
 		
 		// Uses the last raycast hit rather than UIEventTrigger.current, unlike the other dialogs.
 		// Both answers lead to the complete dialog.

@@ -210,10 +210,10 @@ public class SlotDlg : BasePopupUI {
 
         if (levelComplete)
         {
-            slotWinSound = (int)AudioList.SlotSuccess;
+            slotWinSound = AudioList.SlotSuccess;
         }
         else {
-            slotWinSound = (int)AudioList.Show;
+            slotWinSound = AudioList.Show;
         }
 
         Transform curGo = transform;
@@ -258,23 +258,23 @@ public class SlotDlg : BasePopupUI {
         // The roll picks the first index whose threshold is at or below it. Every index with that
         // same threshold value is then added to the candidates, and one candidate is chosen at
         // random.
-        int idx = Random.Range(0, 100);
+        int roll = Random.Range(0, 100);
 
         List<int> candidates = new List<int>();
-        int curIdx = -1;
+        int matchedThreshold = -1;
         for(int j = itemProb.Length,i = 0;i<j ;i++){
             
-            if (curIdx < 0)
+            if (matchedThreshold < 0)
             {
-                if (idx >= itemProb[i])
+                if (roll >= itemProb[i])
                 {
-                    curIdx = itemProb[i];
+                    matchedThreshold = itemProb[i];
                     candidates.Add(i);
                 }
             }
             else
             {
-                if (itemProb[i] == curIdx)
+                if (itemProb[i] == matchedThreshold)
                 {
                     candidates.Add(i);
                 }
@@ -443,10 +443,10 @@ public class SlotDlg : BasePopupUI {
             // nothing.
             if (isRunning && levelComplete)
             {
-                Facade.Instance.SendNotification((int)Cmds.SGotoGame);
+                Facade.Instance.SendNotification(Cmds.SGotoGame);
             }
             else if (isRunning) {
-                Facade.Instance.SendNotification((int)Cmds.SSlotGo);
+                Facade.Instance.SendNotification(Cmds.SSlotGo);
             }
         }
         
