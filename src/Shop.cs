@@ -99,7 +99,7 @@ public class Shop : MonoBehaviour {
 	private GameObject weaponUpgrade;
 	private GameObject upgradeBtn;
 	private AnimNum upgradeGoldNum;
-	private GameObject[] upgradeIcon = new GameObject[5];
+	private GameObject[] upgradeIcon = new GameObject[Global.TOTAL_WEAPON_LEVEL];
 
 	private UISpriteAnimation weaponSelectBtnBg;
 	private GameObject selectCarLabel;
@@ -107,7 +107,7 @@ public class Shop : MonoBehaviour {
 	private GameObject selectWeaponBtn;
 	private GameObject unSelectWeaponBtn;
 
-	private GameObject[] carLifeIcons = new GameObject[5];
+	private GameObject[] carLifeIcons = new GameObject[Global.TOTAL_LIFE];
 	private GameObject carLifeTitleObj, carSkill;
 	private UISpriteAnimation carSkillDetail;
 
@@ -137,7 +137,7 @@ public class Shop : MonoBehaviour {
 	void Awake () {
 		// LocalDB must be ready before Start reads LocalDB.gold and the unlock tables.
 		LocalDB.Init();
-		Application.targetFrameRate = 30;
+		Application.targetFrameRate = Global.FRAME_RATE;
 		trans = transform;
 	}
 
@@ -213,19 +213,19 @@ public class Shop : MonoBehaviour {
 
 		weaponCurDamage = t.Find("Damage").GetComponent<UILabel>();
 
-		int link1, link2;
-		link2 = upgradeIcon.Length;
+		int i, count;
+		count = upgradeIcon.Length;
 		t = t.Find("UpgradeIcon");
 		// Child names are one-based ("Icon1".."Icon5"), while the array is zero-based.
-		for (link1 = 1; link1 <= link2; link1++) {
-			upgradeIcon[link1 - 1] = t.Find("Icon" + link1).gameObject;
+		for (i = 1; i <= count; i++) {
+			upgradeIcon[i - 1] = t.Find("Icon" + i).gameObject;
 		}
 
 		t = trans.Find("CarLife");
 		carLifeTitleObj = t.Find("Title").gameObject;
-		link2 = carLifeIcons.Length;
-		for (link1 = 1; link1 <= link2; link1++) {
-			carLifeIcons[link1 - 1] = t.Find("Icon" + link1).gameObject;
+		count = carLifeIcons.Length;
+		for (i = 1; i <= count; i++) {
+			carLifeIcons[i - 1] = t.Find("Icon" + i).gameObject;
 		}
 		t = trans.Find("CarSkill");
 		carSkill = t.gameObject;
@@ -271,7 +271,7 @@ public class Shop : MonoBehaviour {
 		p2 = len - 1;
 		// Only weapons[1..3] move. weapons[0] and weapons[4] just supply the off-screen start
 		// poses used by the wrap-around tweens, so weapons needs at least 5 entries.
-		weaponTrans = new Transform[3];
+		weaponTrans = new Transform[Global.TOTAL_WEAPON];
 		weaponPos = new Vector3[len];
 		weaponAngle = new Vector3[len];
 		weaponScale = new Vector3[len];
@@ -279,7 +279,7 @@ public class Shop : MonoBehaviour {
 			r = weapons[p2];
 			r.enabled = false;
 			t = r.transform;
-			if (p2 > 0 && p2 <= 3) {
+			if (p2 > 0 && p2 <= Global.TOTAL_WEAPON) {
 				weaponTrans[p2 - 1] = t;
 			}
 			weaponPos[p2] = t.localPosition;
@@ -294,7 +294,7 @@ public class Shop : MonoBehaviour {
 		curCarIdx = 0;
 		// This must come after curCarIdx is set, because the CAR_TAB setup calls
 		// updateCarIdx(curCarIdx).
-		curTab = 1;
+		curTab = CAR_TAB;
 	}
 
 	void Update () {
@@ -421,7 +421,7 @@ public class Shop : MonoBehaviour {
 			// The level is capped at 5, which matches the five upgrade icons. At 5 the click does
 			// nothing.
 			int initWeaponLevel = LocalDB.weaponLevel[curWeaponIdx];
-			if (initWeaponLevel < 5) {
+			if (initWeaponLevel < Global.TOTAL_WEAPON_LEVEL) {
 				int price = 0;
 				totalGold.setNum(LocalDB.gold - GOLD_OFFSET);
 				if (LocalDB.gold - GOLD_OFFSET >= price) {
@@ -799,7 +799,7 @@ public class Shop : MonoBehaviour {
 			return;
 		}
 		moveInterval = 0;
-		int len = 3;
+		int len = Global.TOTAL_WEAPON;
 		if (idx >= len) {
 			idx -= len;
 		} else if (idx < 0) {
@@ -888,7 +888,7 @@ public class Shop : MonoBehaviour {
 				weaponGoldBuy.SetActive(false);
 				weaponUpgrade.SetActive(true);
 				p = LocalDB.weaponLevel[idx];
-				if (p >= 5) {
+				if (p >= Global.TOTAL_WEAPON_LEVEL) {
 					upgradeBtn.SetActive(false);
 				} else {
 					upgradeBtn.SetActive(true);
@@ -989,8 +989,4 @@ public class Shop : MonoBehaviour {
 			}
 		}
 	}
-
-	#region exchange
-	static private Dictionary<string, int> ir;
-	#endregion
 }

@@ -20,8 +20,7 @@ public class ShopMediator : Mediator {
 		shop = shopDlg;
 		// The lookup uses an absolute hierarchy path, so the constructor throws if the popup
 		// anchor or any named child is missing from the scene.
-		GameObject g = GameObject.Find("/Popup/Camera/Anchor/Popup");
-		Transform t = g.transform;
+		Transform t = GameObject.Find("/Popup/Camera/Anchor/Popup").transform;
 		loading = t.Find("Loading").GetComponent<Loading>();
 		t.Find("EndLoading").GetComponent<EndLoading>().Show();
 		
@@ -43,12 +42,12 @@ public class ShopMediator : Mediator {
 	{
 	    List<int> notifications = new List<int>();
 	
-	    notifications.Add((int)Cmds.SMbankBack);
-	    notifications.Add((int)Cmds.SMGoldNoEnough);
-		notifications.Add((int)Cmds.SShowSlot);
-		notifications.Add((int)Cmds.SSlotGo);
-		notifications.Add((int)Cmds.SSwitchScene);
-		notifications.Add((int)Cmds.SShowGift);
+	    notifications.Add(Cmds.SMbankBack);
+	    notifications.Add(Cmds.SMGoldNoEnough);
+		notifications.Add(Cmds.SShowSlot);
+		notifications.Add(Cmds.SSlotGo);
+		notifications.Add(Cmds.SSwitchScene);
+		notifications.Add(Cmds.SShowGift);
 		
 	    return notifications;
 	}
@@ -56,16 +55,15 @@ public class ShopMediator : Mediator {
 	public override void HandleNotification(INotification notification)
 	{
 		object data = notification.Body;
-	    int name = notification.Name;
-	    switch(name)
+	    switch(notification.Name)
 		{
-			case (int)Cmds.SMbankBack:
+			case Cmds.SMbankBack:
 				shop.goBank();
 				break;
-			case (int)Cmds.SMGoldNoEnough:
+			case Cmds.SMGoldNoEnough:
 				goldNoEnough.Show();
 				break;
-			case (int)Cmds.SShowSlot:
+			case Cmds.SShowSlot:
 				// A missing body counts as "level not complete", so the slot then reports back
 				// with SSlotGo rather than SGotoGame.
 				bool levelComplete = false;
@@ -74,16 +72,16 @@ public class ShopMediator : Mediator {
 				}
 				slot.Show(levelComplete);
 				break;
-			case (int)Cmds.SSlotGo:
+			case Cmds.SSlotGo:
 				shop.updatePropNums();
 				break;
-			case (int)Cmds.SSwitchScene:
+			case Cmds.SSwitchScene:
 				// The mediator unregisters itself before the scene load, so no later notification
 				// reaches dialogs that are being torn down.
 				Facade.Instance.RemoveMediator(MediatorName);
 				loading.Load(Global.shopFromScene);
 				break;
-			case (int)Cmds.SShowGift:
+			case Cmds.SShowGift:
 				giftDlg.Show();
 				break;
 		}
