@@ -7,8 +7,8 @@ public class AutoBalloonScale : MonoBehaviour
 {
     public Vector3 MaxScale;
     public Vector3 MinScale;
-    private float MaxScaleLength;
-    private float MinScaleLength;
+    private float maxScaleSqrLength;
+    private float minScaleSqrLength;
     public float smoothTime = 0.2f;
 
     public float accuracy = 0.001f;
@@ -25,8 +25,8 @@ public class AutoBalloonScale : MonoBehaviour
         trans=transform;
         // Squared lengths avoid a square root. Note that accuracy is therefore in squared units:
         // (1,1,1) gives 3.
-        MaxScaleLength=Vector3.SqrMagnitude(MaxScale);
-        MinScaleLength = Vector3.SqrMagnitude(MinScale);
+        maxScaleSqrLength=Vector3.SqrMagnitude(MaxScale);
+        minScaleSqrLength = Vector3.SqrMagnitude(MinScale);
 	}
 
     void FixedUpdate()
@@ -39,7 +39,7 @@ public class AutoBalloonScale : MonoBehaviour
 
                 // SmoothDamp only approaches the target, so a tolerance is needed to flip
                 // direction.
-                if (Vector3.SqrMagnitude(trans.localScale) - MaxScaleLength>=-accuracy)
+                if (Vector3.SqrMagnitude(trans.localScale) - maxScaleSqrLength>=-accuracy)
                 {
                     isExpend = false;
                 }
@@ -48,7 +48,7 @@ public class AutoBalloonScale : MonoBehaviour
             {
                 trans.localScale = Vector3.SmoothDamp(trans.localScale, MinScale, ref velocity, smoothTime);
 
-                if (Vector3.SqrMagnitude(trans.localScale) - MinScaleLength <= accuracy)
+                if (Vector3.SqrMagnitude(trans.localScale) - minScaleSqrLength <= accuracy)
                 {
                     isExpend = true;
                 }

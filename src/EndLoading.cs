@@ -21,11 +21,11 @@ public class EndLoading : MonoBehaviour
             return;
         }
         gameObject.SetActive(true);
-        GameTimer.Start(0.3f, 1, null, new System.Action(() => {
+        GameTimer.Start(0.3f, 1, null, () => {
             // The flag stays true until this timed callback runs.
             isLoading = false;
             gameObject.SetActive(false);
-        }), true);
+        }, true);
     }
 
     public void hide()

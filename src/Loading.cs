@@ -24,7 +24,7 @@ public class Loading : MonoBehaviour {
         gameObject.SetActive(true);
 
         // The int overload of Random.Range excludes the upper bound, so tipIdx is 0 to 6.
-        tipIdx = UnityEngine.Random.Range(0, 7);
+        tipIdx = UnityEngine.Random.Range(0, Global.TOTAL_TIP_NUM);
 
         // The load waits 0.5 s so the loading cover is drawn before LoadLevel blocks.
         GameTimer.Start(0.5f, 1, null, delegate() {

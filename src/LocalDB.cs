@@ -65,7 +65,7 @@ public sealed class LocalDB
 	public static int[,] levelScore=new int[4,10];
 	public static bool useGravitySensor=true;
 	
-	public static bool[] carUnlocked=new bool[6];
+	public static bool[] carUnlocked=new bool[Global.TOTAL_CAR];
 	public static bool[] weaponUnlocked=new bool[]{false,false,false};
 	public static int curWeaponIdx=0;
 	public static int curCarIdx=-1;
@@ -85,7 +85,7 @@ public sealed class LocalDB
 	public static bool musicOff=false;
 
 	public static int missileCount=0;
-	public static int[] carSkill2Id=new int[6];
+	public static int[] carSkill2Id=new int[Global.TOTAL_CAR];
 
 	public static bool vipState=false;
 
@@ -107,7 +107,7 @@ public sealed class LocalDB
 	public static void Init()
 	{
 		// The frame rate is set on every call, before the guard, so repeated calls still apply it.
-		Application.targetFrameRate=30;
+		Application.targetFrameRate=Global.FRAME_RATE;
 
 		if(_hasInit)
 		{
@@ -118,8 +118,8 @@ public sealed class LocalDB
 		_hasInit=true;
 		// Scales are relative to an 854x480 layout. For example, a width of 1708 gives scaleX 2
 		// and mouseMoveRatio 0.025.
-		scaleX=((float)Screen.width)/854f;
-		scaleY=((float)Screen.height)/480f;
+		scaleX=((float)Screen.width)/Global.SCR_WIDTH;
+		scaleY=((float)Screen.height)/Global.SCR_HEIGHT;
 		mouseMoveRatio=0.05f/scaleX;
 		maxBigLevel=PlayerPrefs.GetInt(BIG_LEVEL,0);
 		maxSubLevel=PlayerPrefs.GetInt(SUB_LEVEL,0);

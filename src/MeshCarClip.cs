@@ -95,15 +95,15 @@ public class MeshCarClip : MonoBehaviour
 		// degenerate (0,0,0) triangle.
 		int[] triangles = new int[(vertices.Length+2) * 3];
 
-		int i1 = 0;
+		int fanStart = 0;
 		// Each loop fans from one frame corner over outline pairs. Loop 1 writes 8 triangles
 		// (66,0,1)...(66,7,8), then a bridge (67,66,7) to the next corner.
-		int t = 24;
+		int fanEnd = 24;
 		int vertIdx = 0;
 		// Loop 1
 		// V0
 		vertIdx--;
-		for (int i = i1; i < t; i++) 
+		for (int i = fanStart; i < fanEnd; i++) 
 		{
 			// The i % 3 test assumes every loop starts on a multiple of 3. Starts are 0, 27, 78,
 			// 123 and 153, so each span length must stay a multiple of 3.
@@ -117,27 +117,27 @@ public class MeshCarClip : MonoBehaviour
 				triangles[i] = vertIdx;
 				// The inner ++i consumes the third slot of the triangle, so the for's own i++
 				// lands on the next triangle start.
-				if (++i < t)
+				if (++i < fanEnd)
 				{
 					triangles[i] = vertIdx + 1;
 				}
 			}
 		}
 
-		triangles[t++] = 67;
-		triangles[t++] = 66;
-		triangles[t++] = 7;
+		triangles[fanEnd++] = 67;
+		triangles[fanEnd++] = 66;
+		triangles[fanEnd++] = 7;
 
 
 
 		// Loop2
 		// V1
-		i1 = t;
+		fanStart = fanEnd;
 		// 48 slots = 16 triangles from corner 67, covering (67,7,8)...(67,22,23).
-		t += 48;
+		fanEnd += 48;
 
 		vertIdx--;
-		for (int i = i1; i < t; i++) 
+		for (int i = fanStart; i < fanEnd; i++) 
 		{
 			if(i % 3 == 0)
 			{
@@ -147,7 +147,7 @@ public class MeshCarClip : MonoBehaviour
 			else
 			{
 				triangles[i] = vertIdx;
-				if (++i < t)
+				if (++i < fanEnd)
 				{
 					triangles[i] = vertIdx + 1;
 				}
@@ -156,19 +156,19 @@ public class MeshCarClip : MonoBehaviour
 		// After the loop vertIdx is the first vertex of the last pair; +1 makes it the shared
 		// vertex for the bridge triangle and the next fan.
 		vertIdx++;
-		triangles[t++] = 68;
-		triangles[t++] = 67;
-		triangles[t++] = 23;
+		triangles[fanEnd++] = 68;
+		triangles[fanEnd++] = 67;
+		triangles[fanEnd++] = 23;
 
 
 		// Loop3
 		// V2
-		i1 = t;
+		fanStart = fanEnd;
 		// 14 triangles from corner 68, covering (68,23,24)...(68,36,37).
-		t += 42;
+		fanEnd += 42;
 
 		vertIdx--;
-		for (int i = i1; i < t; i++) 
+		for (int i = fanStart; i < fanEnd; i++) 
 		{
 			if(i % 3 == 0)
 			{
@@ -178,27 +178,27 @@ public class MeshCarClip : MonoBehaviour
 			else
 			{
 				triangles[i] = vertIdx;
-				if (++i < t)
+				if (++i < fanEnd)
 				{
 					triangles[i] = vertIdx + 1;
 				}
 			}
 		}
 		vertIdx++;
-		triangles[t++] = 69;
-		triangles[t++] = 68;
-		triangles[t++] = 37;
+		triangles[fanEnd++] = 69;
+		triangles[fanEnd++] = 68;
+		triangles[fanEnd++] = 37;
 
 
 
 		// Loop4
 		// V3
-		i1 = t;
+		fanStart = fanEnd;
 		// 9 triangles from corner 69, covering (69,37,38)...(69,45,46).
-		t += 27;
+		fanEnd += 27;
 
 		vertIdx--;
-		for (int i = i1; i < t; i++) 
+		for (int i = fanStart; i < fanEnd; i++) 
 		{
 			if(i % 3 == 0)
 			{
@@ -208,26 +208,26 @@ public class MeshCarClip : MonoBehaviour
 			else
 			{
 				triangles[i] = vertIdx;
-				if (++i < t)
+				if (++i < fanEnd)
 				{
 					triangles[i] = vertIdx + 1;
 				}
 			}
 		}
 		vertIdx++;
-		triangles[t++] = 70;
-		triangles[t++] = 69;
-		triangles[t++] = 46;
+		triangles[fanEnd++] = 70;
+		triangles[fanEnd++] = 69;
+		triangles[fanEnd++] = 46;
 
 
 		// Loop5
 		// V4
-		i1 = t;
+		fanStart = fanEnd;
 		// 19 triangles from corner 70, covering (70,46,47)...(70,64,65).
-		t += 57;
+		fanEnd += 57;
 
 		vertIdx--;
-		for (int i = i1; i < t; i++) 
+		for (int i = fanStart; i < fanEnd; i++) 
 		{
 			if(i % 3 == 0)
 			{
@@ -237,7 +237,7 @@ public class MeshCarClip : MonoBehaviour
 			else
 			{
 				triangles[i] = vertIdx;
-				if (++i < t)
+				if (++i < fanEnd)
 				{
 					triangles[i] = vertIdx + 1;
 				}
@@ -246,12 +246,12 @@ public class MeshCarClip : MonoBehaviour
 		vertIdx++;
 		// These close the ring: outline end 65 back to start 0, then 0 to corner 66 where loop 1
 		// began.
-		triangles[t++] = 70;
-		triangles[t++] = 65;
-		triangles[t++] = 0;
-		triangles[t++] = 70;
-		triangles[t++] = 0;
-		triangles[t++] = 66;
+		triangles[fanEnd++] = 70;
+		triangles[fanEnd++] = 65;
+		triangles[fanEnd++] = 0;
+		triangles[fanEnd++] = 70;
+		triangles[fanEnd++] = 0;
+		triangles[fanEnd++] = 66;
 
 		mesh.triangles = triangles;
 	}

@@ -15,11 +15,11 @@ public class Ornament : MonoBehaviour
 		// Either child must exist, or the lookup below fails.
 		if(tarTrans == null) tarTrans = rootTrans.Find("Object015");
 		
-		float hfH = tarTrans.GetComponent<MeshRenderer>().bounds.size.z * 0.5f;
+		float halfDepth = tarTrans.GetComponent<MeshRenderer>().bounds.size.z * 0.5f;
 		
 		for(int i = rootTrans.childCount - 1; i >= 0; i--)
 		{
-			rootTrans.GetChild(i).localPosition = new Vector3(0, 0, -hfH);
+			rootTrans.GetChild(i).localPosition = new Vector3(0, 0, -halfDepth);
 		}
 	}
 }

@@ -16,12 +16,12 @@ public class SceneRun : MonoBehaviour {
 
     // Use this for initialization
     void Awake () {
-        Transform zero = scenes[0];
+        Transform first = scenes[0];
         // Trigger distance is the first segment's offset from the viewer plus a margin of 40; if
         // the segment starts 60 away, the trigger distance is 100.
-        deltaZ = Mathf.Abs(zero.position.z - move.position.z) + 40;
+        deltaZ = Mathf.Abs(first.position.z - move.position.z) + 40;
         // The 1-unit trim makes recycled segments overlap slightly so no gap shows between them.
-        length = zero.Find("Body").GetComponent<MeshRenderer>().bounds.size.z-1;
+        length = first.Find("Body").GetComponent<MeshRenderer>().bounds.size.z-1;
         Show();
     }
 	
@@ -29,13 +29,13 @@ public class SceneRun : MonoBehaviour {
          
         move.Translate( Vector3.forward * Time.fixedDeltaTime * this.speed );
 
-        Transform node0 = scenes[scenes.Count-1];
+        Transform last = scenes[scenes.Count-1];
         // When the viewer gets within deltaZ of the last segment, the front segment jumps one
         // length past it and moves to the list end, so the list stays ordered front to back.
-        if (Mathf.Abs(node0.position.z - move.position.z) < deltaZ) {
+        if (Mathf.Abs(last.position.z - move.position.z) < deltaZ) {
             Transform current = scenes[0];
             Vector3 pos = current.position;
-            pos.z = node0.position.z + length;
+            pos.z = last.position.z + length;
             current.position = pos;
 
             this.scenes.RemoveAt(0);
@@ -44,9 +44,9 @@ public class SceneRun : MonoBehaviour {
             // Ornaments recycle in step with road segments and reuse the road length, so both
             // lists must hold the same count and spacing.
             current = this.ornaments[0];
-            node0 = this.ornaments[this.ornaments.Count-1];
+            last = this.ornaments[this.ornaments.Count-1];
             pos = current.position;
-            pos.z = node0.position.z + length;
+            pos.z = last.position.z + length;
             current.position = pos;
             this.ornaments.RemoveAt(0);
             this.ornaments.Add(current);
@@ -76,12 +76,11 @@ public class SceneRun : MonoBehaviour {
         rotate.y = (delt<0)?10:-10;            
 
         Go.to(this.car, Mathf.Lerp(0.3f,1,rate), new GoTweenConfig().localRotation(Quaternion.Euler(rotate)) );
-        SceneRun sr = this;
         this.car.localPositionTo(Mathf.Lerp(0.5f,3,rate), pos, false).setOnCompleteHandler(delegate(AbstractGoTween obj) {
-            sr.rotate.y = 0;
-            Go.to(sr.car, 0.3f, new GoTweenConfig().localRotation(Quaternion.Euler(sr.rotate)).onComplete(delegate(AbstractGoTween arg1) {
+            rotate.y = 0;
+            Go.to(this.car, 0.3f, new GoTweenConfig().localRotation(Quaternion.Euler(rotate)).onComplete(delegate(AbstractGoTween arg1) {
                 // Only after the car levels out can a new turn start.
-                sr.isTweening = false;
+                isTweening = false;
             }) );
         });
     }

@@ -23,11 +23,9 @@ public class Test : MonoBehaviour {
         int num = (int)((DateTime.Now - new System.DateTime(1970, 1, 1)).TotalSeconds);
         Debug.LogError("TotalSeconds.TimeStamp: " + num);
 
-        DateTime now = DateTime.Now;
-        Debug.LogError("ToString: " + now.ToString());
+        Debug.LogError("ToString: " + DateTime.Now.ToString());
 
-        DateTime now2 = DateTime.Now;
-        string nowStr = now2.ToString();
+        string nowStr = DateTime.Now.ToString();
         // Parsing the default string form drops sub-second precision.
         Debug.LogError("Reverse: " + DateTime.Parse(nowStr));
 

@@ -90,8 +90,7 @@ namespace LitJson
 			}
 			// Every value was written with a trailing comma. This removes the comma before a
 			// closing bracket or at the end, e.g. [1,2],} becomes [1,2]}.
-			var result = Regex.Replace(writer.ToString(), @",(?=[\]}]|\Z)", string.Empty);
-			return result;
+			return Regex.Replace(writer.ToString(), @",(?=[\]}]|\Z)", string.Empty);
 		}
 
 		/// <summary>
