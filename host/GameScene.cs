@@ -31,4 +31,34 @@ public static partial class Scenes
 		row(popup.Find("GiftBag/Gifts"), "GiftBag", 0, 4);
 		raceDialogs(popup);
 	}
+
+	/// <summary>
+	/// The race's dialogs that no code opens, under its popup root, first hidden as the wiring that
+	/// opens them would: the magnet and shield offers, whose spinning models stand before a camera of
+	/// their own, the review thanks and the help pages, one for each of Global.HELP_ICON_FRAME.
+	/// </summary>
+	static void raceDialogs(Transform popup)
+	{
+		Transform models = new GameObject("EffectCamera").AddComponent<Camera>().transform;
+		MagnetNoEnough magnet = popup.Find("MagnetNoEnough").gameObject.AddComponent<MagnetNoEnough>();
+		Transform[] magnets = row(models.Find("Magnets"), "Magnet", 1, 3);
+		magnet.magnetModel1 = magnets[0];
+		magnet.magnetModel2 = magnets[1];
+		magnet.magnetModel3 = magnets[2];
+		ShieldNoEnough shield = popup.Find("ShieldNoEnough").gameObject.AddComponent<ShieldNoEnough>();
+		Transform[] shields = row(models.Find("Shields"), "Shield", 1, 3);
+		shield.shieldModel1 = shields[0];
+		shield.shieldModel2 = shields[1];
+		shield.shieldModel3 = shields[2];
+		foreach (Transform dlg in new[] { magnet.transform, shield.transform })
+			for (int i = 1; i <= 3; i++)
+				digits(dlg.Find("Buy" + i + "/GoldNum" + i));
+		popup.Find("ReviewDlg").gameObject.AddComponent<ReviewDlg>();
+		popup.Find("AllHelp").gameObject.AddComponent<AllHelp>();
+		foreach (string page in new[] { "Detail", "Title" })
+			popup.Find("AllHelp/" + page).gameObject.AddComponent<UISpriteAnimation>().frameCount = Global.HELP_ICON_FRAME.Length;
+		popup.Find("AllHelp/Icon").gameObject.AddComponent<UISpriteAnimation>().frameCount = 2;
+		foreach (string name in new[] { "MagnetNoEnough", "ShieldNoEnough", "ReviewDlg", "AllHelp" })
+			popup.Find(name).GetComponent<BasePopupUI>().Hide();
+	}
 }
