@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MobileEngine.Patterns;
-using MobileEngine.Interfaces;
 
 /// <summary>
 /// Shop screen controller. It switches between four tabs, runs the car and weapon carousels, and
